@@ -1,0 +1,325 @@
+using System;
+
+using System.Drawing;
+using System.Linq;
+using System.Collections.Generic;
+using OblaLio.Api.V241;
+using OblaLio.Api.V241.Extensibility;
+using OblaLio.Api.V241.Modeler;
+using OblaLio.Api.V241.Geometry;
+
+using Color = System.Drawing.Color;
+using DrawingSheet = OblaLio.Api.V241.DrawingSheet;
+using DrawingView = OblaLio.Api.V241.DrawingView;
+using Rectangle = System.Drawing.Rectangle;
+using Plane = OblaLio.Api.V241.Geometry.Plane;
+using System.Globalization;
+using Cryptlex;
+
+
+
+
+namespace OblaLio.Api.V241.Examples
+{
+    /// <summary>
+    /// Command that creates a new A3 sheet and lays out one fitted, labelled view for each selected
+    /// part along its top edge.
+    /// </summary>
+    class CreateDrawingSheetMetalSelectionCapsule : CommandCapsule
+    {
+        public const string CommandName = "Drawing_v25r1.CreateDrawingSheetMetalSelection";
+        public CreateDrawingSheetMetalSelectionCapsule()
+            : base(CommandName, Properties.Resources.CreateDrawingSheetMetalSelectionText, Properties.Resources.CreateDrawing, Properties.Resources.CreateDrawingSheetMetalSelectionHint)
+        {
+        }
+
+        protected override void OnInitialize(Command command)
+        {
+            command.IsEnabled = false;
+        }
+
+        /// <summary>
+        /// Same licence gate as the add command: a result of 0 from either check enables it when
+        /// something is selected, licence result 20 disables it, and exceptions leave it off.
+        /// </summary>
+        protected override void OnUpdate(Command command)
+        {
+            Window window = Window.ActiveWindow;
+            command.IsEnabled = false;
+            try
+            {
+                LexActivator.SetProductData("YOUR_LEXACTIVATOR_PRODUCT_DATA");
+                LexActivator.SetProductId("YOUR_LEXACTIVATOR_PRODUCT_ID", LexActivator.PermissionFlags.LA_USER);
+                var lla = LexActivator.IsLicenseGenuine();
+                var ltrial = LexActivator.IsTrialGenuine();
+                if (lla == 0 || ltrial == 0)
+                {
+                    command.IsEnabled = SelectedFace.Count >= 1 || SelectedComponent.Count >= 1;
+                }
+                if (lla == 20)
+                {
+                    command.IsEnabled = false;
+                }
+            }
+            catch (LexActivatorException)
+            {
+            }
+        }
+        protected override void OnExecute(Command command, ExecutionContext context, Rectangle buttonRect)
+        {
+            // get references
+            Window window = Window.ActiveWindow;
+            Document doc = window.Document;
+            
+            window.InteractionMode = InteractionMode.Solid;
+
+            // create a drawing
+            Part part = doc.MainPart;
+            DrawingSheet sheet = null;
+
+            String learnedpath = Properties.Settings.Default.txt_drawing_template;
+
+
+            // The template path comes from user settings; the loaded document is not used further
+            // here, but a bad path makes Load fail before any sheet is created.
+            Document Modele = Document.Load(learnedpath);
+            
+            // A3 landscape in metres.
+            double A3_width = 0.420;
+            double A3_height = 0.297;
+
+            sheet = DrawingSheet.Create(doc, A3_width, A3_height);
+
+            double marge_drawing = 0.03;
+
+            double anchor_x = 0.05;
+
+            double Nop = 0;
+
+            // The first view centre is 0.05 from the left and 0.03 below the top of the sheet.
+            PointUV Drawingspace_center_1 = PointUV.Create(anchor_x, A3_height - marge_drawing);
+
+            ICollection<IDocObject> selection = Window.ActiveWindow.ActiveContext.Selection;
+            if (selection.Count() != 0)
+            {
+                
+                // Kept across iterations, so objects that are not design faces reuse the last
+                // component found.
+                IComponent selectedComponent = null;
+                string datadisplay = "";
+                // The culture is read once; only French produces label text, so other cultures
+                // label with an empty string.
+                System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.CurrentCulture;
+                foreach (var selectedobject in selection)
+                {
+                    //Find the selected component
+                    if (selectedobject.GetType().Name == "DesignFaceGeneral") {
+                        
+                        IDesignFace selectedobject_converted = selectedobject as IDesignFace;
+                        selectedComponent = selectedobject_converted.GetAncestor<IComponent>(); //Getting the component
+                    }
+                    if (selectedComponent != null)
+                    {
+                        int scale_size = 1;
+                        BoxUV bbox_scale_management = BoxUV.Empty;
+                        
+                        if (selectedComponent.Content.Master.Type == PartType.Sheetmetal)
+                        {
+                            Nop++;
+                            List <IPart> considered_rigid_part = new List<IPart>();
+                            ICollection<IPart> descendant_list = selectedComponent.Content.Master.GetDescendants<IPart>();
+                            foreach (IPart part_to_unfold in descendant_list)
+                            {
+                                if (part_to_unfold.Master.Type == PartType.Sheetmetal)
+                                {
+                                    considered_rigid_part.Add(part_to_unfold);
+                                }
+                            }
+                            
+                            // Only a sheet-metal part with no sheet-metal descendants is unfolded;
+                            // otherwise the note and offset use an empty box and the previous
+                            // text.
+                            if (considered_rigid_part.Count() == 0)
+                            {
+                                IDesignFace selectedobject_converted = selectedobject as IDesignFace;
+                                IDocObject unfolded_object = selectedComponent.Content.Master.SheetMetal.Unfold(selectedobject_converted.Master);
+                                Part drawing_part_folded = unfolded_object.GetAncestor<Part>();
+                                ICollection<DatumPlane> collected_datum = drawing_part_folded.DatumPlanes;
+                                DatumPlane top_view_plane = null;
+                                // The last datum plane of the unfolded part is taken as the top
+                                // plane; none makes this throw.
+                                foreach (DatumPlane one_datum in collected_datum)
+                                {
+                                    top_view_plane = one_datum;
+                                }
+                                Frame top_plane_frame = top_view_plane.Shape.Geometry.Frame;
+                                // Orienting the window first provides the rotation that is copied
+                                // onto the view.
+                                Window.ActiveWindow.SetProjection(top_plane_frame, 0.1);
+                                Window.ActiveWindow.ZoomExtents();
+                                Matrix view_projection = Window.ActiveWindow.Projection;
+                                Matrix Isometric_projection = ViewProjection.Isometric;
+
+                                DrawingView section_view_1 = DrawingView.CreateGeneralView(sheet, drawing_part_folded, Isometric_projection, Drawingspace_center_1);
+                                Matrix need_right = view_projection.Rotation;
+                                section_view_1.Projection = need_right;
+                                bbox_scale_management = section_view_1.Extent;
+                                // Doubles the denominator until both spans are within 0.06, e.g. a
+                                // 0.2 extent goes 1:1, 1:2, then 1:4 at 0.05.
+                                while (bbox_scale_management.RangeU.Span > 0.06 || bbox_scale_management.RangeV.Span > 0.06)
+                                {
+                                    FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
+                                    DrawingViewScale different_scale = new_scale;
+                                    section_view_1.ViewScale = different_scale;
+                                    bbox_scale_management = section_view_1.Extent;
+                                    scale_size *=2;
+                                }
+
+                                string distinct_quantity_str = "";
+                                if (selectedComponent.Content.Master.CustomProperties.ContainsKey("Qty"))
+                                {
+                                    distinct_quantity_str = selectedComponent.Content.Master.CustomProperties["Qty"].Value.ToString();
+                                }
+
+                                if (ci.ThreeLetterWindowsLanguageName == "FRA")
+                                {
+                                    // Thickness is shown ×1000 to two decimals, e.g. 0.002 gives
+                                    // 2.
+                                    datadisplay = "Nom: " + selectedComponent.Content.Master.Name.ToString() + "\r\n"
+                                                    + "Epaisseur: " + Math.Round(selectedComponent.Content.Master.SheetMetal.Thickness*1000, 2).ToString() + "\r\n"
+                                                    + "Quantité: " + distinct_quantity_str;
+                                }
+                            }
+
+                        }
+                        if (selectedComponent.Content.Master.Type == PartType.Rigid)
+                        {
+                            Nop++;
+                            IDesignFace selectedobject_converted = selectedobject as IDesignFace;
+                            // Needs a planar face; other surfaces or a non-face selection throw
+                            // here.
+                            Plane large_surface = (selectedobject_converted.Shape as IHasTrimmedSurface).GetGeometry<Plane>();
+                            Frame surface_frame = large_surface.Frame;
+
+                            Window.ActiveWindow.SetProjection(surface_frame, 0.1);
+                            Window.ActiveWindow.ZoomExtents();
+
+                            Matrix view_projection = Window.ActiveWindow.Projection;
+                            Matrix Isometric_projection = ViewProjection.Isometric;
+                            DrawingView section_view_1 = DrawingView.CreateGeneralView(sheet, selectedComponent.Content.Master, Isometric_projection, Drawingspace_center_1);
+                            IDictionary<string, string> allowed_texts = section_view_1.TextAttributes;
+                            Matrix need_right = view_projection.Rotation;
+                            section_view_1.Projection = need_right;
+                            bbox_scale_management = section_view_1.Extent;
+                            while (bbox_scale_management.RangeU.Span > 0.06 || bbox_scale_management.RangeV.Span > 0.06)
+                            {
+                                FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
+                                DrawingViewScale different_scale = new_scale;
+                                section_view_1.ViewScale = different_scale;
+                                bbox_scale_management = section_view_1.Extent;
+                                scale_size *=2;
+                            }
+
+                            string distinct_quantity_str = "";
+                            if (selectedComponent.Content.Master.CustomProperties.ContainsKey("Qty"))
+                            {
+                                distinct_quantity_str = selectedComponent.Content.Master.CustomProperties["Qty"].Value.ToString();
+                            }
+                            
+                            if (ci.ThreeLetterWindowsLanguageName == "FRA")
+                            {
+                                datadisplay = "Nom: " + selectedComponent.Content.Master.Name.ToString() + "\r\n"
+                                                            + "Quantité: " + distinct_quantity_str;
+                            }
+                        }
+
+                        //Adding note at right location
+                        PointUV anchor_note_up = PointUV.Create(Drawingspace_center_1.U, Drawingspace_center_1.V - (bbox_scale_management.RangeV.Span)/2 - 0.01);
+                        Note draw_height = Note.Create(sheet, anchor_note_up, LocationPoint.TopCenter, 0.004, datadisplay);
+                        draw_height.SetColor(sheet, Color.Red);
+
+                        // Steps right by the view width plus 0.05 on the same row; nothing wraps,
+                        // so many parts run off the sheet.
+                        Drawingspace_center_1 = PointUV.Create(Drawingspace_center_1.U + bbox_scale_management.RangeU.Span + 0.05, Drawingspace_center_1.V);
+
+                        window.SetProjection(ViewProjection.Isometric, true, false);
+
+                    }                    
+
+                }
+            }
+
+            bool enabled = true;
+            if(enabled == true)
+            {
+                // Open Drawings
+                ICollection<DrawingSheet> drawing_list_3 = doc.DrawingSheets;
+                // Opens a window for every sheet in the document, not only the new one, and makes
+                // datum planes of their views visible.
+                foreach (DrawingSheet drawdw in drawing_list_3)
+                {
+                    Window.Create(drawdw);                    
+
+                    ICollection<DrawingView> views = drawdw.Views;
+                    foreach (DrawingView view in views)
+                    {
+                        ICollection<DatumPlane> datum_planes = view.Content.Master.DatumPlanes;
+                        foreach (DatumPlane datum in datum_planes)
+                        {
+                            // Each new window becomes active, so the cast takes the sheet just
+                            // opened.
+                            DrawingSheet ds = (DrawingSheet)Window.ActiveWindow.Scene;
+                            datum.SetVisibility(ds, true);
+
+                            ICollection<Note> notes_to_remove = datum.Notes;
+                        }
+                    }
+
+                }
+
+            }
+            var windows_view = Window.GetWindows(doc);
+            List<Window> input = new List<Window>();
+            foreach (var window_v in windows_view)
+            {
+                input.Add(window_v);
+            }
+            // Activates the second window returned by GetWindows, which throws if the document has
+            // fewer than two windows.
+            Window.ActiveWindow = input[1];
+        }
+
+        private static bool IsVisible(IHasVisibility obj, Window window)
+        {
+            IAppearanceContext context = window.Scene as IAppearanceContext;
+            return obj.IsVisible(context);
+        }
+
+   
+
+        static ICollection<IDesignFace> SelectedFace
+        {
+            get
+            {
+                
+                Window window = Window.ActiveWindow;
+                if (window != null)
+                    return window.ActiveContext.GetSelection<IDesignFace> ();
+                else
+                    return new IDesignFace[0];
+            }
+        }
+
+        static ICollection<IComponent> SelectedComponent
+        {
+            get
+            {
+                Window window = Window.ActiveWindow;
+                if (window != null)
+                    return window.ActiveContext.GetSelection<IComponent>();
+                else
+                    return new IComponent[0];
+            }
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using OblaLio.Api.V241.Examples.Properties;
+using OblaLio.Api.V241;
+using OblaLio.Api.V241.Extensibility;
+using OblaLio.Api.V241.Geometry;
+using System.Collections;
+using Cryptlex;
+using Application = OblaLio.Api.V241.Application;
+using Color = System.Drawing.Color;
+using LineStyle = OblaLio.Api.V241.LineStyle;
+using Process = System.Diagnostics.Process;
+using Rectangle = System.Drawing.Rectangle;
+
+namespace OblaLio.Api.V241.Examples
+{
+    /// <summary>
+    /// Command that renames sheets after the master of their first view, in the open document and
+    /// in each component's document.
+    /// </summary>
+    class RenameDrawingSheet_oldCapsule : CommandCapsule
+    {
+        public const string CommandName = "Drawing_v25r1.RenameDrawingSheet_old";
+
+        public RenameDrawingSheet_oldCapsule()
+            : base(CommandName, Resources.RenameDrawingSheetText, Resources.CreateNotes,
+                Resources.RenameDrawingSheetHint)
+        {
+        }
+
+        protected override void OnInitialize(Command command)
+        {
+            command.IsEnabled = false;
+        }
+
+        protected override void OnUpdate(Command command)
+        {
+            Window window = Window.ActiveWindow;
+            command.IsEnabled = false;
+            try
+            {
+                LexActivator.SetProductData("YOUR_PRODUCT_DATA");
+                LexActivator.SetProductId("YOUR_PRODUCT_ID", LexActivator.PermissionFlags.LA_USER);
+                int genuineLic = LexActivator.IsLicenseGenuine();
+                int genuineTrial = LexActivator.IsTrialGenuine();
+                if (genuineLic == LexActivator.LA_OK | genuineTrial == LexActivator.LA_OK)
+                {
+                    command.IsEnabled = (window != null);
+                }
+
+                if (genuineLic == LexActivator.LA_EXPIRED)
+                {
+                    command.IsEnabled = false;
+                }
+
+            }
+            catch (LexActivatorException e)
+            {
+            }
+        }
+
+        protected override void OnExecute(Command command, ExecutionContext context, Rectangle buttonRect)
+        {
+
+            Window window = Window.ActiveWindow;
+            Document document = window.Document;
+            window.InteractionMode = InteractionMode.Solid;
+            Part savePart = document.MainPart;
+
+            var existingSheets = document.DrawingSheets;
+            List<Part> wrong_names = new List<Part>();
+            ICollection<IComponent> compos;
+            
+            foreach (DrawingSheet eSheets in existingSheets)
+            {
+
+                var existingViews = eSheets.Views;
+                // Sheets without views keep their current name.
+                if (existingViews.Count == 0)
+                {
+                    continue;
+                }
+                // Only the first view decides the name.
+                var main_name = existingViews.ToArray()[0].Content.Master;
+                if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(true))
+                {
+                    eSheets.Name = main_name.DisplayName;
+                }
+                if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(false))
+                {
+                    eSheets.Name = main_name.Name;
+                }
+
+            }
+            compos = savePart.GetDescendants<IComponent>();
+            foreach (IComponent compo in compos)
+            {
+                Document doc_compo = compo.Content.Master.Document;
+                existingSheets = doc_compo.DrawingSheets;
+                foreach (DrawingSheet eSheets in existingSheets)
+                {
+                    var existingViews = eSheets.Views;
+                    if (existingViews.Count > 0)
+                    {
+                        var main_name = existingViews.ToArray()[0].Content.Master;
+                        if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(true))
+                        {
+                            // Names containing ? " / or | are not applied and are collected for a
+                            // report. In this branch each one is also shown immediately.
+                            if (main_name.DisplayName.Contains("?") | main_name.DisplayName.Contains("\"") | main_name.DisplayName.Contains("/") | main_name.DisplayName.Contains("|"))
+                            {
+                                MessageBox.Show(main_name.DisplayName);
+                                wrong_names.Add(main_name);
+                                continue;
+                            }
+                            eSheets.Name = main_name.DisplayName;
+
+                        }
+                        if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(false))
+                        {
+
+                            if (main_name.Name.Contains("?") | main_name.Name.Contains("\"") | main_name.Name.Contains("/") | main_name.Name.Contains("|"))
+                            {
+                                wrong_names.Add(main_name);
+                                continue;
+                            }
+                            eSheets.Name = main_name.Name;
+                        }
+                    }
+                }
+
+            }
+            // Lists the master Name of every skipped part, even when display names were being
+            // used.
+            if (wrong_names.Count != 0) 
+            {
+
+                StringBuilder sb = new StringBuilder();
+                MessageBox.Show("test");
+
+                foreach (var wrongname in wrong_names)
+                {
+                    sb.AppendFormat("{0}\n", wrongname.Name);
+                }
+ 
+                MessageBox.Show(Application.MainWindow, sb.ToString(), "Caractères spéciaux");
+            }
+
+        }
+    }
+}
