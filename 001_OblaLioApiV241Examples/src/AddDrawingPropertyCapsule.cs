@@ -50,7 +50,7 @@ namespace OblaLio.Api.V241.Examples
 
 
                 // Either a genuine license or a genuine trial is enough to enable the command.
-                if (isGenuine == cl.LexActivator.LA_OK || isTrialGen == cl.LexActivator.LA_OK)
+                if (isGenuine == cl.LexStatusCodes.LA_OK || isTrialGen == cl.LexStatusCodes.LA_OK)
                 {
                     command.IsEnabled = true;
 

@@ -142,7 +142,7 @@ namespace OblaLio.Api.V241.Examples
                         startPos = PointUV.Create(startPos.U + lastBox.RangeU.Span + 0.050, startPos.V);
                         // Only parts typed as sheet metal get flat views; any other part receives
                         // just the isometric view.
-                        if (partselect.Content.Master.Type == PartType.Sheet)
+                        if (partselect.Content.Master.Type == PartType.SheetMetal)
                         {
                             List<IPart> partsheets = new List<IPart>();
                             // je verifie que ce sont des sous parts Sheets sinon je fais rien
@@ -150,7 +150,7 @@ namespace OblaLio.Api.V241.Examples
                             // si nb item > 0 sinon passe
                             foreach (IPart item2 in descendantssheetmetal)
                             {
-                                if (item2.Master.Type == PartType.Sheet)
+                                if (item2.Master.Type == PartType.Unfolded)
                                 {
                                     partsheets.Add(item2);
                                 }

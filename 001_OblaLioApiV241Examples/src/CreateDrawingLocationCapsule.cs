@@ -141,13 +141,13 @@ namespace OblaLio.Api.V241.Examples
                             pos = Geo.PointUV.Create(pos.U + boundingPosBack.RangeU.Span + 0.05, pos.V);
                             // Only sheet-metal parts get flat-pattern views and notes; other parts
                             // stop at the thumbnail.
-                            if (comDef.Content.Master.Type == PartType.Sheet)
+                            if (comDef.Content.Master.Type == PartType.SheetMetal)
                             {
                                 List<IPart> listPartDepliee = new List<IPart>();
                                 ICollection<IPart> descendants = comDef.Content.Master.GetDescendants<IPart>();
                                 foreach (IPart part in descendants)
                                 {
-                                    if (part.Master.Type == PartType.Sheet)
+                                    if (part.Master.Type == PartType.Unfolded)
                                     {
                                         MessageBox.Show("déplié");
                                         listPartDepliee.Add(part);

@@ -88,7 +88,7 @@ namespace OblaLio.Api.V241.Examples
 
             //**************************************************************Creation drawing ******************************************************************************
 
-            if ((myPart.DisplayName != CPW.Master.Name) && CPW.Type == PartType.Sheet)
+            if ((myPart.DisplayName != CPW.Master.Name) && CPW.Type == PartType.SheetMetal)
             {
 
                 // The sheet is A3 landscape, 420 by 297 mm, given in metres.
@@ -133,7 +133,7 @@ namespace OblaLio.Api.V241.Examples
                 {
                     // A part whose master is of Sheet type is already a flat pattern, so it is
                     // listed directly and no unfold is done for it.
-                    if (IParts.Master.Type == PartType.Sheet)
+                    if (IParts.Master.Type == PartType.Unfolded)
                     {
                         MessageBox.Show("déplié");
                         listIParts_unfold.Add(IParts);
@@ -494,7 +494,7 @@ namespace OblaLio.Api.V241.Examples
                 var ChildCPW = CPW.GetDescendants<IPart>();
                 foreach (var IParts in ChildCPW)//Affiche que les parts pliés
                 {
-                    if (IParts.Master.Type == PartType.Sheet)
+                    if (IParts.Master.Type == PartType.Unfolded)
 
                         listIParts_unfold.Add(IParts);
 
@@ -773,7 +773,7 @@ namespace OblaLio.Api.V241.Examples
 
             // A single part has no descendants to walk, so its own master is opened and drawn
             // directly. Its last datum plane must carry two "Dimension" notes.
-            if (CPW.Type == PartType.Part)
+            if (CPW.Type == PartType.Standard)
             {
                 double SheetSize_X = 0.42;
                 double SheetSize_Y = 0.297;

@@ -47,12 +47,12 @@ namespace OblaLio.Api.V241.Examples
                 LexActivator.SetProductId("YOUR_PRODUCT_ID", LexActivator.PermissionFlags.LA_USER);
                 int genuineLic = LexActivator.IsLicenseGenuine();
                 int genuineTrial = LexActivator.IsTrialGenuine();
-                if (genuineLic == LexActivator.LA_OK | genuineTrial == LexActivator.LA_OK)
+                if (genuineLic == LexStatusCodes.LA_OK | genuineTrial == LexStatusCodes.LA_OK)
                 {
                     command.IsEnabled = (window != null);
                 }
 
-                if (genuineLic == LexActivator.LA_EXPIRED)
+                if (genuineLic == LexStatusCodes.LA_EXPIRED)
                 {
                     command.IsEnabled = false;
                 }

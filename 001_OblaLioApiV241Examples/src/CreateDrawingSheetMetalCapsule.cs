@@ -497,7 +497,7 @@ namespace OblaLio.Api.V241.Examples
                     }
                     
                     // Creation FEUILLE SI PART
-                    if (component.Content.Master.Type == PartType.Part)
+                    if (component.Content.Master.Type == PartType.Standard)
                     {
                         Command.Execute("NewDrawingSheet");
                     }

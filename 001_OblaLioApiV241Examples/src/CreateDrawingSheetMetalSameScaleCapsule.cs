@@ -154,7 +154,7 @@ namespace OblaLio.Api.V241.Examples
                           {
                               foreach (IPart part2 in allPart)
                               {
-                                  if (part2.Master.Type == PartType.Design)
+                                  if (part2.Master.Type == PartType.Unfolded)
                                   {
                                       partList.Add(part2);
                                   }
@@ -379,8 +379,8 @@ namespace OblaLio.Api.V241.Examples
                           {
                               templateList.Add(comp.Master.Template);
                           }
-                          // Plain design parts are skipped and get no sheet.
-                          if (comp.Content.Master.Type == PartType.Design)
+                          // Flat-pattern parts are skipped and get no sheet.
+                          if (comp.Content.Master.Type == PartType.Unfolded)
                           {
                               continue;
                           }
@@ -394,7 +394,7 @@ namespace OblaLio.Api.V241.Examples
                               ICollection<IPart> allPart = ((DocObject)comp.Content.Master).GetDescendants<IPart>();
                               foreach (IPart part in allPart)
                               {
-                                  if (part.Master.Type == PartType.Design)
+                                  if (part.Master.Type == PartType.Unfolded)
                                   {
                                       partList.Add(part);
                                   }
@@ -517,7 +517,7 @@ namespace OblaLio.Api.V241.Examples
                               layerFoldUp.SetVisible(sheet, true);
                           }
                           // A component whose content is a drawing gets a new, empty sheet.
-                          if (comp.Content.Master.Type == PartType.Drawing) // If Drawing We Add New Sheet
+                          if (comp.Content.Master.Type == PartType.Standard) // If Drawing We Add New Sheet
                           {
                               Command.Execute("NewDrawingSheet");
                           }
@@ -543,7 +543,7 @@ namespace OblaLio.Api.V241.Examples
                   {
                       // When the main part is a plain design part with no components, nothing is
                       // drawn.
-                      if (mainPart.Type == PartType.Design)
+                      if (mainPart.Type == PartType.Unfolded)
                       {
                           return;
                       }
@@ -557,7 +557,7 @@ namespace OblaLio.Api.V241.Examples
                           ICollection<IPart> allPart = ((DocObject)mainPart).GetDescendants<IPart>();
                           foreach (IPart part in allPart)
                           {
-                              if (part.Master.Type == PartType.Design)
+                              if (part.Master.Type == PartType.Unfolded)
                               {
                                   partList.Add(part);
                               }
@@ -665,7 +665,7 @@ namespace OblaLio.Api.V241.Examples
                           layerFoldDown.SetVisible(sheet, true);
                           layerFoldUp.SetVisible(sheet, true);
                       }
-                      if (mainPart.Type == PartType.Drawing) // If Drawing We Add New Sheet
+                      if (mainPart.Type == PartType.Standard) // If Drawing We Add New Sheet
                       {
                           Command.Execute("NewDrawingSheet");
                       }

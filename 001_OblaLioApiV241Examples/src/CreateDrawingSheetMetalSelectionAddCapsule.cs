@@ -127,7 +127,7 @@ namespace OblaLio.Api.V241.Examples
 
                         BoxUV bbox_scale_management = BoxUV.Empty;
                         
-                        if (selectedComponent.Content.Master.Type == PartType.Sheetmetal)
+                        if (selectedComponent.Content.Master.Type == PartType.SheetMetal)
                         {
                             List <IPart> considered_rigid_part = new List<IPart>();
                             ICollection<IPart> descendant_list = selectedComponent.Content.Master.GetDescendants<IPart>();
@@ -136,7 +136,7 @@ namespace OblaLio.Api.V241.Examples
                             // was set last.
                             foreach (IPart part_to_unfold in descendant_list)
                             {
-                                if (part_to_unfold.Master.Type == PartType.Sheetmetal)
+                                if (part_to_unfold.Master.Type == PartType.Unfolded)
                                 {
                                     considered_rigid_part.Add(part_to_unfold);
                                 }
@@ -204,7 +204,7 @@ namespace OblaLio.Api.V241.Examples
                         }
                         // Rigid parts use the selected face's own plane; a non-planar face or a
                         // selected component makes this line throw.
-                        if (selectedComponent.Content.Master.Type == PartType.Rigid)
+                        if (selectedComponent.Content.Master.Type == PartType.Standard)
                         {
                             Nop++;
                             IDesignFace selectedobject_converted = selectedobject as IDesignFace;

@@ -123,14 +123,14 @@ namespace OblaLio.Api.V241.Examples
                         int scale_size = 1;
                         BoxUV bbox_scale_management = BoxUV.Empty;
                         
-                        if (selectedComponent.Content.Master.Type == PartType.Sheetmetal)
+                        if (selectedComponent.Content.Master.Type == PartType.SheetMetal)
                         {
                             Nop++;
                             List <IPart> considered_rigid_part = new List<IPart>();
                             ICollection<IPart> descendant_list = selectedComponent.Content.Master.GetDescendants<IPart>();
                             foreach (IPart part_to_unfold in descendant_list)
                             {
-                                if (part_to_unfold.Master.Type == PartType.Sheetmetal)
+                                if (part_to_unfold.Master.Type == PartType.Unfolded)
                                 {
                                     considered_rigid_part.Add(part_to_unfold);
                                 }
@@ -192,7 +192,7 @@ namespace OblaLio.Api.V241.Examples
                             }
 
                         }
-                        if (selectedComponent.Content.Master.Type == PartType.Rigid)
+                        if (selectedComponent.Content.Master.Type == PartType.Standard)
                         {
                             Nop++;
                             IDesignFace selectedobject_converted = selectedobject as IDesignFace;

@@ -53,13 +53,13 @@ namespace OblaLio.Api.V241.Examples
                 int genuineTrial = LexActivator.IsTrialGenuine();
                 // The non-short-circuit | evaluates both comparisons, but both values are already
                 // computed, so this only combines the two results.
-                if (genuineLic == LexActivator.LA_OK | genuineTrial == LexActivator.LA_OK)
+                if (genuineLic == LexStatusCodes.LA_OK | genuineTrial == LexStatusCodes.LA_OK)
                 {
                     command.IsEnabled = (window != null);
                 }
 
                 // An expired licence disables the command even when the trial check passed.
-                if (genuineLic == LexActivator.LA_EXPIRED)
+                if (genuineLic == LexStatusCodes.LA_EXPIRED)
                 {
                     command.IsEnabled = false;
                 }

@@ -316,7 +316,7 @@ namespace OblaLio.Api.V241.Examples
                                 DXFAbsPath = DirectoryFilesPath + "/" + dr.Name + "_" + Count.ToString() + ".dxf";
                             }
 
-                            Window.ActiveWindow.Export(WindowExportFormat.Dxf, DXFAbsPath);
+                            Window.ActiveWindow.Export(WindowExportFormat.DXF, DXFAbsPath);
                             Window.ActiveWindow.Close();
                             DXFnb = DXFnb + 1;
                         }
@@ -371,7 +371,7 @@ namespace OblaLio.Api.V241.Examples
                             Window.Create(dr);
                             string DXFnamefile = "";
                             string DXFAbsPath = DirectoryFilesPath + "/" + dr.Name + ".dxf";
-                            Window.ActiveWindow.Export(WindowExportFormat.Dxf, DXFAbsPath);
+                            Window.ActiveWindow.Export(WindowExportFormat.DXF, DXFAbsPath);
                             Window.ActiveWindow.Close();
                             DXFnb = DXFnb + 1;
                         }
