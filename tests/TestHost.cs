@@ -78,7 +78,7 @@ namespace OblaLio.Tests
                 Shown.Add(form.Text + "|" + text.GetValue(form));
                 List<Button> buttons = form.Controls.OfType<Button>().ToList();
                 DialogResult answer = answers.Count > 0 ? answers.Dequeue() : DialogResult.None;
-                Button button = buttons.FirstOrDefault(b => b.DialogResult == answer)
+                Button button = buttons.FirstOrDefault(b => b.Text == answer.ToString())
                     ?? buttons.FirstOrDefault(b => b.DialogResult == DialogResult.Yes || b.DialogResult == DialogResult.OK)
                     ?? buttons.First();
                 button.PerformClick();
