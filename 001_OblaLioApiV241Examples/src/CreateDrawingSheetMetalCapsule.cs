@@ -156,6 +156,7 @@ namespace OblaLio.Api.V241.Examples
                         {
                             enveloppeRecu = view.Extent;
                             positionVueDepliee = view.Extent.Center;
+                            break;
                         }
 
                         // position de la vue depliee (elle sera positionnée à coté de la vue général du corps)
@@ -424,6 +425,7 @@ namespace OblaLio.Api.V241.Examples
                         {
                             enveloppeRecu = view.Extent;
                             positionVueDepliee = view.Extent.Center;
+                            break;
                         }
 
                         // position de la vue depliee (elle sera positionnée à coté de la vue général du corps)

@@ -128,7 +128,7 @@ namespace OblaLio.Api.V241
             Window.Create(sheet);
         }
 
-        /// <summary>Copies the notes of the selected annotation parents onto the active sheet, beside the views of their part.</summary>
+        /// <summary>Copies the notes of the selected annotation parents onto the active sheet, beside the view of their part (none without one).</summary>
         internal static void ShowDimension()
         {
             Window window = Window.ActiveWindow;
@@ -137,11 +137,12 @@ namespace OblaLio.Api.V241
             {
                 Part part = owner.GetAncestor<Part>();
                 DrawingView view = sheet.Views.FirstOrDefault(v => v.Part == part);
+                if (view == null)
+                    continue;
                 foreach (INote note in owner.Notes)
                 {
                     Note dimension = note.Master.Copy();
-                    if (view != null)
-                        dimension.Position = PointUV.Create(view.Position.U + note.Master.Position.U * view.EffectiveScale, view.Position.V + note.Master.Position.V * view.EffectiveScale);
+                    dimension.Position = PointUV.Create(view.Position.U + note.Master.Position.U * view.EffectiveScale, view.Position.V + note.Master.Position.V * view.EffectiveScale);
                     sheet.Add(dimension);
                 }
             }
