@@ -26,6 +26,7 @@ namespace OblaLio.Api.V241.Examples
 
         protected override void OnUpdate(Command command)
         {
+            Window window = Window.ActiveWindow;
             // Disabled by default; a genuine licence or trial and an active drawing sheet turn it on.
             command.IsEnabled = false;
             try
@@ -37,7 +38,7 @@ namespace OblaLio.Api.V241.Examples
                 int isTrialGenuine = LexActivator.IsTrialGenuine();
                 if (isLicenseGenuine == LexStatusCodes.LA_OK || isTrialGenuine == LexStatusCodes.LA_OK)
                 {
-                    command.IsEnabled = Window.ActiveWindow?.Scene is DrawingSheet;
+                    command.IsEnabled = (window != null && window.Scene is DrawingSheet);
                 }
                 if (isLicenseGenuine == LexStatusCodes.LA_EXPIRED)
                 {
@@ -54,11 +55,7 @@ namespace OblaLio.Api.V241.Examples
         protected override void OnExecute(Command command, ExecutionContext context, Rectangle buttonRect)
         {
             Window window = Window.ActiveWindow;
-            DrawingSheet sheet = window.Scene as DrawingSheet;
-            if (sheet == null)
-            {
-                return;
-            }
+            DrawingSheet sheet = (DrawingSheet)window.Scene;
 
             // Same output folder rules as the DXF export.
             string docPath = window.Document.Path;

@@ -147,7 +147,7 @@ namespace OblaLio.Api.V241.Examples.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("20")]
         public string textBoxWarningNumberSheet {
             get {
                 return ((string)(this["textBoxWarningNumberSheet"]));
