@@ -229,8 +229,8 @@ namespace OblaLio.Api.V241.Examples
                                             Geo.Matrix projectionActive = Window.ActiveWindow.Projection;
                                             Geo.Matrix ISO = ViewProjection.Isometric;
                                             DrawingViewScale viewScaleDef = null;
-                                            pos = Geo.PointUV.Create(position_X_vue, position_Y_vue);
-                                            DrawingView dwv1_2 = DrawingView.CreateGeneralView(drawingSheet, partt.Master, ISO, pos);
+                                            Geo.PointUV posVue = Geo.PointUV.Create(position_X_vue, position_Y_vue);
+                                            DrawingView dwv1_2 = DrawingView.CreateGeneralView(drawingSheet, partt.Master, ISO, posVue);
                                             Geo.Matrix refPos = projectionActive.Rotation;
                                             dwv1_2.Projection = refPos;
                                             boundingPosBack = dwv1_2.Extent;
@@ -270,7 +270,7 @@ namespace OblaLio.Api.V241.Examples
                                                 nom = "Rep: " + (cpt_n).ToString() +
                                                 "\r\n" + nom_back + "\r\n" + ep_back + "\r\n" + qty_back;
                                             }
-                                            Geo.PointUV pos_note = Geo.PointUV.Create(0.05, pos.V);
+                                            Geo.PointUV pos_note = Geo.PointUV.Create(0.05, posVue.V);
                                             Note note = Note.Create(drawingSheet, pos_note, 0, 0.004, nom);
                                             winAct.Close();
 
@@ -299,8 +299,8 @@ namespace OblaLio.Api.V241.Examples
                                         winActive.ZoomExtents();
                                         Geo.Matrix projectionActive = Window.ActiveWindow.Projection;
                                         Geo.Matrix ISO = ViewProjection.Isometric;
-                                        pos = Geo.PointUV.Create(position_X_vue, position_Y_vue);
-                                        DrawingView dwv1_2 = DrawingView.CreateGeneralView(drawingSheet, part.Master, ISO, pos);
+                                        Geo.PointUV posVue = Geo.PointUV.Create(position_X_vue, position_Y_vue);
+                                        DrawingView dwv1_2 = DrawingView.CreateGeneralView(drawingSheet, part.Master, ISO, posVue);
                                         Geo.Matrix refPos = projectionActive.Rotation;
                                         dwv1_2.Projection = refPos;
                                         // Existing flat patterns use a fixed 0.5 scale and no
@@ -319,7 +319,7 @@ namespace OblaLio.Api.V241.Examples
 
                                             txt = (nom + "\r\n" + ep);
                                         }
-                                        Geo.PointUV pos_letxt = Geo.PointUV.Create(pos.U, pos.V);
+                                        Geo.PointUV pos_letxt = Geo.PointUV.Create(posVue.U, posVue.V);
                                         Note note = Note.Create(drawingSheet, pos_letxt, 0, 0.003, txt);
                                         var ann = b.Master.Notes;
                                         var appearanceContext2 = window.Scene as IAppearanceContext;

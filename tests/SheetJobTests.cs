@@ -1,0 +1,198 @@
+// Tests of the jobs that make drawing sheets from a template (issue 8): each runs its command by
+// name on a document and a template written for it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using OblaLio.Api.V241;
+using Xunit;
+using Settings = OblaLio.Api.V241.Examples.Properties.Settings;
+
+namespace OblaLio.Tests
+{
+    public class SheetJobTests
+    {
+        const string Template = "<document><part name='T'/><sheet name='F' width='0.42' height='0.297' format='A3 landscape'>"
+            + "<titleNote u='0.3' v='0.03' text='Title'/><note u='0.02' v='0.28' text='Tolerances'/></sheet></document>";
+        const string Bracket = "<part name='Bracket' type='SheetMetal' thickness='0.002'><property name='Qty' value='2'/><body name='Plate' size='0.62 0.31 0.002'/></part>";
+        const string Block = "<part name='Block'><body name='B' size='0.1 0.05 0.04'/><body name='C' origin='0.1 0 0' size='0.02 0.05 0.04'/></part>";
+
+        /// <summary>An assembly of two brackets and a block, with the given sheets, and the template set in the options.</summary>
+        static Document Assembly(string sheets = "")
+        {
+            return Open("<document><part name='Assembly'><component part='Bracket'/><component part='Bracket'/><component part='Block'/></part>"
+                + Bracket + Block + sheets + "</document>");
+        }
+
+        static Document Open(string xml)
+        {
+            Document document = TestHost.Open("doc.xml", xml, "template.xml", Template);
+            Settings.Default.txt_drawing_template = Path.Combine(Path.GetDirectoryName(document.Path), "template.xml");
+            return document;
+        }
+
+        static Part PartOf(Document d, string name)
+        {
+            return d.Parts.Single(p => p.Name == name);
+        }
+
+        /// <summary>The largest face of the part seen through its first occurrence in the main part.</summary>
+        static IDesignFace Face(Document d, string part)
+        {
+            return d.MainPart.GetDescendants<IDesignFace>().Where(f => f is DesignFaceGeneral && f.Master.GetAncestor<Part>().Name == part).OrderByDescending(f => f.Area).First();
+        }
+
+        static void Select(params IDocObject[] objects)
+        {
+            Window.ActiveWindow.ActiveContext.Selection = objects.ToList();
+        }
+
+        static void AssertAt(double u, double v, DrawingView view)
+        {
+            Assert.Equal(u, view.Position.U, 6);
+            Assert.Equal(v, view.Position.V, 6);
+        }
+
+        static void AssertFits(DrawingView view, double scale)
+        {
+            Assert.Equal(scale, view.ViewScale.Scale, 9);
+            Assert.True(view.Extent.RangeU.Span <= 0.06 && view.Extent.RangeV.Span <= 0.06);
+            Assert.True(view.Extent.RangeU.Span > 0.03 || view.Extent.RangeV.Span > 0.03);
+        }
+
+        static void AssertFormat(DrawingSheet sheet, params string[] notes)
+        {
+            Assert.Equal(0.42, sheet.Width, 9);
+            Assert.Equal(0.297, sheet.Height, 9);
+            Assert.Equal("A3 landscape", sheet.Format);
+            Assert.Equal(notes, sheet.GetChildren<Note>().Select(n => n.Text));
+        }
+
+        /// <summary>The flat view made from the window turned to the flat pattern's plane.</summary>
+        static void AssertFlat(DrawingView view, Part folded)
+        {
+            Assert.Same(folded, view.Content.Master.FlatPattern.FoldedPart);
+            Assert.Equal(PartType.Unfolded, view.Content.Type);
+            Assert.Equal(0.31 * view.ViewScale.Scale, view.Extent.RangeU.Span, 9);
+            Assert.Equal(0.62 * view.ViewScale.Scale, view.Extent.RangeV.Span, 9);
+        }
+
+        const string BracketNote = "Nom: Bracket\r\nEpaisseur: 2\r\nQuantité: 2";
+
+        /// <summary>While alive, the installed and current cultures are French.</summary>
+        sealed class French : IDisposable
+        {
+            static readonly FieldInfo installed = typeof(CultureInfo).GetField("default_current_culture", BindingFlags.Static | BindingFlags.NonPublic);
+            readonly object oldInstalled = installed.GetValue(null);
+            readonly CultureInfo oldCurrent = Thread.CurrentThread.CurrentCulture;
+
+            internal French()
+            {
+                installed.SetValue(null, new CultureInfo("fr-FR"));
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+            }
+
+            public void Dispose()
+            {
+                installed.SetValue(null, oldInstalled);
+                Thread.CurrentThread.CurrentCulture = oldCurrent;
+            }
+        }
+
+        [Fact]
+        public void CreateDrawingTestMakesTemplateSheetWithHalfScaleIsometricView()
+        {
+            Document d = Assembly();
+            Command.Execute("Drawing_v25r1.CreateDrawingTest");
+            DrawingSheet sheet = d.DrawingSheets.Single();
+            AssertFormat(sheet);
+            Assert.Equal(new[] { "Title" }, sheet.titleBlock.Select(n => n.Text));
+            DrawingView view = sheet.Views.Single();
+            Assert.Same(d.MainPart, view.Content);
+            Assert.Equal(0.5, view.ViewScale.Scale);
+            AssertAt(0.32, 0.197, view);
+        }
+
+        [Fact]
+        public void CreateDrawingPartUnfoldsTheActivePartAndScalesItsFlatViewByItsLength()
+        {
+            Document d = Open("<document>" + Bracket + "</document>");
+            Part bracket = d.MainPart;
+            using (var dialogs = new Dialogs())
+            using (new French())
+            {
+                Command.Execute("Drawing_v25r1.CreateDrawingPart");
+                Assert.Empty(dialogs.Shown);
+            }
+            DrawingSheet sheet = d.DrawingSheets.Single();
+            AssertFormat(sheet, "Tolerances", "Rep: 1\r\n" + BracketNote);
+            Assert.Equal(new[] { "Title" }, sheet.titleBlock.Select(n => n.Text));
+            DrawingView[] views = sheet.Views.ToArray();
+            Assert.Same(bracket, views[0].Content);
+            AssertAt(0.32, 0.197, views[0]);
+            AssertFlat(views[1], bracket);
+            AssertAt(0.21, 0.1485, views[1]);
+            Assert.Equal(new[] { 0.5, 0.5 }, views.Select(v => v.ViewScale.Scale));
+            Note note = sheet.GetChildren<Note>().Last();
+            Assert.Equal(0.05, note.Position.U, 9);
+            Assert.Equal(new[] { bracket, (object)sheet }, Window.AllWindows.Select(w => w.Scene));
+            Assert.Same(sheet, Window.ActiveWindow.Scene);
+        }
+
+        [Fact]
+        public void CreateDrawingLocationPutsThumbnailsOnTheTopRowAndFlatViewsWithNotes()
+        {
+            Document d = Assembly();
+            Settings.Default.txt_drawing_template = "";
+            Settings.Default.checkBoxOpenSheet = true;
+            Part bracket = PartOf(d, "Bracket"), block = PartOf(d, "Block");
+            Component[] components = d.MainPart.Components.ToArray();
+            Select(Face(d, "Bracket"), components[1], components[2]);
+            using (var dialogs = new Dialogs())
+            using (new French())
+            {
+                Command.Execute("Drawing_v25r1.CreateDrawingLocation");
+                Assert.Equal("|Renseigner un format dans les options", dialogs.All);
+                Assert.Empty(d.DrawingSheets);
+                Settings.Default.txt_drawing_template = Path.Combine(Path.GetDirectoryName(d.Path), "template.xml");
+                Command.Execute("Drawing_v25r1.CreateDrawingLocation");
+                Assert.Single(dialogs.Shown);
+            }
+            DrawingSheet sheet = d.DrawingSheets.Single();
+            AssertFormat(sheet, "Tolerances", "Rep: 1\r\n" + BracketNote);
+            DrawingView[] views = sheet.Views.ToArray();
+            Assert.Equal(new[] { bracket, bracket.Components.Single().Template, block }, views.Select(v => v.Content));
+            AssertAt(0.05, 0.277, views[0]);
+            AssertFits(views[0], views[0].ViewScale.Scale);
+            AssertFlat(views[1], bracket);
+            AssertAt(0.1, 0, views[1]);
+            Assert.Equal(views[0].ViewScale.Scale / 2, views[1].ViewScale.Scale, 9);
+            AssertAt(0.1 + views[0].Extent.RangeU.Span, 0.277, views[2]);
+            AssertFits(views[2], views[2].ViewScale.Scale);
+            Assert.Equal(0.05, sheet.GetChildren<Note>().Last().Position.U, 9);
+            Assert.Same(sheet, Window.ActiveWindow.Scene);
+            Assert.Equal(2, Window.AllWindows.Count);
+
+            // Again: the flat pattern exists now, so it is drawn at 0.5 with name and thickness.
+            Window.ActiveWindow = Window.AllWindows.First();
+            Select(Face(d, "Bracket"), components[2]);
+            using (var dialogs = new Dialogs())
+            using (new French())
+            {
+                Command.Execute("Drawing_v25r1.CreateDrawingLocation");
+                Assert.Equal("|déplié", dialogs.All);
+            }
+            sheet = d.DrawingSheets.Last();
+            AssertFormat(sheet, "Tolerances", "Nom: Bracket\r\nEpaisseur: 2");
+            views = sheet.Views.ToArray();
+            AssertFlat(views[1], bracket);
+            Assert.Equal(0.5, views[1].ViewScale.Scale);
+            AssertAt(0.1, 0, views[1]);
+            AssertAt(0.1 + views[0].Extent.RangeU.Span, 0.277, views[2]);
+        }
+    }
+}
