@@ -19,7 +19,8 @@ namespace OblaLio.Tests
         const string Template = "<document><part name='T'/><sheet name='F' width='0.42' height='0.297' format='A3 landscape'>"
             + "<titleNote u='0.3' v='0.03' text='Title'/><note u='0.02' v='0.28' text='Tolerances'/></sheet></document>";
         const string Bracket = "<part name='Bracket' type='SheetMetal' thickness='0.002'><property name='Qty' value='2'/><body name='Plate' size='0.62 0.31 0.002'/></part>";
-        const string Block = "<part name='Block'><body name='B' size='0.1 0.05 0.04'/><body name='C' origin='0.1 0 0' size='0.02 0.05 0.04'/></part>";
+        const string Block = "<part name='Block'><body name='B' size='0.1 0.05 0.04'/><body name='C' origin='0.1 0 0' size='0.02 0.05 0.04'/>"
+            + "<datumPlane name='Top' origin='0 0 0.04' normal='0 0 1'/></part>";
 
         /// <summary>An assembly of two brackets and a block, with the given sheets, and the template set in the options.</summary>
         static Document Assembly(string sheets = "")
@@ -57,9 +58,9 @@ namespace OblaLio.Tests
             Assert.Equal(v, view.Position.V, 6);
         }
 
-        static void AssertFits(DrawingView view, double scale)
+        /// <summary>The view fits in 0.06 by 0.06, and would not at twice its scale.</summary>
+        static void AssertFits(DrawingView view)
         {
-            Assert.Equal(scale, view.ViewScale.Scale, 9);
             Assert.True(view.Extent.RangeU.Span <= 0.06 && view.Extent.RangeV.Span <= 0.06);
             Assert.True(view.Extent.RangeU.Span > 0.03 || view.Extent.RangeV.Span > 0.03);
         }
@@ -167,12 +168,12 @@ namespace OblaLio.Tests
             DrawingView[] views = sheet.Views.ToArray();
             Assert.Equal(new[] { bracket, bracket.Components.Single().Template, block }, views.Select(v => v.Content));
             AssertAt(0.05, 0.277, views[0]);
-            AssertFits(views[0], views[0].ViewScale.Scale);
+            AssertFits(views[0]);
             AssertFlat(views[1], bracket);
             AssertAt(0.1, 0, views[1]);
             Assert.Equal(views[0].ViewScale.Scale / 2, views[1].ViewScale.Scale, 9);
             AssertAt(0.1 + views[0].Extent.RangeU.Span, 0.277, views[2]);
-            AssertFits(views[2], views[2].ViewScale.Scale);
+            AssertFits(views[2]);
             Assert.Equal(0.05, sheet.GetChildren<Note>().Last().Position.U, 9);
             Assert.Same(sheet, Window.ActiveWindow.Scene);
             Assert.Equal(2, Window.AllWindows.Count);
@@ -193,6 +194,74 @@ namespace OblaLio.Tests
             Assert.Equal(0.5, views[1].ViewScale.Scale);
             AssertAt(0.1, 0, views[1]);
             AssertAt(0.1 + views[0].Extent.RangeU.Span, 0.277, views[2]);
+        }
+    
+        [Fact]
+        public void CreateDrawingTranslateDrawsEachPartOnceOnATitledSheetAndOpensTheSheets()
+        {
+            Document d = Assembly("<sheet name='Old' width='0.42' height='0.297'><note text='Keep'/></sheet>");
+            Settings.Default.checkBoxOpenSheet = true;
+            Settings.Default.checkBoxDeleteScale = true;
+            Part bracket = PartOf(d, "Bracket"), block = PartOf(d, "Block");
+            Command.Execute("Drawing_v25r1.CreateDrawingTranslate");
+            DrawingSheet[] sheets = d.DrawingSheets.ToArray();
+            DrawingSheet sheet = sheets[1];
+            AssertFormat(sheet);
+            Assert.Equal(new[] { "Title" }, sheet.titleBlock.Select(n => n.Text));
+            Assert.Equal(new[] { "Keep" }, sheets[0].GetChildren<Note>().Select(n => n.Text));
+            DrawingView[] views = sheet.Views.ToArray();
+            Assert.Equal(new[] { bracket, block }, views.Select(v => v.Content));
+            double u = 0.05 + views[0].Extent.RangeU.Span / 2;
+            AssertAt(u, 0.247, views[0]);
+            AssertAt(u + 0.05 + views[1].Extent.RangeU.Span / 2, 0.247, views[1]);
+            AssertFits(views[0]);
+            AssertFits(views[1]);
+            Assert.Equal(new object[] { d.MainPart, sheets[0], sheet }, Window.AllWindows.Select(w => w.Scene));
+            Assert.True(block.DatumPlanes.Single().visibility[sheet]);
+        }
+    
+        [Fact]
+        public void CreateDrawingComponentAsksThenReplacesTheSheetsWithOnePerPartAndStopsWithoutQty()
+        {
+            Document d = Assembly("<sheet name='Old' width='0.42' height='0.297'/>");
+            Settings.Default.CB_drawing_3dviewText = true;
+            Part bracket = PartOf(d, "Bracket"), block = PartOf(d, "Block");
+            bracket.CustomProperties["Qty"].Delete();
+            string question = "Avertissement|There are drawings in the document. These will be removed. Would you like to continue?";
+            using (var dialogs = new Dialogs(DialogResult.No, DialogResult.Yes))
+            {
+                Command.Execute("Drawing_v25r1.CreateDrawingComponent");
+                Assert.Equal("Old", d.DrawingSheets.Single().Name);
+                Command.Execute("Drawing_v25r1.CreateDrawingComponent");
+                Assert.Equal(new[] { question, question, "|Add the quantity beforehand" }, dialogs.Shown);
+                Assert.Empty(d.DrawingSheets);
+                CustomPartProperty.Create(bracket, "Qty", "2");
+                CustomPartProperty.Create(bracket, "drawing", "yes");
+                Command.Execute("Drawing_v25r1.CreateDrawingComponent");
+                Assert.Equal(3, dialogs.Shown.Count);
+            }
+            DrawingSheet[] sheets = d.DrawingSheets.ToArray();
+            Assert.Equal(3, sheets.Length);
+            foreach (DrawingSheet sheet in sheets)
+                AssertFormat(sheet, "Tolerances");
+            Assert.Empty(sheets[0].titleBlock);
+            Assert.Equal(new[] { "yes", "yes" }, new[] { bracket, block }.Select(p => p.CustomProperties["drawing"].Value));
+            DrawingView overview = sheets[0].Views.Single();
+            Assert.Same(d.MainPart, overview.Content);
+            Assert.Equal(0.1, overview.ViewScale.Scale);
+            AssertAt(0.3, 0.15, overview);
+            DrawingView[] views = sheets[1].Views.ToArray();
+            Assert.Same(bracket, views[0].Content);
+            AssertAt(0.32, 0.197, views[0]);
+            AssertFlat(views[1], bracket);
+            AssertAt(0.21, 0.1485, views[1]);
+            Assert.Equal(new[] { 0.25, 0.25 }, views.Select(v => v.ViewScale.Scale));
+            DrawingView view = sheets[2].Views.Single();
+            Assert.Same(block, view.Content);
+            Assert.Null(view.ViewScale);
+            Assert.Equal(new object[] { d.MainPart }.Concat(sheets), Window.AllWindows.Select(w => w.Scene));
+            Assert.Same(sheets[0], Window.ActiveWindow.Scene);
+            Assert.True(block.DatumPlanes.Single().visibility[sheets[2]]);
         }
     }
 }
