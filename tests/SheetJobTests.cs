@@ -263,5 +263,68 @@ namespace OblaLio.Tests
             Assert.Same(sheets[0], Window.ActiveWindow.Scene);
             Assert.True(block.DatumPlanes.Single().visibility[sheets[2]]);
         }
+    
+        [Fact]
+        public void CreateDrawingComponentNewReplacesTheSheetsWithOneSheetPerPartWithoutViews()
+        {
+            Document d = Assembly("<sheet name='Old' width='0.42' height='0.297'/>");
+            Settings.Default.CB_drawing_3dviewText = false;
+            Part bracket = PartOf(d, "Bracket"), block = PartOf(d, "Block");
+            Select(d.MainPart.Components.First());
+            using (var dialogs = new Dialogs())
+            {
+                Command.Execute("Drawing_v25r1.CreateDrawingComponentNew");
+                Assert.Equal(new[] { "Avertissement|There are drawings in the document. These will be removed. Would you like to continue?", "|Bracket", "|3" }, dialogs.Shown);
+            }
+            DrawingSheet[] sheets = d.DrawingSheets.ToArray();
+            Assert.Equal(3, sheets.Length);
+            foreach (DrawingSheet sheet in sheets)
+            {
+                AssertFormat(sheet, "Tolerances");
+                Assert.Equal(new[] { "Title" }, sheet.titleBlock.Select(n => n.Text));
+            }
+            DrawingView overview = sheets[0].Views.Single();
+            Assert.Same(d.MainPart, overview.Content);
+            Assert.Equal(0.1, overview.ViewScale.Scale);
+            AssertAt(0.3, 0.15, overview);
+            Assert.Empty(sheets[1].Views);
+            Assert.Empty(sheets[2].Views);
+            Assert.Empty(bracket.Components);
+            Assert.Equal(new[] { "yes", "yes" }, new[] { bracket, block }.Select(p => p.CustomProperties["drawing"].Value));
+            Assert.Equal(new object[] { d.MainPart }.Concat(sheets), Window.AllWindows.Select(w => w.Scene));
+            Assert.Same(sheets[0], Window.ActiveWindow.Scene);
+        }
+    
+        [Fact]
+        public void CreateDrawingAddViewAddsViewsRightOfTheLastViewOfTheLastSheet()
+        {
+            Document d = Assembly("<sheet name='First' width='0.42' height='0.297'/><sheet name='Last' width='0.42' height='0.297'><view part='Block' u='0.1' v='0.15' scale='0.5'/></sheet>");
+            Part bracket = PartOf(d, "Bracket"), block = PartOf(d, "Block");
+            DrawingSheet sheet = d.DrawingSheets.Last();
+            double u = 0.15 + sheet.Views.Single().Extent.RangeU.Span;
+            for (int run = 1; run <= 2; run++)
+            {
+                Select(Face(d, "Bracket"), d.MainPart.Components.Last());
+                using (new French())
+                    Command.Execute("Drawing_v25r1.CreateDrawingAddView");
+                Assert.Same(d.MainPart, Window.ActiveWindow.Scene);
+                DrawingView[] views = sheet.Views.Skip(3 * run - 2).ToArray();
+                Assert.Equal(new[] { bracket, bracket.Components.Single().Template, block }, views.Select(v => v.Content));
+                AssertAt(u, 0.15, views[0]);
+                AssertFits(views[0]);
+                AssertFlat(views[1], bracket);
+                AssertAt(0.1, 0, views[1]);
+                Assert.Equal(run == 1 ? views[0].ViewScale.Scale / 2 : 0.5, views[1].ViewScale.Scale, 9);
+                u += views[0].Extent.RangeU.Span + 0.05;
+                AssertAt(u, 0.15, views[2]);
+                AssertFits(views[2]);
+                u += views[2].Extent.RangeU.Span + 0.05;
+                Note note = sheet.GetChildren<Note>().Last();
+                Assert.Equal(run == 1 ? "Rep: 1\r\n" + BracketNote : "Nom: Bracket\r\nEpaisseur: 2", note.Text);
+                Assert.Equal(run == 1 ? 0.05 : 0.1, note.Position.U, 9);
+                Assert.Equal(0, note.Position.V, 9);
+            }
+            Assert.Empty(d.DrawingSheets.First().Views);
+        }
     }
 }

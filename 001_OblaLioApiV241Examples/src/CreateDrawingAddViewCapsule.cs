@@ -228,8 +228,8 @@ namespace OblaLio.Api.V241.Examples
                                         Matrix mytest = Window.ActiveWindow.Projection;
                                         Matrix iso = ViewProjection.Isometric;
                                         // add view to sheet master
-                                        startPos = PointUV.Create(posityX, posityY);
-                                        DrawingView matMetal = DrawingView.CreateGeneralView(sheet, subPart.Master, iso, startPos);
+                                        PointUV posFlat = PointUV.Create(posityX, posityY);
+                                        DrawingView matMetal = DrawingView.CreateGeneralView(sheet, subPart.Master, iso, posFlat);
                                         // Replaces the isometric orientation with the window's
                                         // rotation about the datum plane.
                                         orientation = mytest.Rotation;
@@ -274,7 +274,7 @@ namespace OblaLio.Api.V241.Examples
 
                                         // The note goes at a fixed U of 50 mm, at the same V as
                                         // the view.
-                                        PointUV startPos0 = PointUV.Create(0.05, startPos.V);
+                                        PointUV startPos0 = PointUV.Create(0.05, posFlat.V);
                                         Note View0 = Note.Create(sheet, startPos0, default(LocationPoint), 0.004, description);
                                         // Each part window is closed once its view and note exist,
                                         // so the next pass opens a fresh one.
@@ -313,8 +313,8 @@ namespace OblaLio.Api.V241.Examples
                                     Matrix mytest = Window.ActiveWindow.Projection;
                                     Matrix iso = ViewProjection.Isometric;
                                     // add view to sheet master
-                                    startPos = PointUV.Create(posityX, posityY);
-                                    DrawingView matMetal = DrawingView.CreateGeneralView(sheet, sheetPart.Master, iso, startPos);
+                                    PointUV posFlat = PointUV.Create(posityX, posityY);
+                                    DrawingView matMetal = DrawingView.CreateGeneralView(sheet, sheetPart.Master, iso, posFlat);
                                     orientation = mytest.Rotation;
                                     // rotation 2D
                                     matMetal.Projection = orientation;
@@ -340,7 +340,7 @@ namespace OblaLio.Api.V241.Examples
                                     }
 
                                     startPos = PointUV.Create(startPos.U, startPos.V);
-                                    Note R = Note.Create(sheet, startPos, default(LocationPoint), 0.003, description);
+                                    Note R = Note.Create(sheet, posFlat, default(LocationPoint), 0.003, description);
                                     var listnotefull = currentDatumPlane.Master.Notes;
                                     // Uses the scene of the window that was active when the
                                     // command started, not the sub-part window.
