@@ -1,7 +1,6 @@
 // Tests of the jobs that make drawing sheets from a template (issue 8): each runs its command by
 // name on a document and a template written for it.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -325,6 +324,58 @@ namespace OblaLio.Tests
                 Assert.Equal(0, note.Position.V, 9);
             }
             Assert.Empty(d.DrawingSheets.First().Views);
+        }
+    
+        /// <summary>The last two views: the flat pattern of the bracket and the block face-on, each fitted, labelled in red under it.</summary>
+        static void AssertSelectionViews(Document d, DrawingSheet sheet, double u, double v)
+        {
+            DrawingView[] views = sheet.Views.Skip(sheet.Views.Count - 2).ToArray();
+            Note[] notes = sheet.GetChildren<Note>().ToArray();
+            AssertFlat(views[0], PartOf(d, "Bracket"));
+            AssertAt(u, v, views[0]);
+            Assert.Same(PartOf(d, "Block"), views[1].Content);
+            AssertAt(u + views[0].Extent.RangeU.Span + 0.05, v, views[1]);
+            Assert.Equal(0.05 / 0.12, views[1].Extent.RangeU.Span / views[1].Extent.RangeV.Span, 9);
+            Assert.Equal(new[] { BracketNote, "Nom: Block\r\nQuantité: " }, notes.Select(n => n.Text));
+            for (int i = 0; i < 2; i++)
+            {
+                AssertFits(views[i]);
+                Assert.Equal(views[i].Position.U, notes[i].Position.U, 9);
+                Assert.Equal(views[i].Extent.RangeV.Start - 0.01, notes[i].Position.V, 9);
+                Assert.Equal(System.Drawing.Color.Red, notes[i].colors[sheet]);
+            }
+        }
+
+        [Fact]
+        public void CreateDrawingSheetMetalSelectionLaysOutALabelledViewPerSelectedFaceOnANewSheet()
+        {
+            Document d = Assembly();
+            Select(Face(d, "Bracket"), Face(d, "Block"));
+            using (new French())
+                Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSelection");
+            DrawingSheet sheet = d.DrawingSheets.Single();
+            Assert.Null(sheet.Format);
+            Assert.Empty(sheet.titleBlock);
+            Assert.Equal(2, sheet.Views.Count);
+            AssertSelectionViews(d, sheet, 0.05, 0.267);
+            Assert.Equal(new object[] { d.MainPart, sheet }, Window.AllWindows.Select(w => w.Scene));
+            Assert.Same(sheet, Window.ActiveWindow.Scene);
+            Assert.True(PartOf(d, "Bracket").Components.Single().Template.DatumPlanes.Single().visibility[sheet]);
+        }
+
+        [Fact]
+        public void CreateDrawingSheetMetalSelectionAddLaysOutTheViewsRightOfTheLastViewOfTheLastSheet()
+        {
+            Document d = Assembly("<sheet name='First' width='0.42' height='0.297'/><sheet name='Last' width='0.42' height='0.297'><view part='Block' u='0.1' v='0.15' scale='0.5'/></sheet>");
+            DrawingSheet sheet = d.DrawingSheets.Last();
+            double u = 0.15 + sheet.Views.Single().Extent.RangeU.Span;
+            Select(Face(d, "Bracket"), Face(d, "Block"));
+            using (new French())
+                Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSelectionAdd");
+            Assert.Equal(3, sheet.Views.Count);
+            AssertSelectionViews(d, sheet, u, 0.15);
+            Assert.Empty(d.DrawingSheets.First().Views);
+            Assert.Same(d.MainPart, Window.AllWindows.Single().Scene);
         }
     }
 }
