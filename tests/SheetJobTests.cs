@@ -77,8 +77,8 @@ namespace OblaLio.Tests
         {
             Assert.Same(folded, view.Content.Master.FlatPattern.FoldedPart);
             Assert.Equal(PartType.Unfolded, view.Content.Type);
-            Assert.Equal(0.31 * view.ViewScale.Scale, view.Extent.RangeU.Span, 9);
-            Assert.Equal(0.62 * view.ViewScale.Scale, view.Extent.RangeV.Span, 9);
+            Assert.Equal(0.62 * view.ViewScale.Scale, view.Extent.RangeU.Span, 9);
+            Assert.Equal(0.31 * view.ViewScale.Scale, view.Extent.RangeV.Span, 9);
         }
 
         const string BracketNote = "Nom: Bracket\r\nEpaisseur: 2\r\nQuantité: 2";
@@ -335,7 +335,7 @@ namespace OblaLio.Tests
             AssertAt(u, v, views[0]);
             Assert.Same(PartOf(d, "Block"), views[1].Content);
             AssertAt(u + views[0].Extent.RangeU.Span + 0.05, v, views[1]);
-            Assert.Equal(0.05 / 0.12, views[1].Extent.RangeU.Span / views[1].Extent.RangeV.Span, 9);
+            Assert.Equal(0.12 / 0.05, views[1].Extent.RangeU.Span / views[1].Extent.RangeV.Span, 9);
             Assert.Equal(new[] { BracketNote, "Nom: Block\r\nQuantité: " }, notes.Select(n => n.Text));
             for (int i = 0; i < 2; i++)
             {

@@ -87,7 +87,7 @@ namespace OblaLio.Api.V241.Geometry
 
         public static Frame Create(Point origin, Direction dirZ)
         {
-            Direction helper = Math.Abs(dirZ.Z) < 0.9 ? Direction.DirZ : Direction.DirX;
+            Direction helper = Math.Abs(dirZ.Z) < 0.9 ? Direction.DirZ : Direction.DirY;
             Direction dirX = helper.Cross(dirZ);
             return new Frame(origin, dirX, dirZ.Cross(dirX), dirZ);
         }
