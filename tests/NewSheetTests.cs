@@ -1,9 +1,7 @@
 // The jobs that open a part in a window and run the host's NewDrawingSheet (and ShowDimension),
 // then lay out views, notes and layers on the new sheet.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
-using System.Threading;
 using OblaLio.Api.V241;
 using OblaLio.Api.V241.Examples.Properties;
 using OblaLio.Api.V241.Geometry;
@@ -88,16 +86,8 @@ namespace OblaLio.Tests
             Part main = document.MainPart;
             IDesignFace face = main.GetDescendants<IDesignFace>().First(f => f.GetAncestor<IComponent>().Content.Master.Name == "Bracket");
             Window.ActiveWindow.ActiveContext.Selection = new List<IDocObject> { main.Components.ElementAt(1), face };
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            try
-            {
+            using (new French())
                 Command.Execute("Drawing_v25r1.CreateDrawingSheetMetal");
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
             Assert.Equal(new[] { "Block", "Bracket" }, document.DrawingSheets.Select(s => s.Views.First().Content.Master.Name));
             DrawingSheet sheet = Sheet(document, "Bracket");
             DrawingView flat = sheet.Views.Last();

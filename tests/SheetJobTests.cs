@@ -1,11 +1,8 @@
 // Tests of the jobs that make drawing sheets from a template (issue 8): each runs its command by
 // name on a document and a template written for it.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using OblaLio.Api.V241;
 using Xunit;
@@ -82,26 +79,6 @@ namespace OblaLio.Tests
         }
 
         const string BracketNote = "Nom: Bracket\r\nEpaisseur: 2\r\nQuantité: 2";
-
-        /// <summary>While alive, the installed and current cultures are French.</summary>
-        sealed class French : IDisposable
-        {
-            static readonly FieldInfo installed = typeof(CultureInfo).GetField("default_current_culture", BindingFlags.Static | BindingFlags.NonPublic);
-            readonly object oldInstalled = installed.GetValue(null);
-            readonly CultureInfo oldCurrent = Thread.CurrentThread.CurrentCulture;
-
-            internal French()
-            {
-                installed.SetValue(null, new CultureInfo("fr-FR"));
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            }
-
-            public void Dispose()
-            {
-                installed.SetValue(null, oldInstalled);
-                Thread.CurrentThread.CurrentCulture = oldCurrent;
-            }
-        }
 
         [Fact]
         public void CreateDrawingTestMakesTemplateSheetWithHalfScaleIsometricView()

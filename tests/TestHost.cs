@@ -1,7 +1,8 @@
 // Test helpers: the add-in loaded into the host stand-in as the host loads it, documents written
-// for a test and opened in a window, and the message boxes a job shows, recorded and answered.
+// for a test and opened in a window, the message boxes a job shows, recorded and answered, and a French culture.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -89,6 +90,26 @@ namespace OblaLio.Tests
         {
             timer.Stop();
             timer.Dispose();
+        }
+    }
+
+    /// <summary>While alive, the installed and current cultures are French.</summary>
+    sealed class French : IDisposable
+    {
+        static readonly FieldInfo installed = typeof(CultureInfo).GetField("default_current_culture", BindingFlags.Static | BindingFlags.NonPublic);
+        readonly object oldInstalled = installed.GetValue(null);
+        readonly CultureInfo oldCurrent = System.Threading.Thread.CurrentThread.CurrentCulture;
+
+        internal French()
+        {
+            installed.SetValue(null, new CultureInfo("fr-FR"));
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+        }
+
+        public void Dispose()
+        {
+            installed.SetValue(null, oldInstalled);
+            System.Threading.Thread.CurrentThread.CurrentCulture = oldCurrent;
         }
     }
 }
