@@ -24,7 +24,6 @@ namespace OblaLio.Tests
 
             DrawingSheet sheet = DrawingSheet.Create(doc, 0.42, 0.297);
             Assert.Same(sheet, doc.DrawingSheets.Single());
-            Assert.Same(sheet, doc.DrawingSheets.Single());
             Assert.Equal(new[] { 0.42, 0.297 }, new[] { sheet.Width, sheet.Height });
             Assert.Empty(sheet.Views);
         }

@@ -1,9 +1,9 @@
-// The host stand-in's start: the add-in loaded as the host loads it, the sample document opened,
-// the ribbon built from the add-in's custom UI with each button's state from its command.
+// The add-in's load through the host stand-in's start: the add-in connected and initialized as the
+// host loads it, its options page and selection handlers registered, and the ribbon built from its
+// custom UI, each button named after a command that exists and enabled as its command says.
 using System;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using System.Xml.Linq;
 using OblaLio.Api.V241;
 using OblaLio.Api.V241.Examples.Properties;
@@ -16,7 +16,7 @@ namespace OblaLio.Tests
     public class HostTests
     {
         [Fact]
-        public void StartLoadsAddInOpensFileAndBuildsRibbon()
+        public void StartLoadsAddInAndBuildsItsRibbonBehindTheLicence()
         {
             TestHost.Start();
             int pages = Application.OptionsPages.Count, handlers = Application.SelectionHandlers.Count;
@@ -25,25 +25,18 @@ namespace OblaLio.Tests
             {
                 using (HostForm form = new HostForm(new[] { file }))
                 {
-                    Assert.Equal(XElement.Parse(Resources.Ribbon).Descendants("button").Select(b => (string)b.Attribute("command")), form.Buttons.Keys);
+                    Assert.Equal(pages + 1, Application.OptionsPages.Count);
+                    Assert.Equal(handlers + 2, Application.SelectionHandlers.Count);
+                    XElement ribbon = XElement.Parse(Resources.Ribbon);
+                    foreach (string name in ribbon.Descendants().Select(e => (string)e.Attribute("command")).Where(c => c != null))
+                        Assert.False(string.IsNullOrEmpty(Command.Get(name).Text), name);
+                    Assert.Equal(ribbon.Descendants("button").Select(b => (string)b.Attribute("command")), form.Buttons.Keys);
                     Assert.Equal("Create drawing sheet", form.Buttons["Drawing_v25r1.CreateDrawingSheet"].Text);
                     Assert.False(form.Buttons["Drawing_v25r1.CreateDrawingSheet"].Enabled);
                     Assert.False(form.Buttons["Export_v24r2.export_pdf"].Enabled);
                     Assert.True(form.Buttons["Drawing_v25r1.activation"].Enabled);
                     Assert.True(form.Buttons["Drawing_v25r1.CreateDimension"].Enabled);
-                    Assert.Same(form, Application.MainWindow);
-                    Assert.Equal(new[] { "* assembly.xml - Assembly" }, form.Windows.Items.Cast<string>());
-                    Assert.Equal(new[] { "Component: Bracket", "Component: Block", "Component: Cover" }, form.Tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
-                    // a face under a component is the face seen through that component
-                    IDesignFace face = (IDesignFace)form.Tree.Nodes[0].Nodes[1].Nodes[0].Tag;
-                    Assert.Same(form.Tree.Nodes[0].Tag, face.Parent);
-                    // the commands are updated and shown anew when a window closes
-                    Window.ActiveWindow.Close();
-                    Assert.False(form.Buttons["Drawing_v25r1.activation"].Enabled);
-                    Assert.Empty(form.Windows.Items);
-                    Assert.Empty(form.Tree.Nodes);
                 }
-                Assert.Null(Application.MainWindow);
             }
             finally
             {

@@ -64,14 +64,14 @@ namespace OblaLio.Tests
         {
             Set(openSheet: true);
             Document document = TestHost.Open(
-                "a.xml", "<document><part name='Assembly'><component part='Bracket'/><component part='Block'/><component file='cover.xml'/>"
+                "a.xml", "<document><part name='Assembly'><component part='Bracket'/><component part='Block'/><component part='Block'/><component file='cover.xml'/>"
                     + "<component file='lid.xml'/></part>" + Parts + "<sheet name='B' width='0.42' height='0.297'><view part='Bracket'/></sheet></document>",
                 "cover.xml", "<document><part name='Cover'><body name='C' size='0.2 0.1 0.01'/></part></document>",
                 "lid.xml", "<document><part name='Lid'><body name='L' size='0.2 0.1 0.01'/></part><sheet name='L' width='0.42' height='0.297'><view part='Lid'/></sheet></document>");
             Window main = Window.ActiveWindow;
             Command.Execute("Drawing_v25r1.TestExistingDrawing");
             Assert.Equal(new[] { "Bracket", "Block" }, document.DrawingSheets.Select(s => s.Views.First().Content.Master.Name));
-            Document cover = document.MainPart.Components.ElementAt(2).Template.Document, lid = document.MainPart.Components.Last().Template.Document;
+            Document cover = document.MainPart.Components.ElementAt(3).Template.Document, lid = document.MainPart.Components.Last().Template.Document;
             Assert.Equal("Cover", cover.DrawingSheets.Single().Views.First().Content.Master.Name);
             Assert.Single(lid.DrawingSheets);
             Assert.Equal(new[] { main }, Window.AllWindows);
@@ -79,7 +79,7 @@ namespace OblaLio.Tests
         }
 
         [Fact]
-        public void CreateDrawingSheetMetalDrawsTheSelectionWithFlatViewNoteAndDimensions()
+        public void CreateDrawingSheetMetalDrawsTheSelectionWithFlatViewNoteAndDimensionsThenEachPartAgain()
         {
             Set(openSheet: true);
             Document document = TestHost.Open("a.xml", Assembly);
@@ -97,8 +97,16 @@ namespace OblaLio.Tests
             Assert.Equal(1.0 / 16, flat.ViewScale.Scale);
             Assert.True(Shown(document, "Dimension", sheet) && Shown(document, "Cotes de pliage", sheet));
             Assert.Equal(new[] { "Nom: Bracket\r\nEpaisseur: 2\r\nQuantité: 2", "620mm", "310mm" }, Texts(sheet));
+            Assert.Empty(Texts(Sheet(document, "Block")));
             Assert.Equal(flat.Content.Master.DatumPlanes, Window.ActiveWindow.ActiveContext.Selection);
             Assert.Equal(new object[] { main, Sheet(document, "Block"), sheet }, Window.AllWindows.Select(w => w.Scene));
+
+            // With nothing selected, each part is drawn again; the flat pattern made above gets no sheet.
+            Window.ActiveWindow = Window.AllWindows.First();
+            Window.ActiveWindow.ActiveContext.Selection = new List<IDocObject>();
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetal");
+            Assert.Equal(new[] { "Block", "Bracket", "Bracket", "Block" }, document.DrawingSheets.Select(s => s.Views.First().Content.Master.Name));
+            Assert.Equal(new[] { main }, Window.AllWindows.Select(w => w.Scene).OfType<Part>());
         }
 
         [Fact]
@@ -118,7 +126,7 @@ namespace OblaLio.Tests
             AtPosition(0.3, 0.1, views[3]);
             Assert.Equal(PartType.Unfolded, views[3].Content.Type);
             AtPosition(0.07, 0.2, views[4]);
-            Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : " }, Texts(sheet));
+            Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : 2" }, Texts(sheet));
             Assert.True(new[] { "Dimension", "Cotes de pliage", "Bend up", "Bend down" }.All(l => Shown(document, l, sheet)));
             Assert.Equal(new[] { main }, Window.AllWindows);
             using (var dialogs = new Dialogs())
@@ -146,7 +154,7 @@ namespace OblaLio.Tests
             Assert.Equal(DrawingViewStyle.HiddenGray, views[3].Style);
             AtPosition(0.07, 0.2, views[4]);
             Assert.Same(document.MainPart.Components.First().Template, views[4].Content);
-            Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : " }, Texts(sheet));
+            Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : 2" }, Texts(sheet));
             Assert.True(new[] { "Dimension", "Cotes de pliage", "Bend up", "Bend down" }.All(l => Shown(document, l, sheet)));
             Assert.Single(Window.AllWindows);
         }

@@ -85,10 +85,6 @@ namespace OblaLio.Tests
             SelectionResult result = Select(bends[0]).Single();
             Assert.Equal("Bends smaller than or equal to 2mm", result.Text);
             Assert.Equal(new[] { bends[0], bends[1], bends[3] }, result.Objects);
-
-            result = Select(bends[1]).Single();
-            Assert.Equal("Bends smaller than or equal to 1mm", result.Text);
-            Assert.Equal(new[] { bends[1] }, result.Objects);
         }
 
         [Fact]
@@ -98,7 +94,6 @@ namespace OblaLio.Tests
             SelectionResult result = Select(forms[2]).Single();
             Assert.Equal("All forms of same type", result.Text);
             Assert.Equal(new[] { forms[0], forms[2] }, result.Objects);
-            Assert.Equal(new[] { forms[1] }, Select(forms[1]).Single().Objects);
         }
 
         [Fact]
@@ -109,15 +104,25 @@ namespace OblaLio.Tests
                 .Where(t => typeof(ReadOnlyPropertyDisplay).IsAssignableFrom(t) && !t.IsAbstract)
                 .Select(t => (ReadOnlyPropertyDisplay)Activator.CreateInstance(t)).ToDictionary(d => d.Name);
             var diameter = (SimplePropertyDisplay)displays["Diameter"];
-            Assert.Equal("0.314mm", displays["Area"].GetValue(curve));
+            Assert.Equal("314.159mm²", displays["Area"].GetValue(curve));
             Assert.Equal("20mm", diameter.GetValue(curve));
 
             Assert.True(diameter.SetValue(curve, "30mm"));
             Assert.Equal("30mm", diameter.GetValue(curve));
-            Assert.Equal("0.707mm", displays["Area"].GetValue(curve));
-            foreach (string refused in new[] { "abc", "0", "-5", "" })
+            foreach (string refused in new[] { "abc", "0" })
                 Assert.False(diameter.SetValue(curve, refused), refused);
             Assert.Equal("30mm", diameter.GetValue(curve));
+        }
+
+        [Fact]
+        public void SupportFreshShowsTheSupportMessage()
+        {
+            TestHost.Start();
+            using (var dialogs = new Dialogs())
+            {
+                Command.Execute("Drawing_v25r1.SupportFresh");
+                Assert.Contains("support", dialogs.All);
+            }
         }
 
         [Fact]

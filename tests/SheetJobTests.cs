@@ -1,4 +1,4 @@
-// Tests of the jobs that make drawing sheets from a template (issue 8): each runs its command by
+// Tests of the jobs that make drawing sheets from a template: each runs its command by
 // name on a document and a template written for it.
 using System;
 using System.IO;
@@ -95,7 +95,7 @@ namespace OblaLio.Tests
         }
 
         [Fact]
-        public void CreateDrawingPartUnfoldsTheActivePartAndScalesItsFlatViewByItsLength()
+        public void CreateDrawingPartUnfoldsTheActivePartAndScalesItsFlatViewByItsLengthThenDrawsTheFlatPattern()
         {
             Document d = Open("<document>" + Bracket + "</document>");
             Part bracket = d.MainPart;
@@ -118,6 +118,16 @@ namespace OblaLio.Tests
             Assert.Equal(0.05, note.Position.U, 9);
             Assert.Equal(new[] { bracket, (object)sheet }, Window.AllWindows.Select(w => w.Scene));
             Assert.Same(sheet, Window.ActiveWindow.Scene);
+
+            // On the window of the flat pattern made above: a sheet of its views and its note.
+            Window.Create(views[1].Content.Master, true);
+            using (new French())
+                Command.Execute("Drawing_v25r1.CreateDrawingPart");
+            sheet = d.DrawingSheets.Last();
+            Assert.Equal(2, d.DrawingSheets.Count);
+            Assert.Same(bracket, sheet.Views.First().Content);
+            AssertFlat(sheet.Views.Last(), bracket);
+            Assert.Equal("Rep: 1\r\n" + BracketNote, sheet.GetChildren<Note>().Last().Text);
         }
 
         [Fact]
@@ -199,9 +209,11 @@ namespace OblaLio.Tests
         [Fact]
         public void CreateDrawingComponentAsksThenReplacesTheSheetsWithOnePerPartAndStopsWithoutQty()
         {
-            Document d = Assembly("<sheet name='Old' width='0.42' height='0.297'/>");
+            Document d = Open("<document><part name='Assembly'><component part='Bracket'/><component part='Bracket'/><component part='Block'/><component part='Pin'/></part>"
+                + Bracket + Block + "<part name='Pin'><body name='P' size='0.05 0.01 0.01'/></part><sheet name='Old' width='0.42' height='0.297'/></document>");
             Settings.Default.CB_drawing_3dviewText = true;
             Part bracket = PartOf(d, "Bracket"), block = PartOf(d, "Block");
+            Func<string[]> contents = () => d.DrawingSheets.Select(s => string.Join(",", s.Views.Select(v => v.Content.Master.Name))).ToArray();
             bracket.CustomProperties["Qty"].Delete();
             string question = "Avertissement|There are drawings in the document. These will be removed. Would you like to continue?";
             using (var dialogs = new Dialogs(DialogResult.No, DialogResult.Yes))
@@ -215,9 +227,13 @@ namespace OblaLio.Tests
                 CustomPartProperty.Create(bracket, "drawing", "yes");
                 Command.Execute("Drawing_v25r1.CreateDrawingComponent");
                 Assert.Equal(3, dialogs.Shown.Count);
+                string[] first = contents();
+                Command.Execute("Drawing_v25r1.CreateDrawingComponent");
+                Assert.Equal(question, dialogs.Shown.Last());
+                Assert.Equal(first, contents());
             }
             DrawingSheet[] sheets = d.DrawingSheets.ToArray();
-            Assert.Equal(3, sheets.Length);
+            Assert.Equal(4, sheets.Length);
             foreach (DrawingSheet sheet in sheets)
                 AssertFormat(sheet, "Tolerances");
             Assert.Empty(sheets[0].titleBlock);
@@ -235,6 +251,7 @@ namespace OblaLio.Tests
             DrawingView view = sheets[2].Views.Single();
             Assert.Same(block, view.Content);
             Assert.Null(view.ViewScale);
+            Assert.Same(PartOf(d, "Pin"), sheets[3].Views.Single().Content);
             Assert.Equal(new object[] { d.MainPart }.Concat(sheets), Window.AllWindows.Select(w => w.Scene));
             Assert.Same(sheets[0], Window.ActiveWindow.Scene);
             Assert.True(block.DatumPlanes.Single().visibility[sheets[2]]);
@@ -247,10 +264,12 @@ namespace OblaLio.Tests
             Settings.Default.CB_drawing_3dviewText = false;
             Part bracket = PartOf(d, "Bracket"), block = PartOf(d, "Block");
             Select(d.MainPart.Components.First());
+            string question = "Avertissement|There are drawings in the document. These will be removed. Would you like to continue?";
             using (var dialogs = new Dialogs())
             {
                 Command.Execute("Drawing_v25r1.CreateDrawingComponentNew");
-                Assert.Equal(new[] { "Avertissement|There are drawings in the document. These will be removed. Would you like to continue?", "|Bracket", "|3" }, dialogs.Shown);
+                Command.Execute("Drawing_v25r1.CreateDrawingComponentNew");
+                Assert.Equal(new[] { question, "|Bracket", "|3", question, "|3" }, dialogs.Shown);
             }
             DrawingSheet[] sheets = d.DrawingSheets.ToArray();
             Assert.Equal(3, sheets.Length);

@@ -17,6 +17,11 @@ namespace OblaLio.Api.V241.Examples
 
         public ActivationForm()
         {
+            InitializeComponent();
+        }
+
+        private void InitializeComponent()
+        {
             this.label1 = new System.Windows.Forms.Label();
             this.licenseKeyBox = new System.Windows.Forms.TextBox();
             this.activateBtn = new System.Windows.Forms.Button();

@@ -128,6 +128,12 @@ namespace OblaLio.Api.V241.Examples
 
                 foreach (var each_SM in SMList)
                 {
+                    // Any earlier "drawing" marker is removed so that every part gets a drawing
+                    // again in this run.
+                    if (each_SM.Master.CustomProperties.ContainsKey("drawing"))
+                    {
+                        each_SM.Master.CustomProperties["drawing"].Delete();
+                    }
                     // Only sheet-metal parts are checked. A single one without a "Qty" property
                     // aborts the whole command, after the existing drawing sheets have already
                     // been deleted.
@@ -138,12 +144,6 @@ namespace OblaLio.Api.V241.Examples
                         {
                             MessageBox.Show(to_quantity);
                             return;
-                        }
-                        // Any earlier "drawing" marker is removed so that every sheet-metal part
-                        // gets a drawing again in this run.
-                        if (each_SM.Master.CustomProperties.ContainsKey("drawing"))
-                        {
-                            each_SM.Master.CustomProperties["drawing"].Delete();
                         }
                     }
                 }
@@ -249,8 +249,9 @@ namespace OblaLio.Api.V241.Examples
                 {
                     foreach (var comps in SMList)
                     {
-                        // Parts marked "Occ" never get their own drawing.
+                        // Parts marked "Occ" never get their own drawing, nor do flat patterns.
                         if (comps.Master.CustomProperties.ContainsKey("Occ")) { continue; }
+                        if (comps.Master.Type == PartType.Unfolded) { continue; }
                         // dealing with drawing creation
                         if (!(comps.Master.CustomProperties.ContainsKey("drawing")))
                         {
@@ -287,9 +288,9 @@ namespace OblaLio.Api.V241.Examples
                                 }
                             }
 
-                            // Unfolding is only attempted when the part holds exactly one body.
-                            // Parts with several bodies get a sheet with no main view.
-                            if (SMBodies.Count == 1)
+                            // Unfolding is only attempted when the part is sheet metal and holds
+                            // exactly one body. Other parts get a sheet with no main view.
+                            if ((SMBodies.Count == 1) & (comps.Master.Type == PartType.SheetMetal))
                             {
                                 int res = 0;
                                 foreach (var sheetmetal in SMBodies)

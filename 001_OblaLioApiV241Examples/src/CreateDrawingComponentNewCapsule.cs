@@ -100,6 +100,14 @@ namespace OblaLio.Api.V241.Examples
                 {
                     lock_.Delete();
                 }
+                // The "drawing" markers go with the sheets, so that every part gets a drawing again.
+                foreach (IPart marked in mainPart.GetDescendants<IPart>())
+                {
+                    if (marked.Master.CustomProperties.ContainsKey("drawing"))
+                    {
+                        marked.Master.CustomProperties["drawing"].Delete();
+                    }
+                }
                 // recuperation des objets dans la selection
                 ICollection<IDocObject> objs = window.ActiveContext.Selection;
 

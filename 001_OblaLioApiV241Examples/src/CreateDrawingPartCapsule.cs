@@ -771,9 +771,9 @@ namespace OblaLio.Api.V241.Examples
 
 
 
-            // A single part has no descendants to walk, so its own master is opened and drawn
+            // A flat pattern has no descendants to walk, so its own master is opened and drawn
             // directly. Its last datum plane must carry two "Dimension" notes.
-            if (CPW.Type == PartType.Standard)
+            if (CPW.Type == PartType.Unfolded)
             {
                 double SheetSize_X = 0.42;
                 double SheetSize_Y = 0.297;

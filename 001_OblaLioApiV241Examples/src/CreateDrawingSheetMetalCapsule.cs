@@ -278,12 +278,12 @@ namespace OblaLio.Api.V241.Examples
                                 meta = nomPiece + "\r\n" + epaisseur + "\r\n" + qte;
                             }
                         }
+                        // Places the note 25 mm below the bottom edge of the unfolded view, assuming
+                        // positionVueDepliee is the centre of the view.
+                        positionRegle = PointUV.Create(positionVueDepliee.U, positionVueDepliee.V - enveloppeRecu.RangeV.Span / 2 - 0.025);
+                        cartouche = Note.Create(sheet, positionRegle, LocationPoint.BottomLeft, 0.004, meta); // Dit et regle les parametres du txt (valeur, taille, position)
+                        cartouche.SetColor(sheet, System.Drawing.Color.Red);
                     }
-                    // Places the note 25 mm below the bottom edge of the unfolded view, assuming
-                    // positionVueDepliee is the centre of the view.
-                    positionRegle = PointUV.Create(positionVueDepliee.U, positionVueDepliee.V - enveloppeRecu.RangeV.Span / 2 - 0.025);
-                    cartouche = Note.Create(sheet, positionRegle, LocationPoint.BottomLeft, 0.004, meta); // Dit et regle les parametres du txt (valeur, taille, position)
-                    cartouche.SetColor(sheet, System.Drawing.Color.Red);
 
                     regleWindow = Window.ActiveWindow;
                     // The datum planes gathered above are selected so that ShowDimension acts on
@@ -319,6 +319,11 @@ namespace OblaLio.Api.V241.Examples
                         }
                     }
                     else
+                    {
+                        continue;
+                    }
+                    // Flat-pattern parts are skipped and get no sheet.
+                    if (component.Content.Master.Type == PartType.Unfolded)
                     {
                         continue;
                     }

@@ -496,8 +496,10 @@ namespace OblaLio.Api.V241.Examples
                               {
                                   string nameT = Properties.Resources.NameText + " : " + comp.Content.Master.Name.ToString();
                                   string thcknessT = Properties.Resources.ThicknessText + " : " + Math.Round(comp.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
-                                  // qty is never read from the part on this path, so the quantity
-                                  // line shows whatever qty already holds.
+                                  if (comp.Content.Master.CustomProperties.ContainsKey("Qty"))
+                                  {
+                                      qty = comp.Content.Master.CustomProperties["Qty"].Value.ToString();
+                                  }
                                   string qtyT = Properties.Resources.QtyText + " : " + qty;
 
                                   txt = nameT + "\r\n" + thcknessT + "\r\n" + qtyT;
@@ -541,7 +543,7 @@ namespace OblaLio.Api.V241.Examples
     //----------------------------------------Version 3D Part < 2 on essaye avec Ram fonctionne----------------------------------------IF ESSAIE DE VERSION SANS LA SELECTION EN COURS NE SELECTIONNE QUE LA TOLE PLEINE VUE DU DESSUS
                   if (components.Count == 0)
                   {
-                      // When the main part is a plain design part with no components, nothing is
+                      // When the main part is a flat pattern with no components, nothing is
                       // drawn.
                       if (mainPart.Type == PartType.Unfolded)
                       {

@@ -805,8 +805,10 @@ namespace OblaLio.Api.V241.Examples
 
                                 string currentNameDrawingSheet = Resources.NameText + " : " + masterpart.Name.ToString();
                                 string currentThickAssembly = Resources.ThicknessText + " : " + Math.Round(masterpart.SheetMetal.Thickness * 1000, 2).ToString();
-                                // uUpBendNum is never filled in on this path, so it holds the
-                                // empty string from its declaration.
+                                if (masterpart.CustomProperties.ContainsKey("Qty"))
+                                {
+                                    uUpBendNum = masterpart.CustomProperties["Qty"].Value.ToString();
+                                }
                                 string currentQty = Resources.QtyText + " : " + uUpBendNum;
 
                                 currentBendUp = currentNameDrawingSheet + "\r\n" + currentThickAssembly + "\r\n" + currentQty;

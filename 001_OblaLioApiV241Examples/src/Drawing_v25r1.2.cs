@@ -215,7 +215,7 @@ namespace OblaLio.Api.V241.Examples
                     if ((partMaster.Document.DrawingSheets.Count > 0)) continue;
 
                 }
-                NotExistComp.Add(partMaster);
+                if (!NotExistComp.Contains(partMaster)) NotExistComp.Add(partMaster);
             }
 
 

@@ -277,7 +277,7 @@ namespace OblaLio.Api.V241.Examples
                 if (circle != null)
                 {
                     double area = Math.PI * circle.Radius * circle.Radius;
-                    return Window.ActiveWindow.Units.Length.Format(area);
+                    return Window.ActiveWindow.Units.Area.Format(area);
                 }
             }
             return null;

@@ -10,7 +10,6 @@ namespace Cryptlex
         public const int LA_OK = 0;
         public const int LA_FAIL = 1;
         public const int LA_EXPIRED = 20;
-        public const int LA_E_PRODUCT_ID = 43;
         public const int LA_E_LICENSE_KEY = 54;
     }
 
@@ -28,18 +27,15 @@ namespace Cryptlex
     {
         public enum PermissionFlags { LA_USER = 1 }
 
-        static string productData, productId, licenseKey;
+        static string licenseKey;
 
+        // The server stand-in needs neither the product's data nor its id.
         public static void SetProductData(string data)
         {
-            productData = data;
         }
 
         public static void SetProductId(string id, PermissionFlags flags)
         {
-            if (string.IsNullOrEmpty(id))
-                throw new LexActivatorException(LexStatusCodes.LA_E_PRODUCT_ID, "No product id.");
-            productId = id;
         }
 
         public static void SetLicenseKey(string key)
@@ -52,19 +48,17 @@ namespace Cryptlex
         // The server stand-in knows no licence: a key is never activated.
         public static int ActivateLicense()
         {
-            if (productId == null)
-                throw new LexActivatorException(LexStatusCodes.LA_E_PRODUCT_ID, "No product id.");
             return licenseKey == null ? LexStatusCodes.LA_E_LICENSE_KEY : LexStatusCodes.LA_FAIL;
         }
 
         public static int IsLicenseGenuine()
         {
-            return productData == null ? LexStatusCodes.LA_E_PRODUCT_ID : LexStatusCodes.LA_FAIL;
+            return LexStatusCodes.LA_FAIL;
         }
 
         public static int IsTrialGenuine()
         {
-            return productData == null ? LexStatusCodes.LA_E_PRODUCT_ID : LexStatusCodes.LA_FAIL;
+            return LexStatusCodes.LA_FAIL;
         }
     }
 }

@@ -25,14 +25,8 @@ namespace OblaLio.Api.V241
 
     public static class Api
     {
-        internal static readonly HashSet<Command> KeptAlive = new HashSet<Command>();
-
         public static void KeepAlive(Command command, bool keepAlive)
         {
-            if (keepAlive)
-                KeptAlive.Add(command);
-            else
-                KeptAlive.Remove(command);
         }
     }
 

@@ -129,8 +129,11 @@ namespace OblaLio.Api.V241
             Changed();
         }
 
+        /// <summary>Removes the sheet and closes its windows.</summary>
         public void Delete()
         {
+            foreach (Window window in Window.AllWindows.Where(w => w.Scene == this))
+                window.Close();
             Changed();
             core.Drawing.Sheets.Remove(core);
         }
@@ -194,7 +197,6 @@ namespace OblaLio.Api.V241
     public class Note : DocObject, INote
     {
         internal readonly Dictionary<IAppearanceContext, System.Drawing.Color> colors = new Dictionary<IAppearanceContext, System.Drawing.Color>();
-        internal readonly Dictionary<IAppearanceContext, bool> visibility = new Dictionary<IAppearanceContext, bool>();
 
         internal Note(Layer layer, PointUV position, LocationPoint anchor, double textHeight, string text)
         {
@@ -230,8 +232,6 @@ namespace OblaLio.Api.V241
 
         public void SetVisibility(IAppearanceContext context, bool visible)
         {
-            visibility[context ?? NoContext.Instance] = visible;
-            Changed();
         }
 
         public void Delete()

@@ -297,11 +297,8 @@ namespace OblaLio.Api.V241.Unsupported
 {
     public static class JournalMethods
     {
-        internal static readonly Dictionary<string, string> AutoLoadAddIns = new Dictionary<string, string>();
-
         public static void RecordAutoLoadAddIn(string commandName, string manifestInfo)
         {
-            AutoLoadAddIns[commandName] = manifestInfo;
         }
     }
 }

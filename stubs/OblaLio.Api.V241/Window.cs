@@ -158,9 +158,20 @@ namespace OblaLio.Api.V241
         internal Units()
         {
             Length = new LengthUnit();
+            Area = new AreaUnit();
         }
 
         public LengthUnit Length { get; private set; }
+        public AreaUnit Area { get; private set; }
+    }
+
+    /// <summary>Areas shown in square millimetres.</summary>
+    public class AreaUnit
+    {
+        public string Format(double squareMetres)
+        {
+            return (squareMetres * 1000000).ToString("0.###", CultureInfo.CurrentCulture) + "mm²";
+        }
     }
 
     /// <summary>Lengths shown and typed in millimetres.</summary>
