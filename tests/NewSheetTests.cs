@@ -135,6 +135,11 @@ namespace OblaLio.Tests
                 Assert.Equal("|The document already has drawing sheets.", dialogs.All);
             }
             Assert.Equal(2, document.DrawingSheets.Count);
+
+            // A sheet-metal part alone: its note reads the part's own Qty.
+            document = TestHost.Open("b.xml", "<document>" + Parts + "</document>");
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScale");
+            Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : 2" }, Texts(document.DrawingSheets.Single()));
         }
 
         [Fact]
@@ -157,6 +162,11 @@ namespace OblaLio.Tests
             Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : 2" }, Texts(sheet));
             Assert.True(new[] { "Dimension", "Cotes de pliage", "Bend up", "Bend down" }.All(l => Shown(document, l, sheet)));
             Assert.Single(Window.AllWindows);
+
+            // A sheet-metal part alone: its note reads the part's own Qty.
+            document = TestHost.Open("b.xml", "<document>" + Parts + "</document>");
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScaleOnlyWithoutExisting");
+            Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : 2" }, Texts(document.DrawingSheets.Single()));
         }
 
         [Fact]

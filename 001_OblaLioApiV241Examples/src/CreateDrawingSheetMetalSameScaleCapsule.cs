@@ -649,6 +649,10 @@ namespace OblaLio.Api.V241.Examples
                           {
                               string nameT = Properties.Resources.NameText + " : " + mainPart.Name.ToString();
                               string thcknessT = Properties.Resources.ThicknessText + " : " + Math.Round(mainPart.SheetMetal.Thickness * 1000, 2).ToString();
+                              if (mainPart.CustomProperties.ContainsKey("Qty"))
+                              {
+                                  qty = mainPart.CustomProperties["Qty"].Value.ToString();
+                              }
                               string qtyT = Properties.Resources.QtyText + " : " + qty;
 
                               txt = nameT + "\r\n" + thcknessT + "\r\n" + qtyT;

@@ -1046,6 +1046,10 @@ namespace OblaLio.Api.V241.Examples
 
                             string currentNameDrawingSheet = Resources.NameText + " : " + mainPart.Name.ToString();
                             string currentThickAssembly = Resources.ThicknessText + " : " + Math.Round(mainPart.SheetMetal.Thickness * 1000, 2).ToString();
+                            if (mainPart.CustomProperties.ContainsKey("Qty"))
+                            {
+                                uUpBendNum = mainPart.CustomProperties["Qty"].Value.ToString();
+                            }
                             string currentQty = Resources.QtyText + " : " + uUpBendNum;
 
                             currentBendUp = currentNameDrawingSheet + "\r\n" + currentThickAssembly + "\r\n" + currentQty;
