@@ -346,7 +346,7 @@ namespace OblaLio.Tests
         public void CreateDrawingSheetMetalSelectionLaysOutALabelledViewPerSelectedFaceOnANewSheet()
         {
             Document d = Assembly();
-            Select(Face(d, "Bracket"), Face(d, "Block"));
+            Select(Face(d, "Bracket"), Face(d, "Block"), d.MainPart.Components.Last());
             using (new French())
                 Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSelection");
             DrawingSheet sheet = d.DrawingSheets.Single();
@@ -362,10 +362,14 @@ namespace OblaLio.Tests
         [Fact]
         public void CreateDrawingSheetMetalSelectionAddLaysOutTheViewsRightOfTheLastViewOfTheLastSheet()
         {
-            Document d = Assembly("<sheet name='First' width='0.42' height='0.297'/><sheet name='Last' width='0.42' height='0.297'><view part='Block' u='0.1' v='0.15' scale='0.5'/></sheet>");
+            Document d = Assembly();
+            Select(Face(d, "Bracket"));
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSelectionAdd");
+            Assert.Empty(d.DrawingSheets);
+            d = Assembly("<sheet name='First' width='0.42' height='0.297'/><sheet name='Last' width='0.42' height='0.297'><view part='Block' u='0.1' v='0.15' scale='0.5'/></sheet>");
             DrawingSheet sheet = d.DrawingSheets.Last();
             double u = 0.15 + sheet.Views.Single().Extent.RangeU.Span;
-            Select(Face(d, "Bracket"), Face(d, "Block"));
+            Select(Face(d, "Bracket"), Face(d, "Block"), d.MainPart.Components.Last());
             using (new French())
                 Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSelectionAdd");
             Assert.Equal(3, sheet.Views.Count);

@@ -85,13 +85,15 @@ namespace OblaLio.Api.V241.Examples
             ICollection<DrawingSheet> drawing_list = doc.DrawingSheets;              
             DrawingSheet d_current = null;
             // Null entries are skipped, so d_current ends as the last non-null sheet; with no
-            // sheets it stays null and reading Views throws.
+            // sheets the command returns without doing anything.
             foreach (DrawingSheet d_s in drawing_list)
             {
                 if (d_s == null)
                     continue;
                 d_current = d_s;
             }
+            if (d_current == null)
+                return;
             ICollection<DrawingView> d_current_views = d_current.Views;
             PointUV drawing_view_position = PointUV.Create(0.0, 0.0);
             BoxUV drawing_current_window = BoxUV.Empty;
@@ -110,11 +112,11 @@ namespace OblaLio.Api.V241.Examples
             if (selection.Count() != 0)
             {
                 
-                // Declared outside the loop, so a selected object that is not a design face reuses
-                // the component found for an earlier face.
+                // Reset for each selected object, so one that is not a design face is skipped.
                 IComponent selectedComponent = null;
                 foreach (var selectedobject in selection)
                 {
+                    selectedComponent = null;
                     //Find the selected component
                     if (selectedobject.GetType().Name == "DesignFaceGeneral") {
                         
@@ -202,16 +204,19 @@ namespace OblaLio.Api.V241.Examples
                             }
 
                         }
-                        // Rigid parts use the selected face's own plane; a non-planar face or a
-                        // selected component makes this line throw.
+                        // Rigid parts use the selected face's own plane; a non-planar face leaves
+                        // the window's own projection.
                         if (selectedComponent.Content.Master.Type == PartType.Standard)
                         {
                             Nop++;
                             IDesignFace selectedobject_converted = selectedobject as IDesignFace;
                             Plane large_surface = (selectedobject_converted.Shape as IHasTrimmedSurface).GetGeometry<Plane>();
-                            Frame surface_frame = large_surface.Frame;
+                            if (large_surface != null)
+                            {
+                                Frame surface_frame = large_surface.Frame;
 
-                            Window.ActiveWindow.SetProjection(surface_frame, 0.1);
+                                Window.ActiveWindow.SetProjection(surface_frame, 0.1);
+                            }
                             Window.ActiveWindow.ZoomExtents();
 
                             Matrix view_projection = Window.ActiveWindow.Projection;

@@ -103,8 +103,7 @@ namespace OblaLio.Api.V241.Examples
             if (selection.Count() != 0)
             {
                 
-                // Kept across iterations, so objects that are not design faces reuse the last
-                // component found.
+                // Reset for each selected object, so one that is not a design face is skipped.
                 IComponent selectedComponent = null;
                 string datadisplay = "";
                 // The culture is read once; only French produces label text, so other cultures
@@ -112,6 +111,7 @@ namespace OblaLio.Api.V241.Examples
                 System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.CurrentCulture;
                 foreach (var selectedobject in selection)
                 {
+                    selectedComponent = null;
                     //Find the selected component
                     if (selectedobject.GetType().Name == "DesignFaceGeneral") {
                         
@@ -196,12 +196,15 @@ namespace OblaLio.Api.V241.Examples
                         {
                             Nop++;
                             IDesignFace selectedobject_converted = selectedobject as IDesignFace;
-                            // Needs a planar face; other surfaces or a non-face selection throw
-                            // here.
+                            // A planar face turns the window to face it; other surfaces leave the
+                            // window's own projection.
                             Plane large_surface = (selectedobject_converted.Shape as IHasTrimmedSurface).GetGeometry<Plane>();
-                            Frame surface_frame = large_surface.Frame;
+                            if (large_surface != null)
+                            {
+                                Frame surface_frame = large_surface.Frame;
 
-                            Window.ActiveWindow.SetProjection(surface_frame, 0.1);
+                                Window.ActiveWindow.SetProjection(surface_frame, 0.1);
+                            }
                             Window.ActiveWindow.ZoomExtents();
 
                             Matrix view_projection = Window.ActiveWindow.Projection;
@@ -254,11 +257,14 @@ namespace OblaLio.Api.V241.Examples
             {
                 // Open Drawings
                 ICollection<DrawingSheet> drawing_list_3 = doc.DrawingSheets;
-                // Opens a window for every sheet in the document, not only the new one, and makes
-                // datum planes of their views visible.
+                // Opens a window for every sheet in the document that has none yet, not only the
+                // new one, and makes datum planes of their views visible.
                 foreach (DrawingSheet drawdw in drawing_list_3)
                 {
-                    Window.Create(drawdw);                    
+                    if (!Window.GetWindows(doc).Any(w => w.Scene == drawdw))
+                    {
+                        Window.Create(drawdw);
+                    }
 
                     ICollection<DrawingView> views = drawdw.Views;
                     foreach (DrawingView view in views)
@@ -266,9 +272,7 @@ namespace OblaLio.Api.V241.Examples
                         ICollection<DatumPlane> datum_planes = view.Content.Master.DatumPlanes;
                         foreach (DatumPlane datum in datum_planes)
                         {
-                            // Each new window becomes active, so the cast takes the sheet just
-                            // opened.
-                            DrawingSheet ds = (DrawingSheet)Window.ActiveWindow.Scene;
+                            DrawingSheet ds = drawdw;
                             datum.SetVisibility(ds, true);
 
                             ICollection<Note> notes_to_remove = datum.Notes;
@@ -284,9 +288,8 @@ namespace OblaLio.Api.V241.Examples
             {
                 input.Add(window_v);
             }
-            // Activates the second window returned by GetWindows, which throws if the document has
-            // fewer than two windows.
-            Window.ActiveWindow = input[1];
+            // Activates the window of the new sheet.
+            Window.ActiveWindow = input.First(w => w.Scene == sheet);
         }
 
         private static bool IsVisible(IHasVisibility obj, Window window)
