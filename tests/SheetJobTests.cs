@@ -255,6 +255,24 @@ namespace OblaLio.Tests
             Assert.Equal(new object[] { d.MainPart }.Concat(sheets), Window.AllWindows.Select(w => w.Scene));
             Assert.Same(sheets[0], Window.ActiveWindow.Scene);
             Assert.True(block.DatumPlanes.Single().visibility[sheets[2]]);
+            // A template without a sheet stops the command before any sheet is deleted.
+            Settings.Default.txt_drawing_template = Path.Combine(TestHost.NewFolder(), "empty.xml");
+            File.WriteAllText(Settings.Default.txt_drawing_template, "<document><part name='T'/></document>");
+            using (var dialogs = new Dialogs())
+            {
+                Command.Execute("Drawing_v25r1.CreateDrawingComponent");
+                Assert.Equal(new[] { "|Renseigner un format dans les options" }, dialogs.Shown);
+            }
+            Assert.Equal(sheets, d.DrawingSheets);
+            // A 300 mm flat pattern takes scale 1; parts inside the sheet metal part without a datum
+            // plane (Pin) or without dimension notes on it (Block) are drawn without a scale.
+            d = Open("<document><part name='Assembly'><component part='Bracket'/></part><part name='Bracket' type='SheetMetal' thickness='0.002'><property name='Qty' value='2'/>"
+                + "<body name='Plate' size='0.3 0.2 0.002'/><component part='Pin'/><component part='Block'/></part>" + Block + "<part name='Pin'><body name='P' size='0.05 0.01 0.01'/></part></document>");
+            Command.Execute("Drawing_v25r1.CreateDrawingComponent");
+            views = d.DrawingSheets.ElementAt(1).Views.ToArray();
+            Assert.Equal(new[] { "Bracket", "Pin", "Block", "Bracket flat pattern" }, views.Select(v => v.Content.Master.Name));
+            Assert.Equal(new double?[] { 1, null, null, 1 }, views.Select(v => v.ViewScale?.Scale));
+            Assert.Equal(new object[] { d.MainPart }.Concat(d.DrawingSheets), Window.AllWindows.Select(w => w.Scene));
         }
     
         [Fact]
@@ -288,6 +306,14 @@ namespace OblaLio.Tests
             Assert.Equal(new[] { "yes", "yes" }, new[] { bracket, block }.Select(p => p.CustomProperties["drawing"].Value));
             Assert.Equal(new object[] { d.MainPart }.Concat(sheets), Window.AllWindows.Select(w => w.Scene));
             Assert.Same(sheets[0], Window.ActiveWindow.Scene);
+            // An empty template setting stops the command before any sheet is deleted.
+            Settings.Default.txt_drawing_template = "";
+            using (var dialogs = new Dialogs())
+            {
+                Command.Execute("Drawing_v25r1.CreateDrawingComponentNew");
+                Assert.Equal(new[] { "|Renseigner un format dans les options" }, dialogs.Shown);
+            }
+            Assert.Equal(sheets, d.DrawingSheets);
         }
     
         [Fact]

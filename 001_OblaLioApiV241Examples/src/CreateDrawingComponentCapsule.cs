@@ -95,7 +95,14 @@ namespace OblaLio.Api.V241.Examples
                 to_delete_question = "There are drawings in the document. These will be removed. Would you like to continue?";
             }
 
-
+            // Without a template file holding a sheet there is no format to copy, so the command
+            // stops before the existing drawing sheets are deleted.
+            string TemplatePath = Properties.Settings.Default.txt_drawing_template;
+            if (!File.Exists(TemplatePath) || Document.Load(TemplatePath).DrawingSheets.Count == 0)
+            {
+                MessageBox.Show("Renseigner un format dans les options");
+                return;
+            }
 
             var CurrentDrw = doc.DrawingSheets;
             DialogResult answer = DialogResult.Yes;
@@ -153,9 +160,8 @@ namespace OblaLio.Api.V241.Examples
                 DrawingSheet drw_sheet = null;
                 // Create new Drawing Sheet
                 //  fill parameters
-                string TemplatePath = Properties.Settings.Default.txt_drawing_template;
-                // The template document must contain at least one drawing sheet, because index 0
-                // is used as the format source.
+                // Index 0 is used as the format source; the check above makes sure the template
+                // has a sheet.
                 var drwtemp = Document.Load(TemplatePath);
 
                 // The sheet size is in metres: 0.420 x 0.297 is A3 landscape. Changing it without
@@ -189,9 +195,13 @@ namespace OblaLio.Api.V241.Examples
                         {
                             dp = plane;
                         }
-                        // Set drawing view
-                        var frame = dp.Shape.Geometry.Frame;
-                        M_window.SetProjection(frame, .1);
+                        // Set drawing view; a part without a datum plane keeps the
+                        // window's own projection.
+                        if (dp != null)
+                        {
+                            var frame = dp.Shape.Geometry.Frame;
+                            M_window.SetProjection(frame, .1);
+                        }
                         M_window.ZoomExtents();
                         var projection = Window.ActiveWindow.Projection;
                         Matrix DrawVue = ViewProjection.Isometric;
@@ -228,7 +238,7 @@ namespace OblaLio.Api.V241.Examples
 
 
                         //Show all datum plane notes
-                        var notes_list = dp.Master.Notes;
+                        var notes_list = dp != null ? dp.Master.Notes : new List<Note>();
                         // The scene comes from the original window, not the part window, so
                         // visibility is set in that context.
                         IAppearanceContext appearanceContext = window.Scene as IAppearanceContext;
@@ -345,8 +355,9 @@ namespace OblaLio.Api.V241.Examples
 
                                         // Only the last datum plane in the collection is kept, so
                                         // a part with several planes uses the last one for
-                                        // projection and notes. A part with none leaves dp null,
-                                        // and the Notes access below throws.
+                                        // projection and notes. A part with none leaves dp null:
+                                        // it is drawn in the window's own projection, without a
+                                        // scale taken from the notes.
                                         foreach (var plane in datumPlanes)
                                         {
                                             dp = plane;
@@ -362,7 +373,7 @@ namespace OblaLio.Api.V241.Examples
                                         if (mCulture.ThreeLetterWindowsLanguageName == "ITA") { layer = SM_comp.Master.Document.GetLayer("Quota"); }
                                         if ((mCulture.ThreeLetterWindowsLanguageName != "FRA") & (mCulture.ThreeLetterWindowsLanguageName != "ITA")) { layer = SM_comp.Master.Document.GetLayer("Dimension"); }
                                         if (mCulture.ThreeLetterWindowsLanguageName == "FRA") { layer = SM_comp.Master.Document.GetLayer("Dimension"); }
-                                        var Notes2 = ((IAnnotationParent)dp).Notes; //recuper les Notes du sketch du model 3D
+                                        var Notes2 = dp != null ? ((IAnnotationParent)dp).Notes : new List<INote>(); //recuper les Notes du sketch du model 3D
                                         var listNotes = new List<string>();
                                         var listNotesPoint2 = new List<double>();
                                         foreach (var Note in Notes2)
@@ -372,19 +383,26 @@ namespace OblaLio.Api.V241.Examples
                                                 listNotes.Add(Note.Text);
                                             }
                                         }
-                                        listNotes[0] = listNotes[0].TrimEnd('m');
-                                        listNotes[1] = listNotes[1].TrimEnd('m');
-                                        listNotesPoint2.Clear();
-                                        listNotesPoint2.Add(Convert.ToDouble(listNotes[0]));
-                                        listNotesPoint2.Add(Convert.ToDouble(listNotes[1]));
-                                        // After sorting, index 1 holds the larger of the two
-                                        // dimensions, and only that one drives the scale.
-                                        listNotesPoint2.Sort();
-                                        var frame = dp.Shape.Geometry.Frame;
-                                        // The view is aligned to the datum plane frame, and its
-                                        // rotation is then copied to the drawing view, so the
-                                        // sheet shows the part as seen from that plane.
-                                        Window.ActiveWindow.SetProjection(frame, .1);
+                                        // Fewer than two dimension notes give no size, and so no scale.
+                                        if (listNotes.Count >= 2)
+                                        {
+                                            listNotes[0] = listNotes[0].TrimEnd('m');
+                                            listNotes[1] = listNotes[1].TrimEnd('m');
+                                            listNotesPoint2.Clear();
+                                            listNotesPoint2.Add(Convert.ToDouble(listNotes[0]));
+                                            listNotesPoint2.Add(Convert.ToDouble(listNotes[1]));
+                                            // After sorting, index 1 holds the larger of the two
+                                            // dimensions, and only that one drives the scale.
+                                            listNotesPoint2.Sort();
+                                        }
+                                        if (dp != null)
+                                        {
+                                            var frame = dp.Shape.Geometry.Frame;
+                                            // The view is aligned to the datum plane frame, and its
+                                            // rotation is then copied to the drawing view, so the
+                                            // sheet shows the part as seen from that plane.
+                                            Window.ActiveWindow.SetProjection(frame, .1);
+                                        }
                                         Window.ActiveWindow.ZoomExtents();
 
                                         DecimalViewScale drawscale = null;
@@ -393,32 +411,34 @@ namespace OblaLio.Api.V241.Examples
                                         // override the earlier ones, so the largest matching
                                         // threshold wins. Example: 650 mm gives 0.65, which passes
                                         // 0.300 and 0.500, so the scale is 0.25. A value of
-                                        // exactly 0.300 matches no branch and leaves drawscale
-                                        // null.
-                                        if ((listNotesPoint2[1] * 0.001) > 0.300)
+                                        // exactly 0.300 takes the scale 1 of the smaller sizes.
+                                        if (listNotesPoint2.Count == 2)
                                         {
-                                            var UsedScale = new DecimalViewScale(0.5);
-                                            drawscale = UsedScale;
-                                        }
-                                        if ((listNotesPoint2[1] * 0.001) > 0.500)
-                                        {
-                                            var UsedScale = new DecimalViewScale(0.25);
-                                            drawscale = UsedScale;
-                                        }
-                                        if ((listNotesPoint2[1] * 0.001) > 0.800)
-                                        {
-                                            var UsedScale = new DecimalViewScale(0.2);
-                                            drawscale = UsedScale;
-                                        }
-                                        if ((listNotesPoint2[1] * 0.001) > 1.000)
-                                        {
-                                            var UsedScale = new DecimalViewScale(0.1);
-                                            drawscale = UsedScale;
-                                        }
-                                        if ((listNotesPoint2[1] * 0.001) < 0.300)
-                                        {
-                                            var UsedScale = new DecimalViewScale(1);
-                                            drawscale = UsedScale;
+                                            if ((listNotesPoint2[1] * 0.001) > 0.300)
+                                            {
+                                                var UsedScale = new DecimalViewScale(0.5);
+                                                drawscale = UsedScale;
+                                            }
+                                            if ((listNotesPoint2[1] * 0.001) > 0.500)
+                                            {
+                                                var UsedScale = new DecimalViewScale(0.25);
+                                                drawscale = UsedScale;
+                                            }
+                                            if ((listNotesPoint2[1] * 0.001) > 0.800)
+                                            {
+                                                var UsedScale = new DecimalViewScale(0.2);
+                                                drawscale = UsedScale;
+                                            }
+                                            if ((listNotesPoint2[1] * 0.001) > 1.000)
+                                            {
+                                                var UsedScale = new DecimalViewScale(0.1);
+                                                drawscale = UsedScale;
+                                            }
+                                            if ((listNotesPoint2[1] * 0.001) <= 0.300)
+                                            {
+                                                var UsedScale = new DecimalViewScale(1);
+                                                drawscale = UsedScale;
+                                            }
                                         }
 
                                         
@@ -430,7 +450,7 @@ namespace OblaLio.Api.V241.Examples
                                         var projRot = projection.Rotation;
                                         DrawView.Projection = projRot;
                                         DrawView.ViewScale = (DrawingViewScale)drawscale;
-                                        if (drw_view3d_filled != null)
+                                        if ((drw_view3d_filled != null) & (drawscale != null))
                                         {
                                             drw_view3d_filled.ViewScale = (DrawingViewScale)drawscale;
                                         }

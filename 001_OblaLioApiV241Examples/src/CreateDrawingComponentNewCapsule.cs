@@ -77,6 +77,14 @@ namespace OblaLio.Api.V241.Examples
                 textCons = "Add the quantity beforehand";
                 textConsBis = "There are drawings in the document. These will be removed. Would you like to continue?";
             }
+            // Without a template file holding a sheet there is no format to copy, so the command
+            // stops before the existing sheets are deleted.
+            string link_template = Properties.Settings.Default.txt_drawing_template;
+            if (!System.IO.File.Exists(link_template) || Document.Load(link_template).DrawingSheets.Count == 0)
+            {
+                MessageBox.Show("Renseigner un format dans les options");
+                return;
+            }
             // suppression des loacks presents dans le document
             ICollection<DrawingSheet> locks = document.DrawingSheets;
             DialogResult result_msg = DialogResult.Yes;
@@ -132,9 +140,6 @@ namespace OblaLio.Api.V241.Examples
 
                 // defintion du format de la feuille 
                 DrawingSheet dwsht = null;
-                string link_template = Properties.Settings.Default.txt_drawing_template;
-                // Unlike the location command, an empty template path is not checked before
-                // loading.
                 Document docFormat = Document.Load(link_template);
                 dwsht = DrawingSheet.Create(document, 0.42, 0.297);
                 var drawingSheets = docFormat.DrawingSheets;
