@@ -63,7 +63,7 @@ namespace OblaLio.Tests
         public void ExportFormCountsSheetsAndItsButtonsRunTheCommands()
         {
             string folder = Options(false, false, "10");
-            TestHost.Open(Files);
+            Document asm = TestHost.Open(Files);
             string[] seen = null;
             Exception error = null;
             var timer = new Timer { Interval = 100 };
@@ -79,12 +79,21 @@ namespace OblaLio.Tests
                     Func<string, string> items = name => string.Join(",", ((ListBox)c(name)).Items.Cast<object>());
                     var grid = (DataGridView)c("dataGridView1");
                     seen = new[] { c("textBoxNbComp").Text, c("textBoxNbDrawing").Text, c("textBoxNbEmptyDrawing").Text, c("textBoxNbSyntaxIssue").Text,
-                        items("listBox1"), items("listBox2"), string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Name"].Value)), null, null };
+                        items("listBox1"), items("listBox2"), string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Name"].Value)), null, null, null };
                     ((Button)c("buttonRename")).PerformClick();
                     seen[7] = items("listBox2");
+                    if (Window.ActiveWindow.ActiveContext.Selection.Count > 0)
+                    {
+                        form.Close();
+                        return;
+                    }
                     ((Button)c("buttonExportPDF")).PerformClick();
                     ((Button)c("buttonExportDXF")).PerformClick();
                     ((Button)c("buttonExportDWG")).PerformClick();
+                    var list = (ListBox)c("listBox1");
+                    list.SelectedIndex = 0;
+                    typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                    seen[9] = ((Part)Window.ActiveWindow.Scene).Name;
                     grid.Rows[0].Selected = true;
                     Focus(form);
                     form.FormClosing += delegate { seen[8] = seen[8] ?? "closed"; };
@@ -100,15 +109,24 @@ namespace OblaLio.Tests
             };
             using (var d = new Dialogs())
             {
+                // a part selected, no component: nothing counted, and Rename renames nothing
+                Window.ActiveWindow.ActiveContext.Selection = new IDocObject[] { asm.MainPart };
+                timer.Start();
+                Command.Execute("Drawing_v25r1.Export");
+                Assert.Null(error);
+                Assert.Equal(new[] { "0", "0", "0", "0", "", "", "", "", null, null }, seen);
+                Window.ActiveWindow.ActiveContext.Selection = new IDocObject[0];
                 timer.Start();
                 Command.Execute("Drawing_v25r1.Export");
                 timer.Dispose();
                 Assert.Null(error);
                 // components, sheets, empty sheets, bad part names (twice, one a sheet), duplicate name, grid rows;
-                // after Rename the two sheets of Cover|2 share its name; the grid's double-click closed the form
-                Assert.Equal(new[] { "3", "5", "1", "2", "Cover|2,Cover|2", "Bracket", "Cover|2,Cover|2", "Cover|2", "closed" }, seen);
+                // after Rename the two sheets of Cover|2 share its name; the grid's double-click closed the form;
+                // the double-click on the first bad name opened its part
+                Assert.Equal(new[] { "3", "5", "1", "2", "Cover|2,Cover|2", "Bracket", "Cover|2,Cover|2", "Cover|2", "closed", "Cover|2" }, seen);
                 string bad = Summary(5, 2, 2, "Cover|2", "Cover|2");
-                Assert.Equal(new[] { "Rename complete|Number of drawings with a name syntax issue: 2\nCover|2\nCover|2\n", SameName, bad, SameName, bad, SameName,
+                Assert.Equal(new[] { "Rename complete|Number of drawings with a name syntax issue: 0\n",
+                    "Rename complete|Number of drawings with a name syntax issue: 2\nCover|2\nCover|2\n", SameName, bad, SameName, bad, SameName,
                     "|The destination folder already contains files. Empty it and try again." }, d.Shown);
             }
             Assert.Equal(new[] { "Bolt.dxf", "Bolt.pdf", "Bracket.dxf", "Bracket.pdf" }, FilesIn(folder));
@@ -181,11 +199,17 @@ namespace OblaLio.Tests
         public void RenameDrawingSheetNamesEachSheetAfterItsFirstViewsPart()
         {
             Options(false, false, "10", true);
-            string folder = Path.GetDirectoryName(TestHost.Open(Files).Path);
+            Document asm = TestHost.Open(Files);
+            string folder = Path.GetDirectoryName(asm.Path);
             using (var d = new Dialogs())
             {
+                // a part selected, no component: nothing renamed
+                Window.ActiveWindow.ActiveContext.Selection = new IDocObject[] { asm.MainPart };
                 Command.Execute("Drawing_v25r1.RenameDrawingSheet");
-                Assert.Equal("Rename complete|Number of drawings with a name syntax issue: 2\nCover|2\nCover|2\n", d.All);
+                Window.ActiveWindow.ActiveContext.Selection = new IDocObject[0];
+                Command.Execute("Drawing_v25r1.RenameDrawingSheet");
+                Assert.Equal("Rename complete|Number of drawings with a name syntax issue: 0\n\n---\n"
+                    + "Rename complete|Number of drawings with a name syntax issue: 2\nCover|2\nCover|2\n", d.All);
             }
             // display names; the sheet without views keeps its name
             Assert.Equal("Bolt;Bracket plate,Empty;Cover|2,Cover|2", Names(folder, "asm.xml") + ";" + Names(folder, "a.xml") + ";" + Names(folder, "b.xml"));

@@ -68,6 +68,19 @@ namespace OblaLio.Tests
             Assert.True(Get<RadioButton>(page, "radioButtonChooseFolder").Checked);
             Assert.True(Get<CheckBox>(page, "checkBoxAddUnfoldNotes").Checked);
 
+            // the folder browser opened with "..." and cancelled: the chosen folder stays
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                Form browser = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Browse For Folder");
+                if (browser != null)
+                    ((Button)browser.CancelButton).PerformClick();
+            };
+            timer.Start();
+            typeof(Button).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Get<Button>(page, "button1"), new object[] { EventArgs.Empty });
+            timer.Dispose();
+            Assert.Equal(dxf, Get<TextBox>(page, "TextBoxPathFolder").Text);
+
             Get<RadioButton>(page, "radioButtonFilePath").Checked = true;
             Assert.False(Get<TextBox>(page, "TextBoxPathFolder").Enabled);
             Assert.False(Get<RadioButton>(page, "radioButtonChooseFolder").Checked);

@@ -83,6 +83,9 @@ namespace OblaLio.Tests
         [Fact]
         public void GoToFirstWindowActivatesTheFirstOpened()
         {
+            // no window open: nothing to go to
+            TestHost.Start();
+            Assert.Empty(Run("GoToFirstWindow").Shown);
             Window[] w = FourWindows();
             Assert.Empty(Run("GoToFirstWindow").Shown);
             Assert.Same(w[0], Window.ActiveWindow);
@@ -96,6 +99,8 @@ namespace OblaLio.Tests
 <sheet name='S' width='0.42' height='0.297'><note text='one'/><note text='two'/>
 <view part='P'/></sheet></document>");
             DrawingSheet sheet = d.DrawingSheets.First();
+            // in the part's 3D window: no sheet, nothing reported
+            Assert.Empty(Run("DrawingNotes").Shown);
             Window.Create(sheet);
             string note = "|OblaLio.Api.V241.Note\n---\n|DatumFeature :0\n---\n|dim :0\n---\n";
             Assert.StartsWith("|nb note : 2\n---\n" + note + note + "|mes datumsplanes drawing : 1\n---\n|annotation parent :", Run("DrawingNotes").All);
@@ -122,6 +127,9 @@ namespace OblaLio.Tests
             List<IComponent> all = a.MainPart.GetDescendants<IComponent>().ToList();
             Window.ActiveWindow.ActiveContext.Selection = new IDocObject[] { all[1], all.Last(), a.MainPart };
             Assert.Equal(new[] { "|sélection", "|nb composants : = 2", "|nb comp externes = 2", paths }, Run("CheckExternal").Shown);
+            // two parts of the document itself: the second one's bad name is reported too
+            Document c = TestHost.Open("c.xml", "<document><part name='C'><component part='Bracket'/><component part='Bl?ck'/></part><part name='Bracket'/><part name='Bl?ck'/></document>");
+            Assert.Equal(new[] { "|nb composants : = 2", "|nb comp externes = 1", "Composant avec pb syntax|Bl?ck\n", "External path file|" + c.Path + "\n" }, Run("CheckExternal").Shown);
         }
 
         [Fact]

@@ -114,8 +114,13 @@ namespace OblaLio.Api.V241.Examples
             {
                 DocObject docT = ((IDocObject)occurence.Content).Instance.Template;
                 Document targetDoc = docT.Document;
-                // Each template document is handled once, so the name check runs only for the
-                // first occurrence from each document.
+                // The name of each part is checked once, whichever document holds it; several
+                // parts may live in the same template document.
+                if (((occurence.Content.Master.Name.Contains("?")) | (occurence.Content.Master.Name.Contains("\"")) | (occurence.Content.Master.Name.Contains("/")) | (occurence.Content.Master.Name.Contains(@"|"))) && !wrongrNamecomponents.Exists(c => c.Content.Master == occurence.Content.Master))
+                {
+                    wrongrNamecomponents.Add(occurence);
+                }
+                // Each template document is listed once.
                 if (docExternalFind.Contains(targetDoc))
                 {
                     continue;
@@ -125,11 +130,6 @@ namespace OblaLio.Api.V241.Examples
                     // count always equals docExternalFind.Count. It includes every distinct
                     // template document, the active one too if it is reached.
                     count++;
-
-                    if ((occurence.Content.Master.Name.Contains("?")) | (occurence.Content.Master.Name.Contains("\"")) | (occurence.Content.Master.Name.Contains("/")) | (occurence.Content.Master.Name.Contains(@"|")))
-                    {
-                        wrongrNamecomponents.Add(occurence);
-                    }
 
                 }
                 

@@ -122,9 +122,9 @@ namespace OblaLio.Api.V241.Examples
 
                 Part part = Window.ActiveWindow.ActiveContext.ActivePart.Master;
                 MessageBox.Show(part.DisplayName);
-                // Uses the raw surface plane rather than the outward-oriented one, so on reversed
-                // faces the datum normal points inward.
-                Plane plan_test = face.GetGeometry<Plane>();
+                // The outward-oriented plane, so on reversed faces too the datum normal points out
+                // of the face.
+                Plane plan_test = plane;
                 // The datum plane is added to the master of the active part, not to the component
                 // occurrence.
                 DatumPlane.Create(part, "test", plan_test);

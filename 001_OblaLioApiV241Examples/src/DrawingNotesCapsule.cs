@@ -72,9 +72,13 @@ namespace OblaLio.Api.V241.Examples
             Window window = Window.ActiveWindow;
             window.InteractionMode = InteractionMode.Solid;
 
-            // The cast gives null when the active window does not show a drawing sheet, and the
-            // next line would then throw.
+            // The cast gives null when the active window does not show a drawing sheet, e.g. a 3D
+            // window with a face selected; there are then no sheet notes to report.
             DrawingSheet drafting = window.Scene as DrawingSheet;
+            if (drafting == null)
+            {
+                return;
+            }
             // Each note is deleted at the end of its own loop pass, so every note found here is
             // removed once the messages are dismissed.
             ICollection<INote> notes = drafting.GetChildren<INote>();

@@ -62,9 +62,9 @@ namespace OblaLio.Api.V241.Examples
 
             //Get current selection
             var selectionComponents = window.ActiveContext.Selection;
-            // Stays null only if the selection holds nothing of type "Component" or
-            // "ComponentGeneral"; the loop over components below expects it to be set.
-            ICollection<IComponent> components = null;
+            // Stays empty if the selection holds nothing of type "Component" or
+            // "ComponentGeneral"; nothing is then counted for the selection.
+            List<IComponent> components = new List<IComponent>();
 
 
             // With nothing selected, the main document's own sheets are counted along with those
@@ -72,7 +72,7 @@ namespace OblaLio.Api.V241.Examples
             if (selectionComponents.Count == 0)
             {
                 //Get all descendant components in the doc
-                components = part.GetDescendants<IComponent>();
+                components.AddRange(part.GetDescendants<IComponent>());
                 var allDrawingSheet = doc.DrawingSheets;
 
                 foreach (var drawingSheet in allDrawingSheet)
@@ -84,9 +84,8 @@ namespace OblaLio.Api.V241.Examples
 
             else
             {
-                // When several components are selected, each match overwrites part and components,
-                // so only the last matching selected item is analysed. In this branch the main
-                // document's own sheets are not added.
+                // When several components are selected, the descendants of each one are analysed.
+                // In this branch the main document's own sheets are not added.
                 foreach (var comp in selectionComponents)
                 {
                     // The match is on the runtime type name, so a subclass with another name is
@@ -95,14 +94,14 @@ namespace OblaLio.Api.V241.Examples
                     {
                         Component instance = comp as Component;
                         part = instance.Content.Master;
-                        components = part.GetDescendants<IComponent>();
+                        components.AddRange(part.GetDescendants<IComponent>());
                     }
 
                     if (comp.GetType().Name == "ComponentGeneral")
                     {
                         IComponent obj = comp as IComponent;
                         part = obj.Content.Master;
-                        components = part.GetDescendants<IComponent>();
+                        components.AddRange(part.GetDescendants<IComponent>());
                     }
                 }
             }
@@ -266,7 +265,11 @@ namespace OblaLio.Api.V241.Examples
         {
             try
             {
-                CompToCheck selectedcomp = listBox1.SelectedItems[0] as CompToCheck;
+                // The lists hold names only: listBox1 in the order of dataGridView1's rows,
+                // listBox2 (whose double-click comes here too) in the order of dataGridView2's.
+                IPart selectedPart = sender == listBox2
+                    ? ((List<CompToCheckDrawing>)dataGridView2.DataSource)[listBox2.SelectedIndex].CompOblaLio
+                    : ((List<CompToCheck>)dataGridView1.DataSource)[listBox1.SelectedIndex].CompOblaLio;
 
                 // The part window is opened inside a WriteBlock task because creating a window
                 // changes the document; any exception inside the task may not reach the catch
@@ -274,7 +277,7 @@ namespace OblaLio.Api.V241.Examples
                 WriteBlock.ExecuteTask("SheetWorks_v24r2.Infos", new Task(() =>
                 {
 
-                    IPart part = selectedcomp.CompOblaLio.Master;
+                    IPart part = selectedPart.Master;
                     var docPart = Window.Create(part.Master, true);
 
                 }));
@@ -345,13 +348,13 @@ namespace OblaLio.Api.V241.Examples
 
             //Get current selection
             var selectionComponents = window.ActiveContext.Selection;
-            ICollection<IComponent> components = null;
+            List<IComponent> components = new List<IComponent>();
 
 
             if (selectionComponents.Count == 0)
             {
                 //Get all descendant components in the doc
-                components = part.GetDescendants<IComponent>();
+                components.AddRange(part.GetDescendants<IComponent>());
                 var allDrawingSheet = doc.DrawingSheets;
 
                 foreach (var drawingSheet in allDrawingSheet)
@@ -369,14 +372,14 @@ namespace OblaLio.Api.V241.Examples
                     {
                         Component instance = comp as Component;
                         part = instance.Content.Master;
-                        components = part.GetDescendants<IComponent>();
+                        components.AddRange(part.GetDescendants<IComponent>());
                     }
 
                     if (comp.GetType().Name == "ComponentGeneral")
                     {
                         IComponent obj = comp as IComponent;
                         part = obj.Content.Master;
-                        components = part.GetDescendants<IComponent>();
+                        components.AddRange(part.GetDescendants<IComponent>());
                     }
                 }
             }

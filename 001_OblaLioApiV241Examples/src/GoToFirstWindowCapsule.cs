@@ -72,13 +72,17 @@ namespace OblaLio.Api.V241.Examples
         {
 
             Window window = Window.ActiveWindow;
+            // With no window open there is no active window and no first window to go to.
+            if (window == null)
+            {
+                return;
+            }
             Document doc = window.Document;
 
             // Select the first window
             
             System.Collections.Generic.ICollection<Window> windows = Window.AllWindows;
-            // Throws if no window is open; the order of AllWindows decides which window counts as
-            // first.
+            // The order of AllWindows decides which window counts as first.
             Window.ActiveWindow = System.Linq.Enumerable.ToList(windows)[0];
             
         }

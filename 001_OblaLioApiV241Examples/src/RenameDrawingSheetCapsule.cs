@@ -88,11 +88,12 @@ namespace OblaLio.Api.V241.Examples
             List<DrawingSheet> drawingSheets = new List<DrawingSheet>();
 
             var selection = window.ActiveContext.Selection;
-            ICollection<IComponent> sChildren = null;
+            // Stays empty when the selection holds no component, so nothing is renamed for it.
+            List<IComponent> sChildren = new List<IComponent>();
 
             if (selection.Count == 0)
             {
-                sChildren = refPart.GetDescendants<IComponent>();
+                sChildren.AddRange(refPart.GetDescendants<IComponent>());
 
                 ICollection<DrawingSheet> refDocDrawingsheets = document.DrawingSheets;
                 foreach (DrawingSheet drawingSheet in refDocDrawingsheets)
@@ -106,19 +107,19 @@ namespace OblaLio.Api.V241.Examples
             {
                 foreach(IDocObject obj in selection)
                 {
-                    // Only Component and ComponentGeneral selections count, and the last match
-                    // decides which descendants are scanned.
+                    // Only Component and ComponentGeneral selections count; the descendants of
+                    // each one are scanned.
                     if(obj.GetType().Name == "Component")
                     {
                         Component selectedComponent = obj as Component;
                         refPart = selectedComponent.Content.Master;
-                        sChildren = refPart.GetDescendants<IComponent>();
+                        sChildren.AddRange(refPart.GetDescendants<IComponent>());
                     }
                     if (obj.GetType().Name == "ComponentGeneral")
                     {
                         IComponent selectedComponent = obj as IComponent;
                         refPart = selectedComponent.Content.Master;
-                        sChildren = refPart.GetDescendants<IComponent>();
+                        sChildren.AddRange(refPart.GetDescendants<IComponent>());
                     }
                 }
             }

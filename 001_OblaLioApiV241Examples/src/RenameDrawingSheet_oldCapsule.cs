@@ -86,12 +86,24 @@ namespace OblaLio.Api.V241.Examples
                 }
                 // Only the first view decides the name.
                 var main_name = existingViews.ToArray()[0].Content.Master;
+                // As for the components' documents below, a name containing ? " / or | is not
+                // applied and is collected for the report.
                 if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(true))
                 {
+                    if (main_name.DisplayName.Contains("?") | main_name.DisplayName.Contains("\"") | main_name.DisplayName.Contains("/") | main_name.DisplayName.Contains("|"))
+                    {
+                        wrong_names.Add(main_name);
+                        continue;
+                    }
                     eSheets.Name = main_name.DisplayName;
                 }
                 if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(false))
                 {
+                    if (main_name.Name.Contains("?") | main_name.Name.Contains("\"") | main_name.Name.Contains("/") | main_name.Name.Contains("|"))
+                    {
+                        wrong_names.Add(main_name);
+                        continue;
+                    }
                     eSheets.Name = main_name.Name;
                 }
 

@@ -95,27 +95,31 @@ namespace OblaLio.Api.V241.Examples.UI_Extensions
             System.Windows.Forms.FolderBrowserDialog lpchier = new FolderBrowserDialog();
             lpchier.RootFolder = System.Environment.SpecialFolder.MyComputer;
             
-            // The dialog result is ignored, so on Cancel SelectedPath is written back as well and
-            // can replace the existing path.
-            lpchier.ShowDialog();
-            this.txtboxPath.Text = lpchier.SelectedPath;
+            // On Cancel the existing path is kept.
+            if (lpchier.ShowDialog() == DialogResult.OK)
+            {
+                this.txtboxPath.Text = lpchier.SelectedPath;
+            }
         }
 
         private void btnParcourirVisserie_Click(object sender, EventArgs e)
         {
             System.Windows.Forms.FolderBrowserDialog lpchier = new FolderBrowserDialog();
             lpchier.RootFolder = System.Environment.SpecialFolder.MyComputer;
-            lpchier.ShowDialog();
-            this.txtVisseriePath.Text = lpchier.SelectedPath;
+            if (lpchier.ShowDialog() == DialogResult.OK)
+            {
+                this.txtVisseriePath.Text = lpchier.SelectedPath;
+            }
         }
 
         private void button3_Click(object sender, EventArgs e)
         {
             OpenFileDialog lp_path = new OpenFileDialog();
-            // As with the folder dialogs, the result is ignored; on Cancel FileName is copied into
-            // the template box anyway.
-            lp_path.ShowDialog();
-            this.txt_drawing_template.Text = lp_path.FileName;
+            // As with the folder dialogs, on Cancel the template box keeps its path.
+            if (lp_path.ShowDialog() == DialogResult.OK)
+            {
+                this.txt_drawing_template.Text = lp_path.FileName;
+            }
 
         }
 
@@ -124,8 +128,10 @@ namespace OblaLio.Api.V241.Examples.UI_Extensions
             System.Windows.Forms.FolderBrowserDialog lpchier = new FolderBrowserDialog();
             lpchier.RootFolder = System.Environment.SpecialFolder.MyComputer;
             // With RootFolder set to MyComputer, browsing starts from the drive list.
-            lpchier.ShowDialog();
-            TextBoxPathFolder.Text = lpchier.SelectedPath;
+            if (lpchier.ShowDialog() == DialogResult.OK)
+            {
+                TextBoxPathFolder.Text = lpchier.SelectedPath;
+            }
         }
         /// <summary>
         /// Only enables the box; disabling is handled by the FilePath handler when that button
