@@ -138,6 +138,16 @@ namespace OblaLio.Tests
             return string.Join(",", Document.Load(Path.Combine(folder, file)).DrawingSheets.Select(sheet => sheet.Name));
         }
 
+        // Two external components, the first with an external part of its own; unique sheet names, one sheet without views.
+        static readonly string[] Nested =
+        {
+            "top.xml", "<document><part name='Top'><body size='0.1 0.1 0.1'/><component file='sub.xml'/><component file='plate.xml'/></part></document>",
+            "sub.xml", "<document><part name='Sub'><component file='leaf.xml'/></part><sheet name='Sub' width='0.42' height='0.297'><view part='Sub'/></sheet></document>",
+            "leaf.xml", "<document><part name='Leaf'/><sheet name='Leaf' width='0.42' height='0.297'><view part='Leaf'/></sheet></document>",
+            "plate.xml", "<document><part name='Plate'/><sheet name='Plate' width='0.42' height='0.297'><view part='Plate'/></sheet>"
+                + "<sheet name='Blank' width='0.42' height='0.297'/></document>"
+        };
+
         [Fact]
         public void ExportPdfWritesOneNumberedFilePerSheetWithViewsInTheDocumentsPdfFolder()
         {
@@ -150,6 +160,20 @@ namespace OblaLio.Tests
             }
             Assert.Equal(new[] { "Bolt.pdf", "Bracket.pdf", "Bracket_1.pdf" }, FilesIn(folder));
             Assert.Contains("(Cover|2) Tj", File.ReadAllText(Path.Combine(folder, "Bracket_1.pdf")));
+
+            // two selected components: Sub's own Leaf counts too, and Blank (no views) asks for no numbering;
+            // then a body alone: no component, nothing exported
+            Document top = TestHost.Open(Nested);
+            folder = Path.Combine(Path.GetDirectoryName(top.Path), "PDF");
+            using (var d = new Dialogs())
+            {
+                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Components.ToArray<IDocObject>();
+                Command.Execute("Export_v24r2.export_pdf");
+                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Bodies.ToArray<IDocObject>();
+                Command.Execute("Export_v24r2.export_pdf");
+                Assert.Equal(new[] { Summary(4, 3, 3), Summary(0, 0, 3) }, d.Shown);
+            }
+            Assert.Equal(new[] { "Leaf.pdf", "Plate.pdf", "Sub.pdf" }, FilesIn(folder));
         }
 
         [Fact]
@@ -165,6 +189,20 @@ namespace OblaLio.Tests
             }
             Assert.Equal(new[] { "Bolt.dxf", "Bracket.dxf", "Bracket_1.dxf" }, FilesIn(folder + "/DXF"));
             Assert.Contains("\n1\nCover|2\n", File.ReadAllText(folder + "/DXF/Bracket_1.dxf"));
+
+            // two selected components: Sub's own Leaf counts too, and Blank (no views) asks for no numbering;
+            // then a body alone: no component, nothing exported
+            folder = Options(false, true, "20");
+            Document top = TestHost.Open(Nested);
+            using (var d = new Dialogs())
+            {
+                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Components.ToArray<IDocObject>();
+                Command.Execute("Export_v24r2.export_dxf");
+                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Bodies.ToArray<IDocObject>();
+                Command.Execute("Export_v24r2.export_dxf");
+                Assert.Equal(new[] { Summary(4, 3, 3), Summary(0, 0, 3) }, d.Shown);
+            }
+            Assert.Equal(new[] { "Leaf.dxf", "Plate.dxf", "Sub.dxf" }, FilesIn(folder + "/DXF"));
         }
 
         [Fact]
@@ -179,6 +217,20 @@ namespace OblaLio.Tests
                 Assert.Equal(new[] { "Number of drawings: 2|Many drawings will be processed. Do you want to continue?", Summary(2, 1, 1, "Cover|2") }, d.Shown);
             }
             Assert.Equal(new[] { "Bracket.dxf" }, FilesIn(folder));
+
+            // two selected components: Sub's own Leaf counts too, and Blank (no views) asks for no numbering;
+            // then a body alone: no component, nothing exported
+            folder = Options(false, false, "1");
+            Document top = TestHost.Open(Nested);
+            using (var d = new Dialogs())
+            {
+                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Components.ToArray<IDocObject>();
+                Command.Execute("Export_v24r2.export_dwg");
+                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Bodies.ToArray<IDocObject>();
+                Command.Execute("Export_v24r2.export_dwg");
+                Assert.Equal(new[] { "Number of drawings: 4|Many drawings will be processed. Do you want to continue?", Summary(4, 3, 3), Summary(0, 0, 3) }, d.Shown);
+            }
+            Assert.Equal(new[] { "Leaf.dxf", "Plate.dxf", "Sub.dxf" }, FilesIn(folder));
         }
 
         [Fact]

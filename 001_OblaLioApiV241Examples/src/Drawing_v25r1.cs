@@ -389,6 +389,10 @@ namespace OblaLio.Api.V241.Examples
         protected override void OnExecute(Command command, ExecutionContext context, Rectangle buttonRect)
         {
             Window aw = Window.ActiveWindow;
+            if (aw == null)
+            {
+                return;
+            }
             aw.InteractionMode = InteractionMode.Solid;
             Document d = aw.Document;
             Part p = d.MainPart;
@@ -427,11 +431,11 @@ namespace OblaLio.Api.V241.Examples
             List<DrawingSheet> sheetProblem = new List<DrawingSheet>();
             int compteurFichier = 0;
             ICollection<IDocObject> selection = aw.ActiveContext.Selection;
-            ICollection<IComponent> descendants = null;
+            List<IComponent> descendants = new List<IComponent>();
             ICollection<DrawingSheet> drawingsheets = d.DrawingSheets;
             if (selection.Count == 0)
             {
-                descendants = m.GetDescendants<IComponent>();
+                descendants.AddRange(m.GetDescendants<IComponent>());
                 foreach (var item in drawingsheets)
                 {
                     sheetProblem.Add(item);
@@ -448,7 +452,7 @@ namespace OblaLio.Api.V241.Examples
                         // this is a component not part
                         IComponent component = item as IComponent;
                         m = component.Content.Master;
-                        descendants = m.GetDescendants<IComponent>();
+                        descendants.AddRange(m.GetDescendants<IComponent>());
 
                         Document t = component.Master.Template.Document;
                         if (t != d)
@@ -468,7 +472,7 @@ namespace OblaLio.Api.V241.Examples
                         IComponent component = item as IComponent;
 
                         m = component.Content.Master;
-                        descendants = m.GetDescendants<IComponent>();
+                        descendants.AddRange(m.GetDescendants<IComponent>());
                     }
                 }
             }
@@ -505,10 +509,12 @@ namespace OblaLio.Api.V241.Examples
                 }
             }
             List<string> sheetAlreadyExisting = new List<string>();
+            int emptySheets = 0;
             foreach (var ds in sheetProblem)
             {
                 if (ds.Views.Count == 0)
                 {
+                    emptySheets++;
                     continue;
                 }
                 else if (sheetAlreadyExisting.Contains(ds.Name).Equals(false))
@@ -516,7 +522,7 @@ namespace OblaLio.Api.V241.Examples
                     sheetAlreadyExisting.Add(ds.Name);
                 }
             }
-            if (sheetProblem.Count > sheetAlreadyExisting.Count)
+            if (sheetProblem.Count - emptySheets > sheetAlreadyExisting.Count)
             {
                 DialogResult result = MessageBox.Show(Properties.Resources.messageSameFileName, Properties.Resources.messageAvertissement, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
@@ -542,7 +548,7 @@ namespace OblaLio.Api.V241.Examples
                             continue;
                         }
                         // if there are some syntax error into the name
-                        if (drawingShett.Name.Contains("?") | drawingShett.Name.Contains("\"") | drawingShett.Name.Contains("/") | drawingShett.Name.Contains("|"))
+                        if (drawingShett.Name.Contains("?") | drawingShett.Name.Contains("\"") | drawingShett.Name.Contains("/") | drawingShett.Name.Contains("|") | drawingShett.Name.Contains(":") | drawingShett.Name.Contains("*") | drawingShett.Name.Contains("<") | drawingShett.Name.Contains(">") | drawingShett.Name.Contains("\\"))
                         {
                             wrong.Add(drawingShett);
                         }
@@ -590,7 +596,7 @@ namespace OblaLio.Api.V241.Examples
                 }
             }
 
-            if (sheetProblem.Count == sheetAlreadyExisting.Count)
+            if (sheetProblem.Count - emptySheets == sheetAlreadyExisting.Count)
             {
                 foreach (var drawingShett in sheetProblem)
                 {
@@ -603,7 +609,7 @@ namespace OblaLio.Api.V241.Examples
                         continue;
                     }
                     // if there are some syntax error into the name
-                    if (drawingShett.Name.Contains("?") | drawingShett.Name.Contains("\"") | drawingShett.Name.Contains("/") | drawingShett.Name.Contains("|"))
+                    if (drawingShett.Name.Contains("?") | drawingShett.Name.Contains("\"") | drawingShett.Name.Contains("/") | drawingShett.Name.Contains("|") | drawingShett.Name.Contains(":") | drawingShett.Name.Contains("*") | drawingShett.Name.Contains("<") | drawingShett.Name.Contains(">") | drawingShett.Name.Contains("\\"))
                     {
                         wrong.Add(drawingShett);
                     }
@@ -650,7 +656,7 @@ namespace OblaLio.Api.V241.Examples
                 Window window = Window.ActiveWindow;
                 if (window != null)
                     return window.Scene.GetType().Name;
-                else return DocType;
+                else return null;
             }
         }
 

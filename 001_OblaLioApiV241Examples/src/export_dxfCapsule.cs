@@ -17,8 +17,7 @@ namespace OblaLio.Api.V241.Examples
             : base(CommandName, "ExportDXF", null, "") { }
       
         /// <summary>
-        /// Names the type of the active window's scene; with no active window the getter reads
-        /// itself again, so it must only be read while a window is open.
+        /// Names the type of the active window's scene; null with no active window.
         /// </summary>
         static string DocType
         {
@@ -26,7 +25,7 @@ namespace OblaLio.Api.V241.Examples
             {
                 Window window = Window.ActiveWindow;
                 if (window != null) return window.Scene.GetType().Name;
-                else return DocType;
+                else return null;
             }
         }
         protected override void OnInitialize(OblaLio.Api.V241.Command command)
@@ -78,6 +77,10 @@ namespace OblaLio.Api.V241.Examples
         protected override void OnExecute(OblaLio.Api.V241.Command command, ExecutionContext context, Rectangle buttonRect)
         {
                         Window window = Window.ActiveWindow;
+            if (window == null)
+            {
+                return;
+            }
             window.InteractionMode = InteractionMode.Solid;        
             Document doc = window.Document;
             Part mainPart = doc.MainPart;
@@ -130,16 +133,15 @@ namespace OblaLio.Api.V241.Examples
             int DXFnb = 0;
             //recup the selection in the tree
             ICollection<IDocObject> selection = Window.ActiveWindow.ActiveContext.Selection;
-            // Stays null if the selection holds neither kind of component, and the loop below then
-            // throws.
-            ICollection<IComponent> comps = null;
+            // Stays empty if the selection holds neither kind of component.
+            List<IComponent> comps = new List<IComponent>();
             ICollection<DrawingSheet> DrawingsDoc = doc.DrawingSheets;
 
 
             ////Sélection fichier
             if (selection.Count == 0)
             {
-                comps = p.GetDescendants<IComponent>();
+                comps.AddRange(p.GetDescendants<IComponent>());
 
                 //on ajoute dans la liste des drawing du doc principale
                 foreach (DrawingSheet dl in DrawingsDoc)
@@ -160,10 +162,9 @@ namespace OblaLio.Api.V241.Examples
                     {
                         // Store a component in a variable. 
                         IComponent comp1 = o as IComponent;
-                        // Each selected component replaces p and comps, so only the last matching
-                        // selection's descendants are scanned.
+                        // Each selected component adds its descendants to comps.
                         p = comp1.Content.Master;
-                        comps = p.GetDescendants<IComponent>();
+                        comps.AddRange(p.GetDescendants<IComponent>());
 
                         //is the document is different from the mainpart
                         Document comptest = comp1.Master.Template.Document;
@@ -187,7 +188,7 @@ namespace OblaLio.Api.V241.Examples
                         IComponent comp = o as IComponent;
 
                         p = comp.Content.Master;
-                        comps = p.GetDescendants<IComponent>();
+                        comps.AddRange(p.GetDescendants<IComponent>());
                     }
                 }
             }
@@ -239,11 +240,13 @@ namespace OblaLio.Api.V241.Examples
             }
 
             List<string> OKNameDrawingList = new List<string>();
-            // Collects distinct names of sheets that have views; empty sheets are skipped as well.
+            int EmptyDrawing_nb = 0;
+            // Collects distinct names of sheets that have views; empty sheets are only counted.
             foreach (DrawingSheet dr in DrawingsList)
             {         
                 if (dr.Views.Count == 0)
                 {
+                    EmptyDrawing_nb = EmptyDrawing_nb + 1;
                     continue;
                 }
                    
@@ -259,9 +262,9 @@ namespace OblaLio.Api.V241.Examples
                     }
                 }          
             }
-            // More sheets than distinct non-empty names means duplicates or empty sheets, so the
-            // user must accept numbered file names.
-            if (DrawingsList.Count > OKNameDrawingList.Count)
+            // More sheets with views than distinct names means duplicates, so the user must accept
+            // numbered file names.
+            if (DrawingsList.Count - EmptyDrawing_nb > OKNameDrawingList.Count)
             {
                
                 System.Windows.Forms.DialogResult resultat = MessageBox.Show(Resources.messageSameFileName
@@ -292,7 +295,7 @@ namespace OblaLio.Api.V241.Examples
                             continue;
                         }
                   
-                        else if (dr.Name.Contains("?") | dr.Name.Contains("\"") | dr.Name.Contains("/") | dr.Name.Contains("|"))
+                        else if (dr.Name.Contains("?") | dr.Name.Contains("\"") | dr.Name.Contains("/") | dr.Name.Contains("|") | dr.Name.Contains(":") | dr.Name.Contains("*") | dr.Name.Contains("<") | dr.Name.Contains(">") | dr.Name.Contains("\\"))
                         {
                             DrawingErrorList.Add(dr);
                             continue;
@@ -346,7 +349,7 @@ namespace OblaLio.Api.V241.Examples
 
             // All names are distinct here, so files are written without suffixes and may replace
             // existing ones.
-            if (DrawingsList.Count == OKNameDrawingList.Count)
+            if (DrawingsList.Count - EmptyDrawing_nb == OKNameDrawingList.Count)
             {
                
                     foreach (DrawingSheet dr in DrawingsList)
@@ -358,7 +361,7 @@ namespace OblaLio.Api.V241.Examples
                               continue;
                         }
                         
-                        else if (dr.Name.Contains("?") | dr.Name.Contains("\"") | dr.Name.Contains("/") | dr.Name.Contains("|"))
+                        else if (dr.Name.Contains("?") | dr.Name.Contains("\"") | dr.Name.Contains("/") | dr.Name.Contains("|") | dr.Name.Contains(":") | dr.Name.Contains("*") | dr.Name.Contains("<") | dr.Name.Contains(">") | dr.Name.Contains("\\"))
                         {
                             DrawingErrorList.Add(dr);
                             continue;

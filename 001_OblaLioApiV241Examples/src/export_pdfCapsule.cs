@@ -73,6 +73,10 @@ namespace OblaLio.Api.V241.Examples
         protected override void OnExecute(Command command, ExecutionContext context, Rectangle buttonRect)
         {
             Window window = Window.ActiveWindow;
+            if (window == null)
+            {
+                return;
+            }
             window.InteractionMode = InteractionMode.Solid;
             Document document = window.Document;
 
@@ -131,14 +135,14 @@ namespace OblaLio.Api.V241.Examples
             List<DrawingSheet> drawingSheets = new List<DrawingSheet>();
 
             var selection = window.ActiveContext.Selection;
-            ICollection<IComponent> sChildren = null;
+            List<IComponent> sChildren = new List<IComponent>();
 
             ICollection<DrawingSheet> refDocDrawingsheets = document.DrawingSheets;
             // With nothing selected, the document's own sheets are taken, then the descendants are
             // scanned for linked documents.
             if (selection.Count == 0)
             {
-                sChildren = refPart.GetDescendants<IComponent>();
+                sChildren.AddRange(refPart.GetDescendants<IComponent>());
 
                 foreach (DrawingSheet drawingSheet in refDocDrawingsheets)
                 {
@@ -151,13 +155,12 @@ namespace OblaLio.Api.V241.Examples
                 foreach (IDocObject obj in selection)
                 {
                     // The runtime type name is compared as a string, so only Component and
-                    // ComponentGeneral objects count. Each match overwrites refPart and sChildren,
-                    // so only the last matching selection's descendants are scanned.
+                    // ComponentGeneral objects count. Each match adds its descendants to sChildren.
                     if (obj.GetType().Name == "Component")
                     {
                         var selectedComponent = obj as IComponent;
                         refPart = selectedComponent.Content.Master;
-                        sChildren = refPart.GetDescendants<IComponent>();
+                        sChildren.AddRange(refPart.GetDescendants<IComponent>());
                         // Only for Component, the selected component's own master document is also
                         // listed when it is not the active document.
                         Document masterDoc = selectedComponent.Master.Template.Document;
@@ -173,7 +176,7 @@ namespace OblaLio.Api.V241.Examples
                     {
                         var selectedComponent = obj as IComponent;
                         refPart = selectedComponent.Content.Master;
-                        sChildren = refPart.GetDescendants<IComponent>();
+                        sChildren.AddRange(refPart.GetDescendants<IComponent>());
                     }
                 }
             }
@@ -221,8 +224,9 @@ namespace OblaLio.Api.V241.Examples
 
 
             // This collects the distinct names of sheets that have views. Sheets without views
-            // stay in drawingSheets but are not named here.
+            // stay in drawingSheets but are not named here, only counted.
             List<string> namesDrawing = new List<string>();
+            int emptyDrawings = 0;
 
 
             foreach (DrawingSheet drawingSheet in drawingSheets)
@@ -230,6 +234,7 @@ namespace OblaLio.Api.V241.Examples
                 ICollection<DrawingView> drawingViews = drawingSheet.Views;
                 if (drawingViews.Count == 0)
                 {
+                    emptyDrawings++;
                     continue;
                 }
                 else if (namesDrawing.Contains(drawingSheet.Name).Equals(false))
@@ -240,7 +245,7 @@ namespace OblaLio.Api.V241.Examples
 
 
             //same drawing Sheet name found 
-            if (drawingSheets.Count > namesDrawing.Count)
+            if (drawingSheets.Count - emptyDrawings > namesDrawing.Count)
             {
                 DialogResult exportRes = System.Windows.Forms.MessageBox.Show(Properties.Resources.messageSameFileName, Properties.Resources.messageAvertissement, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (exportRes == DialogResult.Yes)
@@ -267,8 +272,8 @@ namespace OblaLio.Api.V241.Examples
                             continue;
                         }
 
-                        //check sheet name with ""?\"/| syntax and non export
-                        if ((drawingSheet.Name.Contains("?")) | (drawingSheet.Name.Contains("\"")) | (drawingSheet.Name.Contains("/")) | (drawingSheet.Name.Contains(@"|")))
+                        //check sheet name with ""?\"/|:*<>\\ syntax and non export
+                        if ((drawingSheet.Name.Contains("?")) | (drawingSheet.Name.Contains("\"")) | (drawingSheet.Name.Contains("/")) | (drawingSheet.Name.Contains(@"|")) | (drawingSheet.Name.Contains(":")) | (drawingSheet.Name.Contains("*")) | (drawingSheet.Name.Contains("<")) | (drawingSheet.Name.Contains(">")) | (drawingSheet.Name.Contains("\\")))
                         {
                             wrongrNameDrawingSheets.Add(drawingSheet);
                         }
@@ -322,9 +327,9 @@ namespace OblaLio.Api.V241.Examples
 
             }
           
-            // Equal counts mean every sheet has views and a unique name, so plain names are used
+            // Equal counts mean every sheet with views has a unique name, so plain names are used
             // with no numbering.
-            if (drawingSheets.Count == namesDrawing.Count)
+            if (drawingSheets.Count - emptyDrawings == namesDrawing.Count)
             {
                 //ajoute les dessins subcomponent dans les dessins root part
                 int fileNumber = 0;
@@ -335,8 +340,8 @@ namespace OblaLio.Api.V241.Examples
                         continue;
                     }
 
-                    //check sheet name with ""?\"/| syntax and non export
-                    if ((drawingSheet.Name.Contains("?")) | (drawingSheet.Name.Contains("\"")) | (drawingSheet.Name.Contains("/")) | (drawingSheet.Name.Contains(@"|")))
+                    //check sheet name with ""?\"/|:*<>\\ syntax and non export
+                    if ((drawingSheet.Name.Contains("?")) | (drawingSheet.Name.Contains("\"")) | (drawingSheet.Name.Contains("/")) | (drawingSheet.Name.Contains(@"|")) | (drawingSheet.Name.Contains(":")) | (drawingSheet.Name.Contains("*")) | (drawingSheet.Name.Contains("<")) | (drawingSheet.Name.Contains(">")) | (drawingSheet.Name.Contains("\\")))
                     {
                         wrongrNameDrawingSheets.Add(drawingSheet);
                     }
