@@ -204,6 +204,17 @@ namespace OblaLio.Tests
             AssertFits(views[1]);
             Assert.Equal(new object[] { d.MainPart, sheets[0], sheet }, Window.AllWindows.Select(w => w.Scene));
             Assert.True(block.DatumPlanes.Single().visibility[sheet]);
+
+            // Selected parts: each view beside the last without overlap, and past 0.37 a new row below the first.
+            d = Open("<document><part name='Assembly'>" + string.Concat(Enumerable.Range(1, 5).Select(i => "<component part='P" + i + "'/>")) + "</part>"
+                + string.Concat(Enumerable.Range(1, 5).Select(i => "<part name='P" + i + "'><body name='B' size='0.04 0.04 0.03'/></part>")) + "</document>");
+            Select(d.MainPart.Components.ToArray<IDocObject>());
+            Command.Execute("Drawing_v25r1.CreateDrawingTranslate");
+            views = d.DrawingSheets.Single().Views.ToArray();
+            Assert.Equal(5, views.Length);
+            for (int i = 0; i < 4; i++)
+                AssertAt((i + 1) * (0.05 + views[i].Extent.RangeU.Span / 2), 0.247, views[i]);
+            AssertAt(0.05, 0.137, views[4]);
         }
     
         [Fact]
@@ -335,7 +346,7 @@ namespace OblaLio.Tests
                 AssertFits(views[0]);
                 AssertFlat(views[1], bracket);
                 AssertAt(0.1, 0, views[1]);
-                Assert.Equal(run == 1 ? views[0].ViewScale.Scale / 2 : 0.5, views[1].ViewScale.Scale, 9);
+                Assert.Equal(run == 1 ? 1.0 / 16 : 0.5, views[1].ViewScale.Scale, 9);
                 u += views[0].Extent.RangeU.Span + 0.05;
                 AssertAt(u, 0.15, views[2]);
                 AssertFits(views[2]);
@@ -346,6 +357,28 @@ namespace OblaLio.Tests
                 Assert.Equal(0, note.Position.V, 9);
             }
             Assert.Empty(d.DrawingSheets.First().Views);
+
+            // Sub-parts without datum planes are still drawn, side by side, each with its note.
+            d = Open("<document><part name='Assembly'><component part='Duct'/><component part='Box'/></part>"
+                + "<part name='Duct' type='SheetMetal' thickness='0.002'><body name='Plate' size='0.3 0.2 0.002'/><component part='Pin'/></part><part name='Pin'><body name='P' size='0.05 0.01 0.01'/></part>"
+                + "<part name='Box' type='SheetMetal'><body name='W' size='0.2 0.1 0.001'/><component part='A'/><component part='B'/></part><part name='A' type='Unfolded'><body name='A' size='0.2 0.1 0.001'/></part>"
+                + "<part name='B' type='Unfolded'><body name='B' size='0.1 0.08 0.001'/><datumPlane name='Flat' normal='0 0 1'/></part><sheet name='S' width='0.42' height='0.297'/></document>");
+            sheet = d.DrawingSheets.Single();
+            for (int run = 1; run <= 2; run++)
+            {
+                Select(d.MainPart.Components.ElementAt(run - 1));
+                using (run == 1 ? new French() : null)
+                    Command.Execute("Drawing_v25r1.CreateDrawingAddView");
+                Assert.Same(d.MainPart, Window.ActiveWindow.Scene);
+                DrawingView[] views = sheet.Views.Skip(3 * run - 2).Take(2).ToArray();
+                Note[] notes = sheet.GetChildren<Note>().Skip(2 * run - 2).ToArray();
+                Assert.Equal(run == 1 ? new[] { "Pin", "Duct flat pattern" } : new[] { "A", "B" }, views.Select(v => v.Content.Master.Name));
+                AssertAt(0.1, 0, views[0]);
+                AssertAt(0.1 + views[0].Extent.RangeU.Span + 0.05, 0, views[1]);
+                Assert.Equal(run == 1 ? new[] { "", "Rep: 2\r\nNom: Duct\r\nEpaisseur: 2\r\nQuantité: " } : new[] { "", "" }, notes.Select(n => n.Text));
+                for (int i = 0; i < 2; i++)
+                    Assert.Equal(views[i].Position.U - (run == 1 ? 0.05 : 0), notes[i].Position.U, 9);
+            }
         }
     
         /// <summary>The last two views: the flat pattern of the bracket and the block face-on, each fitted, labelled in red under it.</summary>

@@ -71,8 +71,8 @@ namespace OblaLio.Api.V241.Examples
             Window window = Window.ActiveWindow;
             Document doc = window.Document;
             window.InteractionMode = InteractionMode.Solid;
-            // Flat views and their notes are all placed from this fixed position, in metres,
-            // instead of advancing like startPos.
+            // Flat views and their notes start at this position, in metres, and advance like
+            // startPos.
             double posityX = 0.1;
             double posityY = 0d;
 
@@ -107,6 +107,7 @@ namespace OblaLio.Api.V241.Examples
             {
                 foreach (IDocObject selected in dataSelect)
                 {
+                    partselect = null;
                     // Matches on runtime type names, so only these concrete face and component
                     // classes are handled and any other selected object is skipped.
                     if (selected.GetType().Name == "DesignFaceGeneral")
@@ -118,8 +119,6 @@ namespace OblaLio.Api.V241.Examples
                     {
                         partselect = selected as IComponent;
                     }
-                    // partselect is not reset between items, so an unrecognised item after a
-                    // recognised one places the earlier part again.
                     if (partselect != null)
                     {
                         // The view is created at the selected component's master part rather than
@@ -135,8 +134,6 @@ namespace OblaLio.Api.V241.Examples
                             DrawingViewScale DwViewScale = penFrac;
                             sheetMaster.ViewScale = DwViewScale;
                             lastBox = sheetMaster.Extent;
-                            // denominateur carries on into the sub-part loops below, so those
-                            // views start at the last scale tried here, not at 1:1.
                             denominateur *= 2;
                         }
                         startPos = PointUV.Create(startPos.U + lastBox.RangeU.Span + 0.050, startPos.V);
@@ -211,17 +208,20 @@ namespace OblaLio.Api.V241.Examples
 
                                         ICollection<IDatumPlane> datumsPlane = myipart.DatumPlanes;
                                         IDatumPlane currentDatumPlane = null;
-                                        // Keeps the last datum plane; a part with none leaves
-                                        // currentDatumPlane null and the next line throws.
+                                        // Keeps the last datum plane; a part with none keeps the
+                                        // window's own projection.
                                         foreach (IDatumPlane item2 in datumsPlane)
                                         {
                                             currentDatumPlane = item2;
 
                                         }
-                                        var newplane = currentDatumPlane.Shape.Geometry.Frame;
-                                        // Looks at the part from that datum plane so the rotation
-                                        // read below lines up with the plane.
-                                        Window.ActiveWindow.SetProjection(newplane, 0.100);
+                                        if (currentDatumPlane != null)
+                                        {
+                                            var newplane = currentDatumPlane.Shape.Geometry.Frame;
+                                            // Looks at the part from that datum plane so the rotation
+                                            // read below lines up with the plane.
+                                            Window.ActiveWindow.SetProjection(newplane, 0.100);
+                                        }
                                         Window.ActiveWindow.ZoomExtents();
                                         repere++;
                                         // get projection frame
@@ -237,6 +237,7 @@ namespace OblaLio.Api.V241.Examples
                                         matMetal.Projection = orientation;
                                         lastBox = matMetal.Extent;
 
+                                        denominateur = 1;
                                         while (lastBox.RangeU.Span > 0.060 || lastBox.RangeV.Span > 0.060)
                                         {
                                             FractionalViewScale penFrac = new FractionalViewScale(1, denominateur);
@@ -245,6 +246,7 @@ namespace OblaLio.Api.V241.Examples
                                             lastBox = matMetal.Extent;
                                             denominateur *= 2;
                                         }
+                                        posityX += lastBox.RangeU.Span + 0.050;
 
                                         string description = "";
                                         // This branch tests the current culture while the
@@ -260,9 +262,10 @@ namespace OblaLio.Api.V241.Examples
                                         {
                                             tmpCode = partselect.Content.Master.CustomProperties["Qty"].Value.ToString();
                                         }
-                                        // On non-French cultures description stays empty and an
-                                        // empty note is still created.
-                                        if (temp.ThreeLetterWindowsLanguageName == "FRA")
+                                        // On non-French cultures, or for a sub-part that is no flat
+                                        // pattern, description stays empty and an empty note is
+                                        // still created.
+                                        if (temp.ThreeLetterWindowsLanguageName == "FRA" && Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern != null)
                                         {
                                             string descNom = "Nom: " + Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.Name.ToString();
                                             // Thickness is converted from metres to millimetres
@@ -272,9 +275,8 @@ namespace OblaLio.Api.V241.Examples
                                             description = "Rep: " + repere.ToString() + "\r\n" + descNom + "\r\n" + descEpaisseur + "\r\n" + descQte;
                                         }
 
-                                        // The note goes at a fixed U of 50 mm, at the same V as
-                                        // the view.
-                                        PointUV startPos0 = PointUV.Create(0.05, posFlat.V);
+                                        // The note goes 50 mm left of the view, at the same V.
+                                        PointUV startPos0 = PointUV.Create(posFlat.U - 0.05, posFlat.V);
                                         Note View0 = Note.Create(sheet, startPos0, default(LocationPoint), 0.004, description);
                                         // Each part window is closed once its view and note exist,
                                         // so the next pass opens a fresh one.
@@ -306,8 +308,13 @@ namespace OblaLio.Api.V241.Examples
                                         currentDatumPlane = item2;
 
                                     }
-                                    var newplane = currentDatumPlane.Shape.Geometry.Frame;
-                                    windMaterial.SetProjection(newplane, 0.100);
+                                    // A sub-part without datum planes keeps the window's own
+                                    // projection and has no plane notes to show.
+                                    if (currentDatumPlane != null)
+                                    {
+                                        var newplane = currentDatumPlane.Shape.Geometry.Frame;
+                                        windMaterial.SetProjection(newplane, 0.100);
+                                    }
                                     windMaterial.ZoomExtents();
                                     // get projection frame
                                     Matrix mytest = Window.ActiveWindow.Projection;
@@ -322,6 +329,7 @@ namespace OblaLio.Api.V241.Examples
                                     var linescale = new DecimalViewScale(0.50);
                                     var newViewScale = linescale;
                                     matMetal.ViewScale = newViewScale;
+                                    posityX += matMetal.Extent.RangeU.Span + 0.050;
 
 
                                     // create note for each sheet
@@ -341,16 +349,19 @@ namespace OblaLio.Api.V241.Examples
 
                                     startPos = PointUV.Create(startPos.U, startPos.V);
                                     Note R = Note.Create(sheet, posFlat, default(LocationPoint), 0.003, description);
-                                    var listnotefull = currentDatumPlane.Master.Notes;
-                                    // Uses the scene of the window that was active when the
-                                    // command started, not the sub-part window.
-                                    IAppearanceContext pWindowAppearancenew = window.Scene as IAppearanceContext;
-                                    foreach (Note trycolornote in listnotefull)
+                                    if (currentDatumPlane != null)
                                     {
+                                        var listnotefull = currentDatumPlane.Master.Notes;
+                                        // Uses the scene of the window that was active when the
+                                        // command started, not the sub-part window.
+                                        IAppearanceContext pWindowAppearancenew = window.Scene as IAppearanceContext;
+                                        foreach (Note trycolornote in listnotefull)
+                                        {
 
-                                        // Makes the notes of the datum plane's master visible in
-                                        // that original window.
-                                        trycolornote.SetVisibility(pWindowAppearancenew, true);
+                                            // Makes the notes of the datum plane's master visible in
+                                            // that original window.
+                                            trycolornote.SetVisibility(pWindowAppearancenew, true);
+                                        }
                                     }
 
                                     windMaterial.Close();

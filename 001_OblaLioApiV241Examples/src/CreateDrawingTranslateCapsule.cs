@@ -158,15 +158,14 @@ namespace OblaLio.Api.V241.Examples
 
                         viewMove.Add(newViewGeneral);
 
-                        // Selected views step 0.05 across the page regardless of view size. On
-                        // overflow they return to x 0 on the first row, so later views overlap
-                        // earlier ones.
-                        X_shift += xOffset2;
+                        // Selected views are laid out as the parts of the main part are below.
+                        X_shift = X_shift + xOffset2 + extent.RangeU.Span / 2;
 
                         if (X_shift > width - xOffset2)
                         {
-                            Y_shift = heigth - yOffset2;
-                            X_shift = 0;
+                            nbRow += 1;
+                            Y_shift = heigth - yOffset2 - (yOffset2 + 0.06) * (nbRow - 1);
+                            X_shift = xOffset2;
                         }
 
                         VectorUV vec_to_shift = VectorUV.Create(X_shift, Y_shift);
@@ -215,12 +214,12 @@ namespace OblaLio.Api.V241.Examples
                     // moves X_shift forward by 0.08.
                     X_shift = X_shift + xOffset2 + extent.RangeU.Span / 2;
 
-                    // Past 0.37 a new row begins 0.05 lower per row, for example 0.197 for row 2,
-                    // and restarts at x 0.05.
+                    // Past 0.37 a new row begins 0.11 lower per row, the 0.06 of the tallest view
+                    // and a 0.05 gap, for example 0.137 for row 2, and restarts at x 0.05.
                     if (X_shift > width - xOffset2)
                     {
                         nbRow += 1;
-                        Y_shift = heigth - yOffset2 * nbRow;
+                        Y_shift = heigth - yOffset2 - (yOffset2 + 0.06) * (nbRow - 1);
                         X_shift = xOffset2;
 
                     }
