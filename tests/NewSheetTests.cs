@@ -76,6 +76,11 @@ namespace OblaLio.Tests
             Assert.Single(lid.DrawingSheets);
             Assert.Equal(new[] { main }, Window.AllWindows);
             Assert.Same(main, Window.ActiveWindow);
+
+            // A sheet without views is passed over.
+            document = TestHost.Open("e.xml", "<document><part name='Assembly'><component part='Block'/></part>" + Parts + "<sheet name='E' width='0.42' height='0.297'/></document>");
+            Command.Execute("Drawing_v25r1.TestExistingDrawing");
+            Assert.Equal(new[] { 0, 3 }, document.DrawingSheets.Select(s => s.Views.Count));
         }
 
         [Fact]
@@ -167,6 +172,34 @@ namespace OblaLio.Tests
             document = TestHost.Open("b.xml", "<document>" + Parts + "</document>");
             Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScaleOnlyWithoutExisting");
             Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : 2" }, Texts(document.DrawingSheets.Single()));
+
+            // A sheet without views is passed over; a sheet-metal part of two bodies (not unfolded) and without Qty
+            // is drawn without flat view, its note without quantity; alone too. A part of another type gets no sheet.
+            const string bent = "<part name='Bent' type='SheetMetal' thickness='0.002'><body name='W' size='0.3 0.1 0.002'/><body name='F' size='0.3 0.002 0.05'/></part>";
+            document = TestHost.Open("c.xml", "<document><part name='Assembly'><component part='Bracket'/><component part='Cold'/><component part='Bent'/></part>" + Parts + bent
+                + "<part name='Cold' type='Ice'><body name='C' size='0.1 0.1 0.1'/></part><sheet name='E' width='0.42' height='0.297'/></document>");
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScaleOnlyWithoutExisting");
+            Assert.Equal(new[] { 0, 5, 4 }, document.DrawingSheets.Select(s => s.Views.Count));
+            Assert.Equal(new[] { "Name : Bent\r\nThickness : 2\r\nQty : " }, Texts(document.DrawingSheets.Last()));
+            Assert.Single(Window.AllWindows);
+            document = TestHost.Open("d.xml", "<document>" + bent + "</document>");
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScaleOnlyWithoutExisting");
+            Assert.Equal(4, document.DrawingSheets.Single().Views.Count);
+
+            // A selection: an object of no drawn type is skipped; a part whose flat pattern exists, listed after a
+            // sub-part, is drawn from that flat pattern; a part without Qty gets no quantity.
+            document = TestHost.Open("f.xml", "<document><part name='Assembly'><component part='Bracket'/><component part='Frame'/></part>" + Parts
+                + "<part name='Frame' type='SheetMetal' thickness='0.001'><component part='Block'/><body name='F' size='0.3 0.2 0.001'/></part></document>");
+            Part frame = document.Parts.Single(p => p.Name == "Frame");
+            Part flat = frame.SheetMetal.Unfold(null).GetAncestor<Part>();
+            IDesignFace[] faces = document.MainPart.GetDescendants<IDesignFace>().ToArray();
+            Window.ActiveWindow.ActiveContext.Selection = new List<IDocObject> { frame.Components.First().Template.Bodies.First(),
+                faces.First(f => f.GetAncestor<IComponent>().Content.Master.Name == "Bracket"), faces.First(f => f.GetAncestor<IComponent>().Content == frame) };
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScaleOnlyWithoutExisting");
+            sheet = Sheet(document, "Frame");
+            Assert.Same(flat, sheet.Views.ElementAt(3).Content);
+            Assert.Equal(new[] { "Name : Frame\r\nThickness : 1\r\nQty : ", "300mm", "200mm" }, Texts(sheet));
+            Assert.Equal(new[] { "Bracket", "Frame" }, document.DrawingSheets.Select(s => s.Views.First().Content.Master.Name));
         }
 
         [Fact]
@@ -185,6 +218,14 @@ namespace OblaLio.Tests
             }
             Assert.Equal(new[] { "620mm", "310mm" }, Texts(sheet));
             Assert.Equal("test", bracket.appearanceStates.Single().Name);
+
+            // From a model window the command does nothing.
+            Window.ActiveWindow = Window.AllWindows.First();
+            using (var dialogs = new Dialogs())
+            {
+                Command.Execute("Drawing_v25r1.TestDimension");
+                Assert.Empty(dialogs.Shown);
+            }
         }
     }
 }

@@ -14,8 +14,9 @@ using OblaLio.Api.V241;
 namespace OblaLio.Api.V241.Examples
 {
     /// <summary>
-    /// Command that builds drawing sheets for sheet-metal parts: one sheet per selected object, or,
-    /// with nothing selected, one per part master in the main part that has no drawing yet.
+    /// Command that builds drawing sheets for sheet-metal parts: one sheet per selected component
+    /// or component face, or, with nothing selected, one per part master in the main part that has
+    /// no drawing yet.
     /// </summary>
     internal class CreateDrawingSheetMetalSameScaleOnlyWithoutExistingCapsule : CommandCapsule
      {
@@ -77,8 +78,9 @@ namespace OblaLio.Api.V241.Examples
         }
 
         /// <summary>
-        /// Two paths: with a selection, each selected object gets a sheet; without one, every part
-        /// master not yet drawn gets a sheet, or the main part itself when it has no components.
+        /// Two paths: with a selection, each selected component or component face gets a sheet;
+        /// without one, every part master not yet drawn gets a sheet, or the main part itself when it
+        /// has no components.
         /// </summary>
         protected override void OnExecute(Command command, ExecutionContext context, Rectangle buttonRect)
         {
@@ -133,9 +135,12 @@ namespace OblaLio.Api.V241.Examples
 
                 {
 
-                    // The type is matched by its runtime class name. For any other object type,
-                    // comp keeps the value from the previous iteration, or stays null on the first
-                    // one.
+                    // The type is matched by its runtime class name. Any other object type leaves
+                    // comp null, and the object is skipped.
+                    SelectedFace = null;
+                    comp = null;
+                    uUpBendNum = "";
+
                     if (doc1.GetType().Name == "DesignFaceGeneral")
                     {
                         SelectedFace = doc1 as IDesignFace;
@@ -156,6 +161,11 @@ namespace OblaLio.Api.V241.Examples
                             MessageBox.Show(Resources.messageDrawingPieceTolerie);
                             return;
                         }
+                    }
+
+                    if (comp == null)
+                    {
+                        continue;
                     }
 
                     // j'active la fenetre de la piece trouvee
@@ -341,8 +351,7 @@ namespace OblaLio.Api.V241.Examples
                         if (comp.Content.Master.CustomProperties.ContainsKey("Qty"))
                         {
                             // The quantity is kept as text. When the part has no Qty property,
-                            // uUpBendNum keeps the value from an earlier pass of the loop, or the
-                            // empty string.
+                            // uUpBendNum stays the empty string set for this object.
                             uUpBendNum = comp.Content.Master.CustomProperties["Qty"].Value.ToString();
                         }
 
@@ -367,14 +376,14 @@ namespace OblaLio.Api.V241.Examples
                     }
 
 
-                        // A flat pattern already exists. The first descendant part is taken as the
-                        // unfolded one, so descendant order decides which part is drawn.
+                        // A flat pattern already exists. The first unfolded part found above is
+                        // drawn.
                         if (bodiesTol.Count() != 0)
                         {
                             IDesignFace face = doc1 as IDesignFace;
                             IDocObject unfoldedface = comp.Content.Master.SheetMetal.Unfold(face.Master);
 
-                            partUnfold = (comp.Content.Master.GetDescendants<IPart>()).ToArray()[0];
+                            partUnfold = bodiesTol[0];
 
                             ICollection<DatumPlane> mycol = partUnfold.Master.DatumPlanes;
 
@@ -603,11 +612,16 @@ namespace OblaLio.Api.V241.Examples
                     List<Part> sehemataParsed = new List<Part>();
 
                     // Masters already drawn on a sheet of this document are dropped from the work
-                    // list. Each sheet's first view is taken as its subject, so each sheet needs
-                    // at least one view.
+                    // list. Each sheet's first view is taken as its subject; a sheet without views
+                    // draws nothing.
                     foreach (DrawingSheet dsheet in drawingsheets)
                     {
                         ICollection<DrawingView> viewscoll = dsheet.Views;
+
+                        if (viewscoll.Count == 0)
+                        {
+                            continue;
+                        }
 
                         Part drawnMaster = viewscoll.ToArray()[0].Content.Master;
 
@@ -624,6 +638,7 @@ namespace OblaLio.Api.V241.Examples
 
                     foreach (Part masterpart in newPartExist)
                     {
+                        uUpBendNum = "";
 
                         // j'active la fenetre de la piece trouvee
                         Window.Create(masterpart, true);
@@ -729,37 +744,44 @@ namespace OblaLio.Api.V241.Examples
                             // je calcul les points d'emplacement de création
                             ICollection<DrawingView> currentViewsList = drawingSheetTailCreate.Views;
 
-                            // The first descendant part is taken as the flat pattern, so
-                            // descendant order decides which part is drawn.
-                            partUnfold = (masterpart.GetDescendants<IPart>()).ToArray()[0];
+                            // The first unfolded descendant part is the flat pattern. Without one
+                            // (no unfold was made), the part is drawn without a flat view.
+                            partUnfold = masterpart.GetDescendants<IPart>().FirstOrDefault(flat => flat.Master.Type == PartType.Unfolded);
 
                             pointForNote = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + rectExtantBendView.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
 
-                            // The home projection is only a starting point. The rotation copied
-                            // from the datum-facing window replaces it further down.
-                            DrawingView viewDp = DrawingView.CreateGeneralView(drawingSheetTailCreate, partUnfold.Master, window.HomeProjection, pointForNote);
+                            DrawingView viewDp = null;
 
-                            // The flat view shows hidden edges in grey.
-                            viewDp.Style = DrawingViewStyle.HiddenGray;
+                            DatumPlane myDatum = null;
 
-                            // je definis mon repere
+                            if (partUnfold != null)
+                            {
+                                // The home projection is only a starting point. The rotation copied
+                                // from the datum-facing window replaces it further down.
+                                viewDp = DrawingView.CreateGeneralView(drawingSheetTailCreate, partUnfold.Master, window.HomeProjection, pointForNote);
 
-                            DatumPlane myDatum = (partUnfold.Master.DatumPlanes).ToArray()[0];
+                                // The flat view shows hidden edges in grey.
+                                viewDp.Style = DrawingViewStyle.HiddenGray;
+
+                                // je definis mon repere
+
+                                myDatum = (partUnfold.Master.DatumPlanes).ToArray()[0];
 
 
-                            Frame framePlan = myDatum.Shape.Geometry.Frame;
+                                Frame framePlan = myDatum.Shape.Geometry.Frame;
 
-                            Window.ActiveWindow.SetProjection(framePlan, 0.1);
+                                Window.ActiveWindow.SetProjection(framePlan, 0.1);
 
-                            Window.ActiveWindow.ZoomExtents();
+                                Window.ActiveWindow.ZoomExtents();
 
-                            Matrix matriceCurrentView = Window.ActiveWindow.Projection;
+                                Matrix matriceCurrentView = Window.ActiveWindow.Projection;
 
-                            Matrix Projection = ViewProjection.Isometric;
+                                Matrix Projection = ViewProjection.Isometric;
 
-                            Matrix aa = matriceCurrentView.Rotation;
+                                Matrix aa = matriceCurrentView.Rotation;
 
-                            viewDp.Projection = aa;
+                                viewDp.Projection = aa;
+                            }
 
                             // on initialise l'echelle à mettre sur la derniere vue en 1/2
                             double scalevalue = drawingSheetTailCreate.ViewScale.Scale;
@@ -788,13 +810,16 @@ namespace OblaLio.Api.V241.Examples
 
                             drawingSheetTailCreate.ViewScale = decscale;
 
-                            rectExtantBendView = viewDp.Extent;
+                            if (partUnfold != null)
+                            {
+                                rectExtantBendView = viewDp.Extent;
 
 
-                            myDatum.SetVisibility(drawingSheetTailCreate, true);
+                                myDatum.SetVisibility(drawingSheetTailCreate, true);
 
-                            // je stock les elements à rendre visible
-                            currentSelectList.Add(myDatum);
+                                // je stock les elements à rendre visible
+                                currentSelectList.Add(myDatum);
+                            }
 
 
                             pointBendUpDown = PointUV.Create(pointForNote.U, pointForNote.V - (rectExtantBendView.RangeV.Span / 2) - 0.025);
@@ -846,8 +871,9 @@ namespace OblaLio.Api.V241.Examples
                             OblaLio.Api.V241.Command.Execute("NewDrawingSheet");
                         }
 
-                        // je recupere le nouveau dessin
-                        DrawingSheet drawingSheetTailCreateBis = (DrawingSheet)Window.ActiveWindow.Scene;
+                        // je recupere le nouveau dessin. A part of another type gets no sheet, and
+                        // its own window is still the active one.
+                        DrawingSheet drawingSheetTailCreateBis = Window.ActiveWindow.Scene as DrawingSheet;
 
                         // je recupere la fenetre active
                         Window windowProtoTypeOtherResult = Window.ActiveWindow;
@@ -972,33 +998,41 @@ namespace OblaLio.Api.V241.Examples
                         // je calcul les points d'emplacement de création
                         ICollection<DrawingView> currentViewsList = drawingSheetTailCreate.Views;
 
-                        // The main part's first descendant part is taken as its flat pattern.
-                        partUnfold = (mainPart.GetDescendants<IPart>()).ToArray()[0];
+                        // The main part's first unfolded descendant part is its flat pattern.
+                        // Without one (no unfold was made), the part is drawn without a flat view.
+                        partUnfold = mainPart.GetDescendants<IPart>().FirstOrDefault(flat => flat.Master.Type == PartType.Unfolded);
 
                         pointForNote = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + rectExtantBendView.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
 
-                        DrawingView viewDp = DrawingView.CreateGeneralView(drawingSheetTailCreate, partUnfold.Master, window.HomeProjection, pointForNote);
+                        DrawingView viewDp = null;
 
-                        viewDp.Style = DrawingViewStyle.HiddenGray;
+                        DatumPlane myDatum = null;
 
-                        // je definis mon repere
+                        if (partUnfold != null)
+                        {
+                            viewDp = DrawingView.CreateGeneralView(drawingSheetTailCreate, partUnfold.Master, window.HomeProjection, pointForNote);
 
-                        DatumPlane myDatum = (partUnfold.Master.DatumPlanes).ToArray()[0];
+                            viewDp.Style = DrawingViewStyle.HiddenGray;
+
+                            // je definis mon repere
+
+                            myDatum = (partUnfold.Master.DatumPlanes).ToArray()[0];
 
 
-                        Frame framePlan = myDatum.Shape.Geometry.Frame;
+                            Frame framePlan = myDatum.Shape.Geometry.Frame;
 
-                        Window.ActiveWindow.SetProjection(framePlan, 0.1);
+                            Window.ActiveWindow.SetProjection(framePlan, 0.1);
 
-                        Window.ActiveWindow.ZoomExtents();
+                            Window.ActiveWindow.ZoomExtents();
 
-                        Matrix matriceCurrentView = Window.ActiveWindow.Projection;
+                            Matrix matriceCurrentView = Window.ActiveWindow.Projection;
 
-                        Matrix Projection = ViewProjection.Isometric;
+                            Matrix Projection = ViewProjection.Isometric;
 
-                        Matrix aa = matriceCurrentView.Rotation;
+                            Matrix aa = matriceCurrentView.Rotation;
 
-                        viewDp.Projection = aa;
+                            viewDp.Projection = aa;
+                        }
 
                         // on initialise l'echelle à mettre sur la derniere vue en 1/2
                         double scalevalue = drawingSheetTailCreate.ViewScale.Scale;
@@ -1029,13 +1063,16 @@ namespace OblaLio.Api.V241.Examples
                         // whole sheet.
                         drawingSheetTailCreate.ViewScale = decscale;
 
-                        rectExtantBendView = viewDp.Extent;
+                        if (partUnfold != null)
+                        {
+                            rectExtantBendView = viewDp.Extent;
 
 
-                        myDatum.SetVisibility(drawingSheetTailCreate, true);
+                            myDatum.SetVisibility(drawingSheetTailCreate, true);
 
-                        // je stock les elements à rendre visible
-                        currentSelectList.Add(myDatum);
+                            // je stock les elements à rendre visible
+                            currentSelectList.Add(myDatum);
+                        }
 
 
                         pointBendUpDown = PointUV.Create(pointForNote.U, pointForNote.V - (rectExtantBendView.RangeV.Span / 2) - 0.025);

@@ -76,6 +76,7 @@ namespace OblaLio.Api.V241.Examples
                     MessageBox.Show(partMaster.Name);
                    
                 }
+                if (part.GetAncestor<Component>() == null) continue;
                 NotExistComp.Add(part.GetAncestor<Component>());
             }
             MessageBox.Show(NotExistComp.Count.ToString());
@@ -91,12 +92,14 @@ namespace OblaLio.Api.V241.Examples
             foreach (DrawingSheet sheet in sheets)
             {
                 ICollection<DrawingView> views = sheet.Views;
+                if (views.Count == 0) continue;
                 Part viewMaster = views.ToArray()[0].Content.Master;
-                MessageBox.Show(viewMaster.GetAncestor<Component>().Content.Master.Name);
-                if (NotExistComp.Contains(viewMaster.GetAncestor<Component>()))
+                Component viewComp = NotExistComp.Find(c => c.Content.Master == viewMaster);
+                MessageBox.Show(viewMaster.Name);
+                if (NotExistComp.Contains(viewComp))
                 {
                     MessageBox.Show("le composant : " + viewMaster.Name + " a une mise en plan");
-                    NotExistComp.Remove(viewMaster.GetAncestor<Component>());
+                    NotExistComp.Remove(viewComp);
                 }
                 master.Add(viewMaster.Name);
             }
@@ -109,7 +112,7 @@ namespace OblaLio.Api.V241.Examples
 
             foreach (Component comp in NotExistComp)
             {
-                Window.Create(comp.Parent, true); ;
+                Window.Create(comp.Content.Master, true); ;
                 Command.Execute("NewDrawingSheet");
             }
 
@@ -224,6 +227,7 @@ namespace OblaLio.Api.V241.Examples
             foreach (DrawingSheet sheet in sheets)
             {
                 ICollection<DrawingView> views = sheet.Views;
+                if (views.Count == 0) continue;
                 Part viewMaster = views.ToArray()[0].Content.Master;
                 if (NotExistComp.Contains(viewMaster)) { NotExistComp.Remove(viewMaster); }
                 master.Add(viewMaster);
@@ -312,7 +316,8 @@ namespace OblaLio.Api.V241.Examples
             Document doc = window.Document;
             window.InteractionMode = InteractionMode.Solid;//ouvre select surface etc...
             Part mainPartString = doc.MainPart;
-            DrawingSheet sheet = (DrawingSheet)Window.ActiveWindow.Scene;
+            DrawingSheet sheet = Window.ActiveWindow.Scene as DrawingSheet;
+            if (sheet == null) return;
             AppearanceState keepAlive = AppearanceState.Create(mainPartString, "test");
 
             ICollection<IDocObject> sel = Window.ActiveWindow.ActiveContext.Selection;
