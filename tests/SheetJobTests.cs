@@ -128,6 +128,21 @@ namespace OblaLio.Tests
             Assert.Same(bracket, sheet.Views.First().Content);
             AssertFlat(sheet.Views.Last(), bracket);
             Assert.Equal("Rep: 1\r\n" + BracketNote, sheet.GetChildren<Note>().Last().Text);
+
+            // A plain main part of one body is not unfolded; a sheet-metal part holding a part
+            // without datum planes and one whose plane has no dimension notes draws all three.
+            d = Open("<document><part name='Assembly'><body size='0.1 0.1 0.01'/><component part='Cover'/></part>"
+                + "<part name='Cover' type='SheetMetal' thickness='0.001'><body size='0.3 0.2 0.001'/><component part='Pin'/><component part='Stud'/></part>"
+                + "<part name='Pin'><body size='0.01 0.01 0.02'/></part><part name='Stud'><body size='0.01 0.01 0.03'/><datumPlane name='Top' normal='0 0 1'/></part></document>");
+            Command.Execute("Drawing_v25r1.CreateDrawingPart");
+            Assert.Same(d.MainPart, d.DrawingSheets.Single().Views.Single().Content);
+            Window.Create(PartOf(d, "Cover"), true);
+            using (new French())
+                Command.Execute("Drawing_v25r1.CreateDrawingPart");
+            sheet = d.DrawingSheets.Last();
+            Assert.Equal(new[] { "Assembly", "Pin", "Stud", "Cover flat pattern" }, sheet.Views.Select(v => v.Content.Master.Name));
+            Assert.Equal(new[] { 1.0, 1.0 }, new[] { sheet.Views.First(), sheet.Views.Last() }.Select(v => v.ViewScale.Scale));
+            Assert.Equal(new[] { "Tolerances", "", "", "Rep: 3\r\nNom: Cover\r\nEpaisseur: 1\r\nQuantité: " }, sheet.GetChildren<Note>().Select(n => n.Text));
         }
 
         [Fact]
@@ -157,7 +172,7 @@ namespace OblaLio.Tests
             AssertFits(views[0]);
             AssertFlat(views[1], bracket);
             AssertAt(0.1, 0, views[1]);
-            Assert.Equal(views[0].ViewScale.Scale / 2, views[1].ViewScale.Scale, 9);
+            AssertFits(views[1]);
             AssertAt(0.1 + views[0].Extent.RangeU.Span, 0.277, views[2]);
             AssertFits(views[2]);
             Assert.Equal(0.05, sheet.GetChildren<Note>().Last().Position.U, 9);
@@ -180,6 +195,36 @@ namespace OblaLio.Tests
             Assert.Equal(0.5, views[1].ViewScale.Scale);
             AssertAt(0.1, 0, views[1]);
             AssertAt(0.1 + views[0].Extent.RangeU.Span, 0.277, views[2]);
+
+            // A sheet-metal part holding a plain part without datum planes, and one holding two flat
+            // patterns, one without a datum plane: each view is fitted on its own, beside the one before.
+            d = Open("<document><part name='Assembly'><component part='Cover'/><component part='Box'/></part>"
+                + "<part name='Cover' type='SheetMetal' thickness='0.001'><body size='0.3 0.2 0.001'/><component part='Rail'/></part><part name='Rail'><body size='0.25 0.02 0.02'/></part>"
+                + "<part name='Box' type='SheetMetal'><body size='0.2 0.1 0.002'/><component part='FlatA'/><component part='FlatB'/></part><part name='FlatA' type='Unfolded'>"
+                + "<body size='0.2 0.1 0.002'/><datumPlane name='F' normal='0 0 1'/></part><part name='FlatB' type='Unfolded'><body size='0.15 0.1 0.002'/></part></document>");
+            components = d.MainPart.Components.ToArray();
+            Select(components[0]);
+            using (new French())
+                Command.Execute("Drawing_v25r1.CreateDrawingLocation");
+            views = d.DrawingSheets.Last().Views.ToArray();
+            Assert.Equal(new[] { "Cover", "Rail", "Cover flat pattern" }, views.Select(v => v.Content.Master.Name));
+            AssertFits(views[1]);
+            AssertFits(views[2]);
+            AssertAt(0.1, 0, views[1]);
+            AssertAt(0.15 + views[1].Extent.RangeU.Span, 0, views[2]);
+            Note[] notes = d.DrawingSheets.Last().GetChildren<Note>().Skip(1).ToArray();
+            Assert.Equal(new[] { "", "Rep: 2\r\nNom: Cover\r\nEpaisseur: 1\r\nQuantité: " }, notes.Select(n => n.Text));
+            Assert.Equal(0.05, notes[0].Position.U, 9);
+            Assert.Equal(0.1 + views[1].Extent.RangeU.Span, notes[1].Position.U, 9);
+            Window.ActiveWindow = Window.AllWindows.First();
+            Select(components[1]);
+            using (new Dialogs())
+                Command.Execute("Drawing_v25r1.CreateDrawingLocation");
+            views = d.DrawingSheets.Last().Views.ToArray();
+            Assert.Equal(new[] { "Box", "FlatA", "FlatB" }, views.Select(v => v.Content.Master.Name));
+            AssertAt(0.1, 0, views[1]);
+            AssertAt(0.15 + views[1].Extent.RangeU.Span, 0, views[2]);
+            Assert.Equal(3, Window.AllWindows.Count);
         }
     
         [Fact]

@@ -214,16 +214,19 @@ namespace OblaLio.Api.V241.Examples
                                             IDatumPlane b = null;
                                             // The last datum plane in the collection sets the
                                             // viewing frame; a part without datum planes leaves b
-                                            // null.
+                                            // null and keeps the window's own projection.
                                             foreach (IDatumPlane pla in planPart)
                                             {
                                                 b = pla;
                                             }
-                                            Geo.Frame ShapePlan = b.Shape.Geometry.Frame;
-                                            // The window is aligned to the plane frame, and its
-                                            // rotation is then copied into the drawing view, so
-                                            // the flat pattern is shown face-on.
-                                            Window.ActiveWindow.SetProjection(ShapePlan, 0.1);
+                                            if (b != null)
+                                            {
+                                                Geo.Frame ShapePlan = b.Shape.Geometry.Frame;
+                                                // The window is aligned to the plane frame, and its
+                                                // rotation is then copied into the drawing view, so
+                                                // the flat pattern is shown face-on.
+                                                Window.ActiveWindow.SetProjection(ShapePlan, 0.1);
+                                            }
                                             Window.ActiveWindow.ZoomExtents();
                                             cpt_n += 1;
                                             Geo.Matrix projectionActive = Window.ActiveWindow.Projection;
@@ -234,9 +237,8 @@ namespace OblaLio.Api.V241.Examples
                                             Geo.Matrix refPos = projectionActive.Rotation;
                                             dwv1_2.Projection = refPos;
                                             boundingPosBack = dwv1_2.Extent;
-                                            // scaleDenominator carries over from the earlier
-                                            // fitting loop and is not reset, so this loop starts
-                                            // at the scale already reached.
+                                            // Each flat view is fitted on its own, from 1:1.
+                                            scaleDenominator = 1;
                                             while (boundingPosBack.RangeU.Span > 0.060 || boundingPosBack.RangeV.Span > 0.060)
                                             {
                                                 FractionalViewScale viewScale = new FractionalViewScale(1, scaleDenominator);
@@ -244,6 +246,8 @@ namespace OblaLio.Api.V241.Examples
                                                 boundingPosBack = dwv1_2.Extent;
                                                 scaleDenominator *= 2;
                                             }
+                                            // The next flat view starts 0.05 to the right of this one.
+                                            position_X_vue = posVue.U + boundingPosBack.RangeU.Span + 0.05;
 
                                             string nom = "";
                                             CultureInfo myCI = CultureInfo.CurrentCulture;
@@ -255,10 +259,10 @@ namespace OblaLio.Api.V241.Examples
                                             {
                                                 int_back = comDef.Content.Master.CustomProperties["Qty"].Value.ToString();
                                             }
-                                            // Note text is filled in only for a French culture; in
-                                            // any other culture the note is created with empty
-                                            // text.
-                                            if(myCI.ThreeLetterWindowsLanguageName == "FRA")
+                                            // Note text is filled in only for a French culture and
+                                            // a flat pattern; otherwise the note is created with
+                                            // empty text.
+                                            if(myCI.ThreeLetterWindowsLanguageName == "FRA" && Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern != null)
                                             {
                                                 string nom_back = ("Nom: " + Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.Name.ToString());
                                                 // Thickness is multiplied by 1000 and rounded to two
@@ -270,7 +274,7 @@ namespace OblaLio.Api.V241.Examples
                                                 nom = "Rep: " + (cpt_n).ToString() +
                                                 "\r\n" + nom_back + "\r\n" + ep_back + "\r\n" + qty_back;
                                             }
-                                            Geo.PointUV pos_note = Geo.PointUV.Create(0.05, posVue.V);
+                                            Geo.PointUV pos_note = Geo.PointUV.Create(posVue.U - 0.05, posVue.V);
                                             Note note = Note.Create(drawingSheet, pos_note, 0, 0.004, nom);
                                             winAct.Close();
 
@@ -294,8 +298,11 @@ namespace OblaLio.Api.V241.Examples
                                         {
                                             b = pla;
                                         }
-                                        Geo.Frame ShapePlan = b.Shape.Geometry.Frame;
-                                        winActive.SetProjection(ShapePlan, 0.1);
+                                        if (b != null)
+                                        {
+                                            Geo.Frame ShapePlan = b.Shape.Geometry.Frame;
+                                            winActive.SetProjection(ShapePlan, 0.1);
+                                        }
                                         winActive.ZoomExtents();
                                         Geo.Matrix projectionActive = Window.ActiveWindow.Projection;
                                         Geo.Matrix ISO = ViewProjection.Isometric;
@@ -308,6 +315,7 @@ namespace OblaLio.Api.V241.Examples
                                         DecimalViewScale viewScale = new DecimalViewScale(0.5);
                                         DrawingViewScale viewScale_DrawingViewScale_s = viewScale;
                                         dwv1_2.ViewScale = viewScale_DrawingViewScale_s;
+                                        position_X_vue = posVue.U + dwv1_2.Extent.RangeU.Span + 0.05;
                                         string txt = "";
                                         // This branch checks the installed UI culture, while the
                                         // unfold branch checks the current culture.
@@ -321,7 +329,7 @@ namespace OblaLio.Api.V241.Examples
                                         }
                                         Geo.PointUV pos_letxt = Geo.PointUV.Create(posVue.U, posVue.V);
                                         Note note = Note.Create(drawingSheet, pos_letxt, 0, 0.003, txt);
-                                        var ann = b.Master.Notes;
+                                        var ann = b != null ? b.Master.Notes : new List<Note>();
                                         var appearanceContext2 = window.Scene as IAppearanceContext;
                                         foreach (Note no in ann)
                                         {

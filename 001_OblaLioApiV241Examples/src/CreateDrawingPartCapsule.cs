@@ -214,7 +214,7 @@ namespace OblaLio.Api.V241.Examples
 
                             // After this loop planeSheet is the last datum plane of the part
                             // opened in the new window. The notes and the projection frame are
-                            // taken from that plane.
+                            // taken from that plane; a part without datum planes has neither.
                             foreach (IDatumPlane plane in planeAx)
                             {
                                 planeSheet = plane;
@@ -225,7 +225,7 @@ namespace OblaLio.Api.V241.Examples
 
 
                             Layer calqueCote = ipart.Master.Document.GetLayer("Dimension");
-                            var mynotesX = planeSheet.Notes;
+                            var mynotesX = planeSheet != null ? planeSheet.Notes : new List<INote>();
                             List<string> myTexte = new List<string>();
                             List<double> mydim = new List<double>();
 
@@ -237,16 +237,19 @@ namespace OblaLio.Api.V241.Examples
                                 }
 
                             }
-                            myTexte[0] = myTexte[0].TrimEnd('m');
-                            myTexte[1] = myTexte[1].TrimEnd('m');
+                            if (myTexte.Count >= 2)
+                            {
+                                myTexte[0] = myTexte[0].TrimEnd('m');
+                                myTexte[1] = myTexte[1].TrimEnd('m');
 
-                            mydim.Clear();
-                            mydim.Add(Convert.ToDouble(myTexte[0]));
-                            mydim.Add(Convert.ToDouble(myTexte[1]));
+                                mydim.Clear();
+                                mydim.Add(Convert.ToDouble(myTexte[0]));
+                                mydim.Add(Convert.ToDouble(myTexte[1]));
 
-                            //on trie les valeurs.
+                                //on trie les valeurs.
 
-                            mydim.Sort();
+                                mydim.Sort();
+                            }
 
                             #endregion
 
@@ -254,10 +257,13 @@ namespace OblaLio.Api.V241.Examples
                             #region Geometry + Scale seek + drawing generation +  Window close
 
                             // get Plane from pice for define projection
-                            OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
-                            // The window is turned to face the sheet plane so that its projection
-                            // can be copied to the drawing view below.
-                            Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                            if (planeSheet != null)
+                            {
+                                OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
+                                // The window is turned to face the sheet plane so that its projection
+                                // can be copied to the drawing view below.
+                                Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                            }
                             Window.ActiveWindow.ZoomExtents();
 
                             number++;//numéro des WindowActif
@@ -269,13 +275,14 @@ namespace OblaLio.Api.V241.Examples
                             DrawingViewScale u = null;
                             // The longer side of the flat pattern is read in millimetres, so
                             // multiplying by 0.001 gives metres. For example, 620 mm gives 0.62 >
-                            // 0.5, so the scale is 0.5. 380 mm gives 0.38, so the scale is 1.
-                            if ((mydim[1]) * 0.001 > 0.5)
+                            // 0.5, so the scale is 0.5. 380 mm or 500 mm gives the scale 1. Without
+                            // two sizes the view keeps the sheet's scale.
+                            if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                             {
                                 DecimalViewScale y = new DecimalViewScale(0.5);
                                 u = y;
                             }
-                            if ((mydim[1]) * 0.001 < 0.5)
+                            if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                             {
                                 DecimalViewScale y = new DecimalViewScale(1);
                                 u = y;
@@ -304,15 +311,15 @@ namespace OblaLio.Api.V241.Examples
                             string textnote = "";
 
                             // InstalledUICulture is the language of the Windows installation, not
-                            // the user's current UI language. Only a French installation gets note
-                            // text; on any other language the note is created empty.
+                            // the user's current UI language. Only a flat pattern on a French
+                            // installation gets note text; otherwise the note is created empty.
                             CultureInfo currentCulture = CultureInfo.InstalledUICulture;
                             string qtynote = "";
                             // The quantity comes from the main part's "Qty" custom property and is
                             // left empty when that property is absent.
                             if (myPart.CustomProperties.ContainsKey("Qty"))
                             { qtynote = myPart.CustomProperties["Qty"].Value.ToString(); }
-                            if (currentCulture.ThreeLetterWindowsLanguageName == "FRA")
+                            if (currentCulture.ThreeLetterWindowsLanguageName == "FRA" && Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern != null)
                             {
 
                                 // ActiveWindow is still the flat-pattern window, so the name and
@@ -382,8 +389,11 @@ namespace OblaLio.Api.V241.Examples
                         #region Geometry + Scale seek + drawing generation +  Window close
 
                         // get Plane from pice for define projection
-                        OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
-                        Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                        if (planeSheet != null)
+                        {
+                            OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
+                            Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                        }
                         Window.ActiveWindow.ZoomExtents();
 
 
@@ -432,7 +442,7 @@ namespace OblaLio.Api.V241.Examples
 
                         // Notes on the sheet plane are switched on in the scene of the original
                         // window.
-                        ICollection<Note> listnote = planeSheet.Master.Notes;
+                        ICollection<Note> listnote = planeSheet != null ? planeSheet.Master.Notes : new List<Note>();
 
                         // activeWindow is the window captured when the command started, not the
                         // flat-pattern window.
@@ -462,7 +472,8 @@ namespace OblaLio.Api.V241.Examples
 
 
             // This branch runs when the active part is the document's main part. Unlike the branch
-            // above, it unfolds bodies of myPart, while the flat-pattern search still walks CPW.
+            // above, it unfolds bodies of myPart when that is sheet metal, while the flat-pattern
+            // search still walks CPW.
             if ((myPart.DisplayName == CPW.Master.Name))
             {
 
@@ -504,7 +515,7 @@ namespace OblaLio.Api.V241.Examples
                 {
 
                     var bodies = myPart.Bodies;
-                    if (bodies.Count == 1)
+                    if (bodies.Count == 1 && myPart.Type == PartType.SheetMetal)
                     {
                         foreach (var body in bodies)
                         {
@@ -568,7 +579,7 @@ namespace OblaLio.Api.V241.Examples
 
 
                             Layer calqueCote = ipart.Master.Document.GetLayer("Dimension");
-                            var mynotesX = planeSheet.Notes;
+                            var mynotesX = planeSheet != null ? planeSheet.Notes : new List<INote>();
                             List<string> myTexte = new List<string>();
                             List<double> mydim = new List<double>();
 
@@ -580,16 +591,19 @@ namespace OblaLio.Api.V241.Examples
                                 }
 
                             }
-                            myTexte[0] = myTexte[0].TrimEnd('m');
-                            myTexte[1] = myTexte[1].TrimEnd('m');
+                            if (myTexte.Count >= 2)
+                            {
+                                myTexte[0] = myTexte[0].TrimEnd('m');
+                                myTexte[1] = myTexte[1].TrimEnd('m');
 
-                            mydim.Clear();
-                            mydim.Add(Convert.ToDouble(myTexte[0]));
-                            mydim.Add(Convert.ToDouble(myTexte[1]));
+                                mydim.Clear();
+                                mydim.Add(Convert.ToDouble(myTexte[0]));
+                                mydim.Add(Convert.ToDouble(myTexte[1]));
 
-                            //on trie les valeurs.
+                                //on trie les valeurs.
 
-                            mydim.Sort();
+                                mydim.Sort();
+                            }
 
                             #endregion
 
@@ -597,8 +611,11 @@ namespace OblaLio.Api.V241.Examples
                             #region Geometry + Scale seek + drawing generation +  Window close
 
                             // get Plane from pice for define projection
-                            OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
-                            Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                            if (planeSheet != null)
+                            {
+                                OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
+                                Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                            }
                             Window.ActiveWindow.ZoomExtents();
 
                             number++;//numéro des WindowActif
@@ -608,12 +625,12 @@ namespace OblaLio.Api.V241.Examples
                             OblaLio.Api.V241.Geometry.Matrix Xc = ViewProjection.Isometric;
 
                             DrawingViewScale u = null;
-                            if ((mydim[1]) * 0.001 > 0.5)
+                            if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                             {
                                 DecimalViewScale y = new DecimalViewScale(0.5);
                                 u = y;
                             }
-                            if ((mydim[1]) * 0.001 < 0.5)
+                            if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                             {
                                 DecimalViewScale y = new DecimalViewScale(1);
                                 u = y;
@@ -640,7 +657,7 @@ namespace OblaLio.Api.V241.Examples
                             string qtynote = "";
                             if (myPart.CustomProperties.ContainsKey("Qty"))
                             { qtynote = myPart.CustomProperties["Qty"].Value.ToString(); }
-                            if (currentCulture.ThreeLetterWindowsLanguageName == "FRA")
+                            if (currentCulture.ThreeLetterWindowsLanguageName == "FRA" && Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern != null)
                             {
 
                                 string name = "Nom: " + Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.Name.ToString();
@@ -698,8 +715,11 @@ namespace OblaLio.Api.V241.Examples
                         #region Geometry + Scale seek + drawing generation +  Window close
 
                         // get Plane from pice for define projection
-                        OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
-                        Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                        if (planeSheet != null)
+                        {
+                            OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
+                            Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                        }
                         Window.ActiveWindow.ZoomExtents();
 
 
@@ -742,7 +762,7 @@ namespace OblaLio.Api.V241.Examples
                         PointUV position = PointUV.Create(0.1, 0.1);
                         Note note = Note.Create(sheet, position, LocationPoint.Origin, 0.003, textnote);
 
-                        ICollection<Note> listnote = planeSheet.Master.Notes;
+                        ICollection<Note> listnote = planeSheet != null ? planeSheet.Master.Notes : new List<Note>();
 
                         IAppearanceContext appearanceContext = activeWindow.Scene as IAppearanceContext;
 
@@ -772,7 +792,7 @@ namespace OblaLio.Api.V241.Examples
 
 
             // A flat pattern has no descendants to walk, so its own master is opened and drawn
-            // directly. Its last datum plane must carry two "Dimension" notes.
+            // directly. Its last datum plane carries the two "Dimension" notes that set the scale.
             if (CPW.Type == PartType.Unfolded)
             {
                 double SheetSize_X = 0.42;
@@ -822,7 +842,7 @@ namespace OblaLio.Api.V241.Examples
 
 
                 Layer calqueCote = CPW.Master.Document.GetLayer("Dimension");
-                var mynotesX = planeSheet.Notes;
+                var mynotesX = planeSheet != null ? planeSheet.Notes : new List<INote>();
                 List<string> myTexte = new List<string>();
                 List<double> mydim = new List<double>();
 
@@ -834,16 +854,19 @@ namespace OblaLio.Api.V241.Examples
                     }
 
                 }
-                myTexte[0] = myTexte[0].TrimEnd('m');
-                myTexte[1] = myTexte[1].TrimEnd('m');
+                if (myTexte.Count >= 2)
+                {
+                    myTexte[0] = myTexte[0].TrimEnd('m');
+                    myTexte[1] = myTexte[1].TrimEnd('m');
 
-                mydim.Clear();
-                mydim.Add(Convert.ToDouble(myTexte[0]));
-                mydim.Add(Convert.ToDouble(myTexte[1]));
+                    mydim.Clear();
+                    mydim.Add(Convert.ToDouble(myTexte[0]));
+                    mydim.Add(Convert.ToDouble(myTexte[1]));
 
-                //on trie les valeurs.
+                    //on trie les valeurs.
 
-                mydim.Sort();
+                    mydim.Sort();
+                }
 
                 #endregion
 
@@ -851,8 +874,11 @@ namespace OblaLio.Api.V241.Examples
                 #region Geometry + Scale seek + drawing generation +  Window close
 
                 // get Plane from pice for define projection
-                OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
-                Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                if (planeSheet != null)
+                {
+                    OblaLio.Api.V241.Geometry.Frame MyFrame = planeSheet.Shape.Geometry.Frame;
+                    Window.ActiveWindow.SetProjection(MyFrame, 0.1);
+                }
                 Window.ActiveWindow.ZoomExtents();
 
                 number++;//numéro des WindowActif
@@ -862,12 +888,12 @@ namespace OblaLio.Api.V241.Examples
                 OblaLio.Api.V241.Geometry.Matrix Xc = ViewProjection.Isometric;
 
                 DrawingViewScale u = null;
-                if ((mydim[1]) * 0.001 > 0.5)
+                if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                 {
                     DecimalViewScale y = new DecimalViewScale(0.5);
                     u = y;
                 }
-                if ((mydim[1]) * 0.001 < 0.5)
+                if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                 {
                     DecimalViewScale y = new DecimalViewScale(1);
                     u = y;
