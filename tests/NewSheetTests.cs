@@ -57,6 +57,12 @@ namespace OblaLio.Tests
             Assert.All(sheets, s => Assert.Equal(3, s.Views.Count));
             Assert.Equal(new object[] { document.MainPart, sheets[0], sheets[1] }, Window.AllWindows.Select(w => w.Scene));
             Assert.Same(sheets[1], Window.ActiveWindow.Scene);
+
+            // An object of another type selected after a component is skipped, not drawn as that component again.
+            document = TestHost.Open("b.xml", Assembly);
+            Window.ActiveWindow.ActiveContext.Selection = new List<IDocObject> { document.MainPart.Components.First(), document.MainPart.GetDescendants<IDesignBody>().Last() };
+            Command.Execute("Drawing_v25r1.CreateDrawingSheet");
+            Assert.Equal(new[] { "Bracket" }, document.DrawingSheets.Select(s => s.Views.First().Content.Master.Name));
         }
 
         [Fact]
@@ -82,6 +88,11 @@ namespace OblaLio.Tests
             Command.Execute("Drawing_v25r1.TestExistingDrawing");
             Assert.Equal(new[] { 0, 3 }, document.DrawingSheets.Select(s => s.Views.Count));
         }
+
+        // A free-surface part, and a sheet-metal box holding a block.
+        const string SkinAndBox = "<document><part name='Assembly'><component part='Skin'/><component part='Box'/></part>"
+            + "<part name='Skin' type='FreeSurface'><body name='S' size='0.2 0.1 0.001'/></part><part name='Box' type='SheetMetal' thickness='0.002'>"
+            + "<component part='Block'/><body name='Plate' size='0.62 0.31 0.002'/></part>" + Parts + "</document>";
 
         [Fact]
         public void CreateDrawingSheetMetalDrawsTheSelectionWithFlatViewNoteAndDimensionsThenEachPartAgain()
@@ -112,6 +123,25 @@ namespace OblaLio.Tests
             Command.Execute("Drawing_v25r1.CreateDrawingSheetMetal");
             Assert.Equal(new[] { "Block", "Bracket", "Bracket", "Block" }, document.DrawingSheets.Select(s => s.Views.First().Content.Master.Name));
             Assert.Equal(new[] { main }, Window.AllWindows.Select(w => w.Scene).OfType<Part>());
+
+            // Bodies are skipped; a selected component is unfolded without a face, and a face of the
+            // part, once unfolded, is drawn the same way: flat view fitted, note and its own dimensions.
+            document = TestHost.Open("b.xml", Assembly);
+            main = document.MainPart;
+            IDesignBody[] bodies = main.GetDescendants<IDesignBody>().ToArray();
+            Window.ActiveWindow.ActiveContext.Selection = new List<IDocObject> { bodies.Last(), main.Components.First(), main.GetDescendants<IDesignFace>().First(), bodies[0] };
+            using (new French())
+            using (new Dialogs())
+                Command.Execute("Drawing_v25r1.CreateDrawingSheetMetal");
+            Assert.Equal(2, document.DrawingSheets.Count);
+            Assert.All(document.DrawingSheets, s => Assert.Equal(1.0 / 16, s.Views.Last().ViewScale.Scale));
+            Assert.All(document.DrawingSheets, s => Assert.Equal(new[] { "Nom: Bracket\r\nEpaisseur: 2\r\nQuantité: 2", "620mm", "310mm" }, Texts(s)));
+
+            // Nothing selected: the free-surface part gets no sheet; the box is drawn from its flat pattern.
+            document = TestHost.Open("c.xml", SkinAndBox);
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetal");
+            Assert.Equal(new[] { "Box", "Block" }, document.DrawingSheets.Select(s => s.Views.First().Content.Master.Name));
+            Assert.Equal(PartType.Unfolded, Sheet(document, "Box").Views.Last().Content.Type);
         }
 
         [Fact]
@@ -145,6 +175,24 @@ namespace OblaLio.Tests
             document = TestHost.Open("b.xml", "<document>" + Parts + "</document>");
             Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScale");
             Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : 2" }, Texts(document.DrawingSheets.Single()));
+
+            // Selected: objects of another type are skipped; each bracket, not yet unfolded or already
+            // unfolded, is laid out with its flat view and note.
+            document = TestHost.Open("c.xml", "<document><part name='Assembly'><component part='Bracket'/><component part='Bracket'/>"
+                + "<component part='Block'/></part>" + Parts + "</document>");
+            Part assembly = document.MainPart;
+            Window.ActiveWindow.ActiveContext.Selection = new List<IDocObject> { assembly.GetDescendants<IDesignBody>().Last(), assembly.Components.First(), assembly.Components.ElementAt(1),
+                assembly.GetDescendants<IDesignBody>().First() };
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScale");
+            Assert.Equal(2, document.DrawingSheets.Count);
+            Assert.All(document.DrawingSheets, s => Assert.Equal(PartType.Unfolded, s.Views.ElementAt(3).Content.Type));
+            Assert.All(document.DrawingSheets, s => Assert.Equal(new[] { "Name : Bracket\r\nThickness : 2\r\nQty : 2", "620mm", "310mm" }, Texts(s)));
+
+            // Nothing selected: the free-surface part gets no sheet; the box is drawn from its flat pattern.
+            document = TestHost.Open("d.xml", SkinAndBox);
+            Command.Execute("Drawing_v25r1.CreateDrawingSheetMetalSameScale");
+            Assert.Equal(new[] { "Box", "Block" }, document.DrawingSheets.Select(s => s.Views.First().Content.Master.Name));
+            Assert.Equal(PartType.Unfolded, Sheet(document, "Box").Views.ElementAt(3).Content.Type);
         }
 
         [Fact]

@@ -81,6 +81,7 @@ namespace OblaLio.Api.V241.Examples
             {
                 foreach (IDocObject selected_object in selected_objects)
                 {
+                    compo_ = null;
                     if (selected_object.GetType().Name == "DesignFaceGeneral")
                     {
                         selected_Face = selected_object as IDesignFace;
@@ -90,8 +91,7 @@ namespace OblaLio.Api.V241.Examples
                     {
                         compo_ = selected_object as IComponent;
                     }
-                    // compo_ is not reset between iterations. An unrecognised object after a
-                    // recognised one reuses the previous component.
+                    // An object of any other type leaves compo_ null and is skipped.
                     if (compo_ == null)
                     {
                         continue;

@@ -111,8 +111,8 @@ namespace OblaLio.Api.V241.Examples
                 foreach (IDocObject dispObj in selection)
                 {
                     // Matched by runtime type name, so a face or component wrapped in another type
-                    // is ignored; designComponent then keeps the value from a previous item, or
-                    // stays null on the first one.
+                    // leaves designComponent null and is skipped.
+                    designComponent = null;
                     if (dispObj.GetType().Name == "DesignFaceGeneral")
                     {
                         designFace = dispObj as IDesignFace;
@@ -122,6 +122,12 @@ namespace OblaLio.Api.V241.Examples
                     {
                         designComponent = dispObj as IComponent;
                     }
+                    if (designComponent == null)
+                    {
+                        continue;
+                    }
+                    // Only the datum planes drawn on this item's sheet are shown by ShowDimension.
+                    Views.Clear();
                     
                     // Opens the component's master in its own window so the new drawing sheet is
                     // built from that part, not from the assembly.
@@ -165,6 +171,7 @@ namespace OblaLio.Api.V241.Examples
                         // Replacer chaque élément déplié sur la feuille
                         System.Collections.Generic.List<IPart> foldParts = new System.Collections.Generic.List<IPart>();
                         System.Collections.Generic.ICollection<IPart> allParts = designComponent.Content.Master.GetDescendants<IPart>();
+                        DrawingView foldView = null;
                         foreach (IPart part in allParts)
                         {
                             // Look for sheet metal component
@@ -174,7 +181,7 @@ namespace OblaLio.Api.V241.Examples
                                 foldParts.Add(part);
 
                                 // Création de la vue dépliée
-                                DrawingView foldView = DrawingView.CreateGeneralView(sheet, part.Master, window.HomeProjection, positionVueDepliee);
+                                foldView = DrawingView.CreateGeneralView(sheet, part.Master, window.HomeProjection, positionVueDepliee);
 
                                 foldView.Style = DrawingViewStyle.Outline;
 
@@ -197,12 +204,12 @@ namespace OblaLio.Api.V241.Examples
                             }
                         }
 
-                        // No unfolded part exists yet, so one is made from the selected face; this
-                        // needs the selected item to be a face, otherwise selectedFace is null.
+                        // No unfolded part exists yet, so one is made from the selected face, or
+                        // without a face when a component is selected.
                         if (foldParts.Count().Equals(0))
                         {
                             IDesignFace selectedFace = dispObj as IDesignFace;
-                            IDocObject unfoldResult = designComponent.Content.Master.SheetMetal.Unfold(selectedFace.Master);
+                            IDocObject unfoldResult = designComponent.Content.Master.SheetMetal.Unfold(selectedFace == null ? null : selectedFace.Master);
                             Part foldPart = unfoldResult.GetAncestor<Part>();
 
                             // Create the drawing view
@@ -222,7 +229,7 @@ namespace OblaLio.Api.V241.Examples
                             Matrix isometricProjection = ViewProjection.Isometric;
 
                             DrawingViewScale viewScale = null;
-                            DrawingView foldView = DrawingView.CreateGeneralView(sheet, foldPart, isometricProjection, positionVueDepliee);
+                            foldView = DrawingView.CreateGeneralView(sheet, foldPart, isometricProjection, positionVueDepliee);
                             Matrix projection = homeProjection.Rotation;
                             foldView.Projection = projection;
 
@@ -232,51 +239,53 @@ namespace OblaLio.Api.V241.Examples
                             Views.Add(plane);
 
                             System.Collections.Generic.ICollection<Note> notes = plane.Notes;
-                            Layer dimLayer = doc.GetLayer("Dimension");
-                            Layer RaileLayer = doc.GetLayer("Cotes de pliage");
+                        }
+                        // The unfolded view, found or just made, is fitted and noted the same way.
+                        Layer dimLayer = doc.GetLayer("Dimension");
+                        Layer RaileLayer = doc.GetLayer("Cotes de pliage");
 
-                            dimLayer.SetVisible(sheet, true);
-                            RaileLayer.SetVisible(sheet, true);
+                        dimLayer.SetVisible(sheet, true);
+                        RaileLayer.SetVisible(sheet, true);
 
-                            // Halves the view scale until both extents are at most 0.06 m: 1/1,
-                            // 1/2, 1/4 and so on. The first pass sets 1/1, so an oversized view
-                            // always goes through at least one rescale.
-                            while (enveloppeRecu.RangeU.Span > 0.06 | enveloppeRecu.RangeV.Span > 0.06)
-                            {
+                        // Halves the view scale until both extents are at most 0.06 m: 1/1,
+                        // 1/2, 1/4 and so on. The first pass sets 1/1, so an oversized view
+                        // always goes through at least one rescale.
+                        while (enveloppeRecu.RangeU.Span > 0.06 | enveloppeRecu.RangeV.Span > 0.06)
+                        {
 
-                                FractionalViewScale viewScaleScale = new FractionalViewScale(1, numViewScaleScale);
+                            FractionalViewScale viewScaleScale = new FractionalViewScale(1, numViewScaleScale);
 
-                                DrawingViewScale viewScaleScaleCourt = viewScaleScale;
-                                foldView.ViewScale = viewScaleScaleCourt;
-                                enveloppeRecu = foldView.Extent;
+                            DrawingViewScale viewScaleScaleCourt = viewScaleScale;
+                            foldView.ViewScale = viewScaleScaleCourt;
+                            enveloppeRecu = foldView.Extent;
 
-                                numViewScaleScale = numViewScaleScale * 2;
-
-
-                                DrawingViewScale viewScaleScaleOld = viewScaleScale;
-
-                            }
+                            numViewScaleScale = numViewScaleScale * 2;
 
 
-                            // The quantity is only read when the part has a "Qty" custom property;
-                            // otherwise the note shows an empty value.
-                            if (designComponent.Content.Master.CustomProperties.ContainsKey("Qty"))
-                            {
-                                qty = designComponent.Content.Master.CustomProperties["Qty"].Value.ToString();
-                            }
+                            DrawingViewScale viewScaleScaleOld = viewScaleScale;
 
-                            System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.CurrentCulture;
-                            // The note text is only built for a French UI culture; for other
-                            // cultures meta keeps its previous value, which starts empty.
-                            if (ci.ThreeLetterWindowsLanguageName == "FRA")
-                            {
-                                string nomPiece = "Nom: " + designComponent.Content.Master.Name.ToString();
-                                // Thickness is turned from metres to millimetres and rounded to
-                                // two decimals, so 0.0015 m is shown as 1.5.
-                                string epaisseur = "Epaisseur: " + Math.Round(designComponent.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
-                                string qte = "Quantité: " + qty;
-                                meta = nomPiece + "\r\n" + epaisseur + "\r\n" + qte;
-                            }
+                        }
+
+
+                        // The quantity is only read when the part has a "Qty" custom property;
+                        // otherwise the note shows an empty value.
+                        qty = "";
+                        if (designComponent.Content.Master.CustomProperties.ContainsKey("Qty"))
+                        {
+                            qty = designComponent.Content.Master.CustomProperties["Qty"].Value.ToString();
+                        }
+
+                        System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.CurrentCulture;
+                        // The note text is only built for a French UI culture; for other
+                        // cultures meta keeps its previous value, which starts empty.
+                        if (ci.ThreeLetterWindowsLanguageName == "FRA")
+                        {
+                            string nomPiece = "Nom: " + designComponent.Content.Master.Name.ToString();
+                            // Thickness is turned from metres to millimetres and rounded to
+                            // two decimals, so 0.0015 m is shown as 1.5.
+                            string epaisseur = "Epaisseur: " + Math.Round(designComponent.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
+                            string qte = "Quantité: " + qty;
+                            meta = nomPiece + "\r\n" + epaisseur + "\r\n" + qte;
                         }
                         // Places the note 25 mm below the bottom edge of the unfolded view, assuming
                         // positionVueDepliee is the centre of the view.
@@ -434,7 +443,7 @@ namespace OblaLio.Api.V241.Examples
                         }
 
                         // position de la vue depliee (elle sera positionnée à coté de la vue général du corps)
-                        foldPart = ((DocObject)component.Content.Master).GetDescendants<IPart>().ToArray<IPart>()[0];
+                        foldPart = ((DocObject)component.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
                         positionVueDepliee = PointUV.Create(positionVueDepliee.U + enveloppeRecu.RangeU.Span + 0.2, positionVueDepliee.V);
 
                         // Creation de la vue dépliée
@@ -483,6 +492,7 @@ namespace OblaLio.Api.V241.Examples
 
                         }
 
+                        qty = "";
                         if (component.Content.Master.CustomProperties.ContainsKey("Qty"))
                         {
                             qty = component.Content.Master.CustomProperties["Qty"].Value.ToString();
@@ -511,7 +521,7 @@ namespace OblaLio.Api.V241.Examples
 
 
                     // On instancie la feuille ou on a creer la vue
-                    DrawingSheet sheet = (DrawingSheet)Window.ActiveWindow.Scene;
+                    DrawingSheet sheet = Window.ActiveWindow.Scene as DrawingSheet;
 
                     // On selectionne la nouvelle fenetre
                     Window regleWindow = Window.ActiveWindow;

@@ -108,6 +108,7 @@ namespace OblaLio.Api.V241.Examples
                   {
                       // A selected face leads to the component that owns it, so a face and a
                       // component both end up drawing the same part.
+                      component = null;
                       if (obj.GetType().Name == "DesignFaceGeneral")
                       {
                           DesignFace2 = obj as IDesignFace;
@@ -119,8 +120,15 @@ namespace OblaLio.Api.V241.Examples
                       {
                           component = obj as IComponent;
                       }
+                      if (component == null)
+                      {
+                          continue;
+                      }
+                      // Only the datum planes drawn on this item's sheet are shown by ShowDimension.
+                      objsForview.Clear();
 
-                      // Each selected object gets its own part window and its own drawing sheet.
+                      // Each selected face or component gets its own part window and its own
+                      // drawing sheet.
                       Window.Create(component.Content.Master, true);
                       Window window1 = Window.ActiveWindow;
 
@@ -163,11 +171,11 @@ namespace OblaLio.Api.V241.Examples
 
                           if (partList.Count() == 0) // If no solid body  |  With only Plane We Create The First View
                           {
-                              // This path unfolds from the selected face, so it needs the selected
-                              // object to be a face.
+                              // This path unfolds from the selected face, or without a face when a
+                              // component is selected.
                               IDesignFace DesignFace = obj as IDesignFace;
 
-                              IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(DesignFace.Master);
+                              IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(DesignFace == null ? null : DesignFace.Master);
                               newPoly2 = unfoldResult.GetAncestor<Part>();
                               ICollection<DatumPlane> datumPlaneList = newPoly2.Master.DatumPlanes;
 
@@ -241,6 +249,7 @@ namespace OblaLio.Api.V241.Examples
 
                               // Qty comes from the part's custom property when it has one; without
                               // it the quantity line is left empty.
+                              qty = "";
                               if (component.Content.Master.CustomProperties.ContainsKey("Qty"))
                               {
                                   qty = component.Content.Master.CustomProperties["Qty"].Value.ToString();
@@ -262,14 +271,14 @@ namespace OblaLio.Api.V241.Examples
                               noteP = Note.Create(sheet, point3, LocationPoint.BottomCenter, 0.004, txt);
                               noteP.SetColor(sheet, Color.Red);
                           }
-                          // Here the flat view uses the first descendant part of the master rather
-                          // than a part found from the unfold result.
+                          // Here the flat view uses the unfolded descendant part of the master
+                          // rather than a part found from the unfold result.
                           if (Enumerable.Count(partList) != 0)  // If there is at least one solid body
                           {
                               IDesignFace DesignFace = obj as IDesignFace;
 
-                              IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(DesignFace.Master);
-                              newPoly2 = ((DocObject)component.Content.Master).GetDescendants<IPart>().ToArray()[0];
+                              IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(DesignFace == null ? null : DesignFace.Master);
+                              newPoly2 = ((DocObject)component.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
                               ICollection<DatumPlane> datumPlaneList = newPoly2.Master.DatumPlanes;
 
                               DatumPlane datumPlane = null;
@@ -321,6 +330,7 @@ namespace OblaLio.Api.V241.Examples
                               layerFoldDown.SetVisible(sheet, true);
                               layerFoldUp.SetVisible(sheet, true);
 
+                              qty = "";
                               if (component.Content.Master.CustomProperties.ContainsKey("Qty"))
                               {
                                   qty = component.Content.Master.CustomProperties["Qty"].Value.ToString();
@@ -451,9 +461,9 @@ namespace OblaLio.Api.V241.Examples
 
                               ICollection<DrawingView> listViewpoly = sheet.Views;
 
-                              // The flat view uses the first descendant part and its first datum
+                              // The flat view uses the unfolded descendant part and its first datum
                               // plane, so both have to exist.
-                              newPoly2 = ((DocObject)comp.Content.Master).GetDescendants<IPart>().ToArray()[0];
+                              newPoly2 = ((DocObject)comp.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
                               point = PointUV.Create(listViewpoly.ToArray()[1].Extent.Center.U + box2.RangeU.Span + 0.2, listViewpoly.ToArray()[2].Extent.Center.V);
                               // The flat view starts from the home projection of the window where
                               // the command was run, is drawn shaded with edges, and is then
@@ -496,6 +506,7 @@ namespace OblaLio.Api.V241.Examples
                               {
                                   string nameT = Properties.Resources.NameText + " : " + comp.Content.Master.Name.ToString();
                                   string thcknessT = Properties.Resources.ThicknessText + " : " + Math.Round(comp.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
+                                  qty = "";
                                   if (comp.Content.Master.CustomProperties.ContainsKey("Qty"))
                                   {
                                       qty = comp.Content.Master.CustomProperties["Qty"].Value.ToString();
@@ -526,7 +537,7 @@ namespace OblaLio.Api.V241.Examples
 
                           // The active window at this point is the sheet window when a sheet was
                           // made, otherwise it is the part window.
-                          DrawingSheet sheet2 = (DrawingSheet)Window.ActiveWindow.Scene;
+                          DrawingSheet sheet2 = Window.ActiveWindow.Scene as DrawingSheet;
 
                           Window window2 = Window.ActiveWindow;
 
