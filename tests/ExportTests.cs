@@ -148,6 +148,21 @@ namespace OblaLio.Tests
                 + "<sheet name='Blank' width='0.42' height='0.297'/></document>"
         };
 
+        /// <summary>Opens <see cref="Nested"/>, runs the export with both components selected, then with the body alone.</summary>
+        static Document ExportNested(string command, params string[] shown)
+        {
+            Document top = TestHost.Open(Nested);
+            using (var d = new Dialogs())
+            {
+                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Components.ToArray<IDocObject>();
+                Command.Execute(command);
+                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Bodies.ToArray<IDocObject>();
+                Command.Execute(command);
+                Assert.Equal(shown, d.Shown);
+            }
+            return top;
+        }
+
         [Fact]
         public void ExportPdfWritesOneNumberedFilePerSheetWithViewsInTheDocumentsPdfFolder()
         {
@@ -163,16 +178,8 @@ namespace OblaLio.Tests
 
             // two selected components: Sub's own Leaf counts too, and Blank (no views) asks for no numbering;
             // then a body alone: no component, nothing exported
-            Document top = TestHost.Open(Nested);
+            Document top = ExportNested("Export_v24r2.export_pdf", Summary(4, 3, 3), Summary(0, 0, 3));
             folder = Path.Combine(Path.GetDirectoryName(top.Path), "PDF");
-            using (var d = new Dialogs())
-            {
-                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Components.ToArray<IDocObject>();
-                Command.Execute("Export_v24r2.export_pdf");
-                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Bodies.ToArray<IDocObject>();
-                Command.Execute("Export_v24r2.export_pdf");
-                Assert.Equal(new[] { Summary(4, 3, 3), Summary(0, 0, 3) }, d.Shown);
-            }
             Assert.Equal(new[] { "Leaf.pdf", "Plate.pdf", "Sub.pdf" }, FilesIn(folder));
         }
 
@@ -193,15 +200,7 @@ namespace OblaLio.Tests
             // two selected components: Sub's own Leaf counts too, and Blank (no views) asks for no numbering;
             // then a body alone: no component, nothing exported
             folder = Options(false, true, "20");
-            Document top = TestHost.Open(Nested);
-            using (var d = new Dialogs())
-            {
-                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Components.ToArray<IDocObject>();
-                Command.Execute("Export_v24r2.export_dxf");
-                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Bodies.ToArray<IDocObject>();
-                Command.Execute("Export_v24r2.export_dxf");
-                Assert.Equal(new[] { Summary(4, 3, 3), Summary(0, 0, 3) }, d.Shown);
-            }
+            ExportNested("Export_v24r2.export_dxf", Summary(4, 3, 3), Summary(0, 0, 3));
             Assert.Equal(new[] { "Leaf.dxf", "Plate.dxf", "Sub.dxf" }, FilesIn(folder + "/DXF"));
         }
 
@@ -221,15 +220,7 @@ namespace OblaLio.Tests
             // two selected components: Sub's own Leaf counts too, and Blank (no views) asks for no numbering;
             // then a body alone: no component, nothing exported
             folder = Options(false, false, "1");
-            Document top = TestHost.Open(Nested);
-            using (var d = new Dialogs())
-            {
-                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Components.ToArray<IDocObject>();
-                Command.Execute("Export_v24r2.export_dwg");
-                Window.ActiveWindow.ActiveContext.Selection = top.MainPart.Bodies.ToArray<IDocObject>();
-                Command.Execute("Export_v24r2.export_dwg");
-                Assert.Equal(new[] { "Number of drawings: 4|Many drawings will be processed. Do you want to continue?", Summary(4, 3, 3), Summary(0, 0, 3) }, d.Shown);
-            }
+            ExportNested("Export_v24r2.export_dwg", "Number of drawings: 4|Many drawings will be processed. Do you want to continue?", Summary(4, 3, 3), Summary(0, 0, 3));
             Assert.Equal(new[] { "Leaf.dxf", "Plate.dxf", "Sub.dxf" }, FilesIn(folder));
         }
 
