@@ -89,43 +89,43 @@ namespace OblaLio.Api.V241.Examples
 
             // Declared outside the loop, so an item that does not match keeps the previous
             // component and is processed again.
-            IComponent obj = null;
+            IComponent selectedComponent = null;
 
             var selection = Window.ActiveWindow.ActiveContext.Selection;
             if (Window.ActiveWindow.ActiveContext.Selection.Count() != 0)
             {
-                foreach (var comp in selection)
+                foreach (var selectedObject in selection)
                 {
 
                    
-                    if (comp.GetType().Name == "Component" || comp.GetType().Name == "ComponentGeneral")
+                    if (selectedObject.GetType().Name == "Component" || selectedObject.GetType().Name == "ComponentGeneral")
 
                     {
-                         obj = comp as IComponent;
+                         selectedComponent = selectedObject as IComponent;
                        
 
                     }
 
-                    if (obj == null)
+                    if (selectedComponent == null)
                     {
                         continue;
                     }
 
                     // Templates are tracked so that each master part is handled once, even when it
                     // has several instances.
-                    if (allRefMaster.Contains(obj.Master.Template))
+                    if (allRefMaster.Contains(selectedComponent.Master.Template))
                     {
 
                     }
 
                     else
                     {
-                        if (!allRefMaster.Contains(obj.Master.Template))
+                        if (!allRefMaster.Contains(selectedComponent.Master.Template))
                         {
-                            allRefMaster.Add(obj.Master.Template);
+                            allRefMaster.Add(selectedComponent.Master.Template);
                         }
                         // Parts of the Ice type are marked as seen but never given the property.
-                        if (obj.Content.Master.Type == PartType.Ice)
+                        if (selectedComponent.Content.Master.Type == PartType.Ice)
                         {
                             continue;
                         }
@@ -133,9 +133,9 @@ namespace OblaLio.Api.V241.Examples
                         {
                             // An existing "drawing" property is left as it is; one is created with
                             // "no" only when it is missing.
-                            if (obj.Content.Master.CustomProperties.ContainsKey("drawing"))
+                            if (selectedComponent.Content.Master.CustomProperties.ContainsKey("drawing"))
                             {
-                                if (obj.Content.Master.CustomProperties["drawing"].Value.ToString() == "no")
+                                if (selectedComponent.Content.Master.CustomProperties["drawing"].Value.ToString() == "no")
                                 {
                                     continue;
                                 }
@@ -143,7 +143,7 @@ namespace OblaLio.Api.V241.Examples
                             }
                             else
                             {
-                                CustomPartProperty.Create(obj.Content.Master, "drawing", "no");
+                                CustomPartProperty.Create(selectedComponent.Content.Master, "drawing", "no");
                             }
                         }
                     }

@@ -66,10 +66,10 @@ namespace OblaLio.Api.V241.Examples
 
         protected override void OnExecute(Command command, ExecutionContext context, Rectangle buttonRect)
         {
-            CloseAll();
+            CloseOthers();
         }
 
-        static void CloseAll()
+        static void CloseOthers()
 
         {
 

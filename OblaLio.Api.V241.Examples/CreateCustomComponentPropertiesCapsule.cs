@@ -80,13 +80,13 @@ namespace OblaLio.Api.V241.Examples
 
             Window wind = Window.ActiveWindow;
             if (wind == null) return;
-            Part wpart = Window.ActiveWindow.Document.MainPart;
+            Part mainPart = Window.ActiveWindow.Document.MainPart;
             Document wdoc = Window.ActiveWindow.Document;
 
 
             // GetDescendants walks the whole tree, so nested subcomponents are tagged too, not
             // only top-level ones.
-            ICollection<IComponent> compList = wpart.GetDescendants<IComponent>();
+            ICollection<IComponent> compList = mainPart.GetDescendants<IComponent>();
             foreach (IComponent comp in compList)
             {
                 // The property is set on the master part, so every component sharing that master

@@ -94,11 +94,11 @@ namespace OblaLio.Api.V241.Examples
         {
 
             // Only a preselected design face is accepted. Clicks anywhere else are ignored.
-            DesignFace dOvFace = InteractionContext.Preselection as DesignFace;
-            if (dOvFace == null)
+            DesignFace designFace = InteractionContext.Preselection as DesignFace;
+            if (designFace == null)
                 return false;
 
-            Face face = dOvFace.Shape;
+            Face face = designFace.Shape;
 
             Plane plane = GetPlane(face);
             if (plane == null)

@@ -95,8 +95,8 @@ namespace OblaLio.Api.V241.Examples
             foreach (DrawingView view in views){
                 ICollection<IDatumPlane> viewDPlane = view.Content.DatumPlanes;
                 System.Windows.Forms.MessageBox.Show("mes datumsplanes drawing : "+ viewDPlane.Count.ToString());
-                ICollection<IAnnotationParent> getchilds = view.GetChildren<IAnnotationParent>();
-                System.Windows.Forms.MessageBox.Show("annotation parent :"+ getchilds.ToString());
+                ICollection<IAnnotationParent> annotationParents = view.GetChildren<IAnnotationParent>();
+                System.Windows.Forms.MessageBox.Show("annotation parent :"+ annotationParents.ToString());
             }
 
         }

@@ -84,7 +84,7 @@ namespace OblaLio.Api.V241.Examples
             Part refPart = document.MainPart;
 
             List<Document> linkDocs= new List<Document>();
-            List<Part> drawingSheetPartName = new List<Part>();
+            List<Part> wrongNameParts = new List<Part>();
             List<DrawingSheet> drawingSheets = new List<DrawingSheet>();
 
             var selection = window.ActiveContext.Selection;
@@ -162,7 +162,7 @@ namespace OblaLio.Api.V241.Examples
                     {
                         if ((rPart.DisplayName.Contains("?")) | (rPart.DisplayName.Contains("\"")) | (rPart.DisplayName.Contains("/")) | (rPart.DisplayName.Contains(@"|")))
                         {
-                            drawingSheetPartName.Add(rPart);
+                            wrongNameParts.Add(rPart);
                         }
                         sh.Name = rPart.DisplayName;
                     }
@@ -170,7 +170,7 @@ namespace OblaLio.Api.V241.Examples
                     {
                         if ((rPart.Name.Contains("?")) | (rPart.Name.Contains("\"")) | (rPart.Name.Contains("/")) | (rPart.Name.Contains(@"|")))
                         {
-                            drawingSheetPartName.Add(rPart);
+                            wrongNameParts.Add(rPart);
                         }
                         sh.Name = rPart.Name;
                     }
@@ -182,9 +182,9 @@ namespace OblaLio.Api.V241.Examples
             //create the report
             StringBuilder sb = new StringBuilder();
             // The report lists Part.Name even when the sheets were named by DisplayName.
-            sb.AppendFormat("{0}\n", Properties.Resources.messageNbDrawingSyntaxIssue + drawingSheetPartName.Count);
+            sb.AppendFormat("{0}\n", Properties.Resources.messageNbDrawingSyntaxIssue + wrongNameParts.Count);
 
-            foreach (Part exp in drawingSheetPartName)
+            foreach (Part exp in wrongNameParts)
             {
                 sb.AppendFormat("{0}\n", exp.Name);
             }

@@ -69,78 +69,78 @@ namespace OblaLio.Api.V241.Examples
             Window window = Window.ActiveWindow;
             Document document = window.Document;
             window.InteractionMode = InteractionMode.Solid;
-            Part savePart = document.MainPart;
+            Part mainPart = document.MainPart;
 
             var existingSheets = document.DrawingSheets;
-            List<Part> wrong_names = new List<Part>();
+            List<Part> wrongNameParts = new List<Part>();
             ICollection<IComponent> compos;
             
-            foreach (DrawingSheet eSheets in existingSheets)
+            foreach (DrawingSheet existingSheet in existingSheets)
             {
 
-                var existingViews = eSheets.Views;
+                var existingViews = existingSheet.Views;
                 // Sheets without views keep their current name.
                 if (existingViews.Count == 0)
                 {
                     continue;
                 }
                 // Only the first view decides the name.
-                var main_name = existingViews.ToArray()[0].Content.Master;
+                var rPart = existingViews.ToArray()[0].Content.Master;
                 // As for the components' documents below, a name containing ? " / or | is not
                 // applied and is collected for the report.
                 if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(true))
                 {
-                    if (main_name.DisplayName.Contains("?") | main_name.DisplayName.Contains("\"") | main_name.DisplayName.Contains("/") | main_name.DisplayName.Contains("|"))
+                    if (rPart.DisplayName.Contains("?") | rPart.DisplayName.Contains("\"") | rPart.DisplayName.Contains("/") | rPart.DisplayName.Contains("|"))
                     {
-                        wrong_names.Add(main_name);
+                        wrongNameParts.Add(rPart);
                         continue;
                     }
-                    eSheets.Name = main_name.DisplayName;
+                    existingSheet.Name = rPart.DisplayName;
                 }
                 if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(false))
                 {
-                    if (main_name.Name.Contains("?") | main_name.Name.Contains("\"") | main_name.Name.Contains("/") | main_name.Name.Contains("|"))
+                    if (rPart.Name.Contains("?") | rPart.Name.Contains("\"") | rPart.Name.Contains("/") | rPart.Name.Contains("|"))
                     {
-                        wrong_names.Add(main_name);
+                        wrongNameParts.Add(rPart);
                         continue;
                     }
-                    eSheets.Name = main_name.Name;
+                    existingSheet.Name = rPart.Name;
                 }
 
             }
-            compos = savePart.GetDescendants<IComponent>();
+            compos = mainPart.GetDescendants<IComponent>();
             foreach (IComponent compo in compos)
             {
                 Document doc_compo = compo.Content.Master.Document;
                 existingSheets = doc_compo.DrawingSheets;
-                foreach (DrawingSheet eSheets in existingSheets)
+                foreach (DrawingSheet existingSheet in existingSheets)
                 {
-                    var existingViews = eSheets.Views;
+                    var existingViews = existingSheet.Views;
                     if (existingViews.Count > 0)
                     {
-                        var main_name = existingViews.ToArray()[0].Content.Master;
+                        var rPart = existingViews.ToArray()[0].Content.Master;
                         if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(true))
                         {
                             // Names containing ? " / or | are not applied and are collected for a
                             // report. In this branch each one is also shown immediately.
-                            if (main_name.DisplayName.Contains("?") | main_name.DisplayName.Contains("\"") | main_name.DisplayName.Contains("/") | main_name.DisplayName.Contains("|"))
+                            if (rPart.DisplayName.Contains("?") | rPart.DisplayName.Contains("\"") | rPart.DisplayName.Contains("/") | rPart.DisplayName.Contains("|"))
                             {
-                                MessageBox.Show(main_name.DisplayName);
-                                wrong_names.Add(main_name);
+                                MessageBox.Show(rPart.DisplayName);
+                                wrongNameParts.Add(rPart);
                                 continue;
                             }
-                            eSheets.Name = main_name.DisplayName;
+                            existingSheet.Name = rPart.DisplayName;
 
                         }
                         if (OblaLio.Api.V241.Examples.Properties.Settings.Default.checkBoxDispalyName.Equals(false))
                         {
 
-                            if (main_name.Name.Contains("?") | main_name.Name.Contains("\"") | main_name.Name.Contains("/") | main_name.Name.Contains("|"))
+                            if (rPart.Name.Contains("?") | rPart.Name.Contains("\"") | rPart.Name.Contains("/") | rPart.Name.Contains("|"))
                             {
-                                wrong_names.Add(main_name);
+                                wrongNameParts.Add(rPart);
                                 continue;
                             }
-                            eSheets.Name = main_name.Name;
+                            existingSheet.Name = rPart.Name;
                         }
                     }
                 }
@@ -148,15 +148,15 @@ namespace OblaLio.Api.V241.Examples
             }
             // Lists the master Name of every skipped part, even when display names were being
             // used.
-            if (wrong_names.Count != 0) 
+            if (wrongNameParts.Count != 0) 
             {
 
                 StringBuilder sb = new StringBuilder();
                 MessageBox.Show("test");
 
-                foreach (var wrongname in wrong_names)
+                foreach (var wrongPart in wrongNameParts)
                 {
-                    sb.AppendFormat("{0}\n", wrongname.Name);
+                    sb.AppendFormat("{0}\n", wrongPart.Name);
                 }
  
                 MessageBox.Show(Application.MainWindow, sb.ToString(), "Caractères spéciaux");

@@ -18,52 +18,52 @@ namespace OblaLio.Api.V241.Examples.UI_Extensions
 
         public void LoadOptions()
         {
-            Examples.Properties.Settings yesee = Examples.Properties.Settings.Default;
+            Examples.Properties.Settings settings = Examples.Properties.Settings.Default;
             
-            txtboxPath.Text = yesee.BiblioText;
-            txtVisseriePath.Text = yesee.VisLibraryText;
-            CB_drawing_3dview.Checked = yesee.CB_drawing_3dviewText;
-            txt_drawing_template.Text = yesee.txt_drawing_template;
-            checkBoxOpenSheet.Checked = yesee.checkBoxOpenSheet;
-            checkBoxDeleteScale.Checked = yesee.checkBoxDeleteScale;
-            checkBoxAddUnfoldNotes.Checked = yesee.checkBoxAddUnfolNotes;
-            checkBoxOnlyDrawingProperty.Checked = yesee.checkBoxOnlyDrawingProperty;
-            checkBoxDispalyName.Checked = yesee.checkBoxDispalyName;
+            txtboxPath.Text = settings.BiblioText;
+            txtVisseriePath.Text = settings.VisLibraryText;
+            CB_drawing_3dview.Checked = settings.CB_drawing_3dviewText;
+            txt_drawing_template.Text = settings.txt_drawing_template;
+            checkBoxOpenSheet.Checked = settings.checkBoxOpenSheet;
+            checkBoxDeleteScale.Checked = settings.checkBoxDeleteScale;
+            checkBoxAddUnfoldNotes.Checked = settings.checkBoxAddUnfolNotes;
+            checkBoxOnlyDrawingProperty.Checked = settings.checkBoxOnlyDrawingProperty;
+            checkBoxDispalyName.Checked = settings.checkBoxDispalyName;
             // The sheet-count warning threshold is kept as free text; nothing here checks that it
             // is a number, so an empty or non-numeric value is stored as is.
-            textBoxWarningNumberSheet.Text =  yesee.textBoxWarningNumberSheet;
-            TextBoxPathFolder.Text = yesee.TextBoxPathFolder;
-            radioButtonFilePath.Checked = yesee.radioButtonFilePath;
+            textBoxWarningNumberSheet.Text =  settings.textBoxWarningNumberSheet;
+            TextBoxPathFolder.Text = settings.TextBoxPathFolder;
+            radioButtonFilePath.Checked = settings.radioButtonFilePath;
             // Both radio buttons are restored, and setting one to true clears its sibling in the
             // same group, so the later assignment wins. If the two stored flags disagree,
             // ChooseFolder decides, and its CheckedChanged handler re-enables the folder box.
-            radioButtonChooseFolder.Checked = yesee.radioButtonChooseFolder;
-            checkBoxSubFolder.Checked = yesee.checkBoxSubFolder;
+            radioButtonChooseFolder.Checked = settings.radioButtonChooseFolder;
+            checkBoxSubFolder.Checked = settings.checkBoxSubFolder;
         }
 
         public void SaveOptions()
         {
-            Examples.Properties.Settings yesee = Examples.Properties.Settings.Default;
+            Examples.Properties.Settings settings = Examples.Properties.Settings.Default;
 
             // Settings for hidden controls (library paths, template, iso view, delete scale) are
             // still written back, so their stored values survive round trips through this page.
-            yesee.BiblioText = txtboxPath.Text;
-            yesee.VisLibraryText = txtVisseriePath.Text;
-            yesee.CB_drawing_3dviewText = CB_drawing_3dview.Checked;
-            yesee.txt_drawing_template = txt_drawing_template.Text;
-            yesee.checkBoxOpenSheet = checkBoxOpenSheet.Checked;
-            yesee.checkBoxDeleteScale = checkBoxDeleteScale.Checked;
-            yesee.checkBoxAddUnfolNotes = checkBoxAddUnfoldNotes.Checked;
-            yesee.checkBoxOnlyDrawingProperty = checkBoxOnlyDrawingProperty.Checked;
-            yesee.checkBoxDispalyName = checkBoxDispalyName.Checked;
-            yesee.textBoxWarningNumberSheet = textBoxWarningNumberSheet.Text;
-            yesee.TextBoxPathFolder = TextBoxPathFolder.Text;
-            yesee.radioButtonFilePath = radioButtonFilePath.Checked;
-            yesee.radioButtonChooseFolder = radioButtonChooseFolder.Checked;
-            yesee.checkBoxSubFolder = checkBoxSubFolder.Checked;
+            settings.BiblioText = txtboxPath.Text;
+            settings.VisLibraryText = txtVisseriePath.Text;
+            settings.CB_drawing_3dviewText = CB_drawing_3dview.Checked;
+            settings.txt_drawing_template = txt_drawing_template.Text;
+            settings.checkBoxOpenSheet = checkBoxOpenSheet.Checked;
+            settings.checkBoxDeleteScale = checkBoxDeleteScale.Checked;
+            settings.checkBoxAddUnfolNotes = checkBoxAddUnfoldNotes.Checked;
+            settings.checkBoxOnlyDrawingProperty = checkBoxOnlyDrawingProperty.Checked;
+            settings.checkBoxDispalyName = checkBoxDispalyName.Checked;
+            settings.textBoxWarningNumberSheet = textBoxWarningNumberSheet.Text;
+            settings.TextBoxPathFolder = TextBoxPathFolder.Text;
+            settings.radioButtonFilePath = radioButtonFilePath.Checked;
+            settings.radioButtonChooseFolder = radioButtonChooseFolder.Checked;
+            settings.checkBoxSubFolder = checkBoxSubFolder.Checked;
             // Only Save persists the values per user; without it the assignments above would last
             // only for this session.
-            yesee.Save();
+            settings.Save();
         }
 
 
@@ -92,45 +92,45 @@ namespace OblaLio.Api.V241.Examples.UI_Extensions
 
         private void btnParcourir_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog lpchier = new FolderBrowserDialog();
-            lpchier.RootFolder = System.Environment.SpecialFolder.MyComputer;
+            System.Windows.Forms.FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+            folderDialog.RootFolder = System.Environment.SpecialFolder.MyComputer;
             
             // On Cancel the existing path is kept.
-            if (lpchier.ShowDialog() == DialogResult.OK)
+            if (folderDialog.ShowDialog() == DialogResult.OK)
             {
-                this.txtboxPath.Text = lpchier.SelectedPath;
+                this.txtboxPath.Text = folderDialog.SelectedPath;
             }
         }
 
         private void btnParcourirVisserie_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog lpchier = new FolderBrowserDialog();
-            lpchier.RootFolder = System.Environment.SpecialFolder.MyComputer;
-            if (lpchier.ShowDialog() == DialogResult.OK)
+            System.Windows.Forms.FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+            folderDialog.RootFolder = System.Environment.SpecialFolder.MyComputer;
+            if (folderDialog.ShowDialog() == DialogResult.OK)
             {
-                this.txtVisseriePath.Text = lpchier.SelectedPath;
+                this.txtVisseriePath.Text = folderDialog.SelectedPath;
             }
         }
 
         private void button3_Click(object sender, EventArgs e)
         {
-            OpenFileDialog lp_path = new OpenFileDialog();
+            OpenFileDialog fileDialog = new OpenFileDialog();
             // As with the folder dialogs, on Cancel the template box keeps its path.
-            if (lp_path.ShowDialog() == DialogResult.OK)
+            if (fileDialog.ShowDialog() == DialogResult.OK)
             {
-                this.txt_drawing_template.Text = lp_path.FileName;
+                this.txt_drawing_template.Text = fileDialog.FileName;
             }
 
         }
 
         private void button1_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog lpchier = new FolderBrowserDialog();
-            lpchier.RootFolder = System.Environment.SpecialFolder.MyComputer;
+            System.Windows.Forms.FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+            folderDialog.RootFolder = System.Environment.SpecialFolder.MyComputer;
             // With RootFolder set to MyComputer, browsing starts from the drive list.
-            if (lpchier.ShowDialog() == DialogResult.OK)
+            if (folderDialog.ShowDialog() == DialogResult.OK)
             {
-                TextBoxPathFolder.Text = lpchier.SelectedPath;
+                TextBoxPathFolder.Text = folderDialog.SelectedPath;
             }
         }
         /// <summary>
