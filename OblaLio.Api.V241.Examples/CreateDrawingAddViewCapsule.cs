@@ -73,8 +73,8 @@ namespace OblaLio.Api.V241.Examples
             window.InteractionMode = InteractionMode.Solid;
             // Flat views and their notes start at this position, in metres, and advance like
             // startPos.
-            double posityX = 0.1;
-            double posityY = 0d;
+            double flatViewX = 0.1;
+            double flatViewY = 0d;
 
             DrawingSheet sheet = null;
             ICollection<DrawingSheet> lsheet = doc.DrawingSheets;
@@ -87,12 +87,12 @@ namespace OblaLio.Api.V241.Examples
                 sheet = drafting;
             }
             if (sheet == null) return;
-            ICollection<DrawingView> Mysheet = sheet.Views;
+            ICollection<DrawingView> views = sheet.Views;
             PointUV startPos = PointUV.Create(0, 0);
             BoxUV lastBox = BoxUV.Empty;
 
             // Ends on the last view listed, so the next view starts to the right of it.
-            foreach (DrawingView Myview in Mysheet)
+            foreach (DrawingView Myview in views)
             {
                 lastBox = Myview.Extent;
                 startPos = Myview.Extent.Center;
@@ -123,8 +123,8 @@ namespace OblaLio.Api.V241.Examples
                     {
                         // The view is created at the selected component's master part rather than
                         // at the component's own placement.
-                        DrawingView sheetMaster = DrawingView.CreateGeneralView(sheet, partselect.Content.Master, ViewProjection.Isometric, startPos);
-                        lastBox = sheetMaster.Extent;
+                        DrawingView isometricView = DrawingView.CreateGeneralView(sheet, partselect.Content.Master, ViewProjection.Isometric, startPos);
+                        lastBox = isometricView.Extent;
                         int denominateur = 1;
                         // Halves the scale, 1:1, 1:2, 1:4 and so on, until the view fits in 60 mm
                         // in both U and V; a view already small enough keeps its default scale.
@@ -132,8 +132,8 @@ namespace OblaLio.Api.V241.Examples
                         {
                             FractionalViewScale penFrac = new FractionalViewScale(1, denominateur);
                             DrawingViewScale DwViewScale = penFrac;
-                            sheetMaster.ViewScale = DwViewScale;
-                            lastBox = sheetMaster.Extent;
+                            isometricView.ViewScale = DwViewScale;
+                            lastBox = isometricView.Extent;
                             denominateur *= 2;
                         }
                         startPos = PointUV.Create(startPos.U + lastBox.RangeU.Span + 0.050, startPos.V);
@@ -225,53 +225,53 @@ namespace OblaLio.Api.V241.Examples
                                         Window.ActiveWindow.ZoomExtents();
                                         repere++;
                                         // get projection frame
-                                        Matrix mytest = Window.ActiveWindow.Projection;
+                                        Matrix windowProjection = Window.ActiveWindow.Projection;
                                         Matrix iso = ViewProjection.Isometric;
                                         // add view to sheet master
-                                        PointUV posFlat = PointUV.Create(posityX, posityY);
-                                        DrawingView matMetal = DrawingView.CreateGeneralView(sheet, subPart.Master, iso, posFlat);
+                                        PointUV posFlat = PointUV.Create(flatViewX, flatViewY);
+                                        DrawingView flatView = DrawingView.CreateGeneralView(sheet, subPart.Master, iso, posFlat);
                                         // Replaces the isometric orientation with the window's
                                         // rotation about the datum plane.
-                                        orientation = mytest.Rotation;
+                                        orientation = windowProjection.Rotation;
                                         // rotation 2D
-                                        matMetal.Projection = orientation;
-                                        lastBox = matMetal.Extent;
+                                        flatView.Projection = orientation;
+                                        lastBox = flatView.Extent;
 
                                         denominateur = 1;
                                         while (lastBox.RangeU.Span > 0.060 || lastBox.RangeV.Span > 0.060)
                                         {
                                             FractionalViewScale penFrac = new FractionalViewScale(1, denominateur);
                                             DrawingViewScale DwViewScale = penFrac;
-                                            matMetal.ViewScale = DwViewScale;
-                                            lastBox = matMetal.Extent;
+                                            flatView.ViewScale = DwViewScale;
+                                            lastBox = flatView.Extent;
                                             denominateur *= 2;
                                         }
-                                        posityX += lastBox.RangeU.Span + 0.050;
+                                        flatViewX += lastBox.RangeU.Span + 0.050;
 
                                         string description = "";
                                         // This branch tests the current culture while the
                                         // sheet-part branch tests the installed UI culture, so the
                                         // two can differ on the same system.
-                                        CultureInfo temp = CultureInfo.CurrentCulture;
-                                        string tmpCode = "";
+                                        CultureInfo culture = CultureInfo.CurrentCulture;
+                                        string quantity = "";
 
                                         // Quantity comes from the selected component's "Qty"
                                         // property; if it is absent the text after the label stays
                                         // empty.
                                         if (partselect.Content.Master.CustomProperties.ContainsKey("Qty"))
                                         {
-                                            tmpCode = partselect.Content.Master.CustomProperties["Qty"].Value.ToString();
+                                            quantity = partselect.Content.Master.CustomProperties["Qty"].Value.ToString();
                                         }
                                         // On non-French cultures, or for a sub-part that is no flat
                                         // pattern, description stays empty and an empty note is
                                         // still created.
-                                        if (temp.ThreeLetterWindowsLanguageName == "FRA" && Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern != null)
+                                        if (culture.ThreeLetterWindowsLanguageName == "FRA" && Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern != null)
                                         {
                                             string descNom = "Nom: " + Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.Name.ToString();
                                             // Thickness is converted from metres to millimetres
                                             // and rounded to two places, e.g. 0.0015 gives 1.5.
                                             string descEpaisseur = "Epaisseur: " + Math.Round((Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.SheetMetal.Thickness * 1000), 2).ToString();
-                                            string descQte = "Quantité: " + tmpCode;
+                                            string descQte = "Quantité: " + quantity;
                                             description = "Rep: " + repere.ToString() + "\r\n" + descNom + "\r\n" + descEpaisseur + "\r\n" + descQte;
                                         }
 
@@ -317,19 +317,19 @@ namespace OblaLio.Api.V241.Examples
                                     }
                                     windMaterial.ZoomExtents();
                                     // get projection frame
-                                    Matrix mytest = Window.ActiveWindow.Projection;
+                                    Matrix windowProjection = Window.ActiveWindow.Projection;
                                     Matrix iso = ViewProjection.Isometric;
                                     // add view to sheet master
-                                    PointUV posFlat = PointUV.Create(posityX, posityY);
-                                    DrawingView matMetal = DrawingView.CreateGeneralView(sheet, sheetPart.Master, iso, posFlat);
-                                    orientation = mytest.Rotation;
+                                    PointUV posFlat = PointUV.Create(flatViewX, flatViewY);
+                                    DrawingView flatView = DrawingView.CreateGeneralView(sheet, sheetPart.Master, iso, posFlat);
+                                    orientation = windowProjection.Rotation;
                                     // rotation 2D
-                                    matMetal.Projection = orientation;
+                                    flatView.Projection = orientation;
                                     // These views keep a fixed 1:2 scale with no fit-to-size loop.
                                     var linescale = new DecimalViewScale(0.50);
                                     var newViewScale = linescale;
-                                    matMetal.ViewScale = newViewScale;
-                                    posityX += matMetal.Extent.RangeU.Span + 0.050;
+                                    flatView.ViewScale = newViewScale;
+                                    flatViewX += flatView.Extent.RangeU.Span + 0.050;
 
 
                                     // create note for each sheet
@@ -337,9 +337,9 @@ namespace OblaLio.Api.V241.Examples
                                     string description = "";
                                     // Uses the installed UI language, unlike the current culture
                                     // used in the other branch.
-                                    CultureInfo temp = CultureInfo.InstalledUICulture;
+                                    CultureInfo culture = CultureInfo.InstalledUICulture;
 
-                                    if (temp.ThreeLetterWindowsLanguageName == "FRA")
+                                    if (culture.ThreeLetterWindowsLanguageName == "FRA")
                                     {
                                         string descNom = "Nom: " + Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.Name.ToString();
                                         string descEpaisseur = "Epaisseur: " + Math.Round((Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.SheetMetal.Thickness * 1000), 2).ToString();
@@ -355,12 +355,12 @@ namespace OblaLio.Api.V241.Examples
                                         // Uses the scene of the window that was active when the
                                         // command started, not the sub-part window.
                                         IAppearanceContext pWindowAppearancenew = window.Scene as IAppearanceContext;
-                                        foreach (Note trycolornote in listnotefull)
+                                        foreach (Note note in listnotefull)
                                         {
 
                                             // Makes the notes of the datum plane's master visible in
                                             // that original window.
-                                            trycolornote.SetVisibility(pWindowAppearancenew, true);
+                                            note.SetVisibility(pWindowAppearancenew, true);
                                         }
                                     }
 

@@ -69,12 +69,12 @@ namespace OblaLio.Api.V241.Examples
             Window window = Window.ActiveWindow;
             Document document = window.Document;
             window.InteractionMode = InteractionMode.Solid;
-            Part savePart = document.MainPart;
+            Part mainPart = document.MainPart;
             // Collected before the branch and used only when nothing is selected.
-            ICollection<IComponent> compos = savePart.GetDescendants<IComponent>();
+            ICollection<IComponent> compos = mainPart.GetDescendants<IComponent>();
             IDesignFace selected_Face = null;
             IComponent compo_ = null;
-            List<Part> recorded_id = new List<Part>();
+            List<Part> recordedTemplates = new List<Part>();
             var selected_objects = Window.ActiveWindow.ActiveContext.Selection;
 
             if (Window.ActiveWindow.ActiveContext.Selection.Count() != 0)
@@ -120,13 +120,13 @@ namespace OblaLio.Api.V241.Examples
                 {
                     // Parts sharing a master template get only one sheet. The selection branch has
                     // no such check and can create duplicates.
-                    if (recorded_id.Contains(compo.Master.Template))
+                    if (recordedTemplates.Contains(compo.Master.Template))
                     {
                         continue;
                     }
-                    if (!recorded_id.Contains(compo.Master.Template))
+                    if (!recordedTemplates.Contains(compo.Master.Template))
                     {
-                        recorded_id.Add(compo.Master.Template);
+                        recordedTemplates.Add(compo.Master.Template);
                     }
                     Window.Create(compo.Content.Master, true);
                     var windowUsed = Window.ActiveWindow;

@@ -96,17 +96,17 @@ namespace OblaLio.Api.V241.Examples
                 return;
             ICollection<DrawingView> d_current_views = d_current.Views;
             PointUV drawing_view_position = PointUV.Create(0.0, 0.0);
-            BoxUV drawing_current_window = BoxUV.Empty;
+            BoxUV last_view_extent = BoxUV.Empty;
             // Only the last view in the sheet's collection is kept; with no views the box stays
             // empty and placement starts from the origin.
             foreach (var view in d_current_views)
             {
-                drawing_current_window = view.Extent;
+                last_view_extent = view.Extent;
                 drawing_view_position = view.Extent.Center;
             }
             // Shifts one full view width plus the 0.05 margin past the last view's centre, e.g.
             // centre U 0.10 and width 0.06 gives 0.21.
-            drawing_view_position = PointUV.Create(drawing_view_position.U + drawing_current_window.RangeU.Span + marge_drawing_droite, drawing_view_position.V );
+            drawing_view_position = PointUV.Create(drawing_view_position.U + last_view_extent.RangeU.Span + marge_drawing_droite, drawing_view_position.V );
             ICollection<IDocObject> selection = Window.ActiveWindow.ActiveContext.Selection;
             string datatosend = "";
             if (selection.Count() != 0)
@@ -127,31 +127,31 @@ namespace OblaLio.Api.V241.Examples
                     {
                         int scale_size = 1;
 
-                        BoxUV bbox_scale_management = BoxUV.Empty;
+                        BoxUV view_extent = BoxUV.Empty;
                         
                         if (selectedComponent.Content.Master.Type == PartType.SheetMetal)
                         {
-                            List <IPart> considered_rigid_part = new List<IPart>();
+                            List <IPart> unfolded_parts = new List<IPart>();
                             ICollection<IPart> descendant_list = selectedComponent.Content.Master.GetDescendants<IPart>();
                             // Parts holding sheet-metal descendants are not unfolded; then no view
                             // is made, and the note and offset use an empty box and whatever text
                             // was set last.
-                            foreach (IPart part_to_unfold in descendant_list)
+                            foreach (IPart descendant_part in descendant_list)
                             {
-                                if (part_to_unfold.Master.Type == PartType.Unfolded)
+                                if (descendant_part.Master.Type == PartType.Unfolded)
                                 {
-                                    considered_rigid_part.Add(part_to_unfold);
+                                    unfolded_parts.Add(descendant_part);
                                 }
                             }
                             
-                            if (considered_rigid_part.Count() == 0)
+                            if (unfolded_parts.Count() == 0)
                             {
                                 IDesignFace selectedobject_converted = selectedobject as IDesignFace;
                                 // Unfold is given the master of the selected face, so the cast
                                 // above has to succeed or this throws.
                                 IDocObject unfolded_object = selectedComponent.Content.Master.SheetMetal.Unfold(selectedobject_converted.Master);
-                                Part drawing_part_folded = unfolded_object.GetAncestor<Part>();
-                                ICollection<DatumPlane> collected_datum = drawing_part_folded.DatumPlanes;
+                                Part unfolded_part = unfolded_object.GetAncestor<Part>();
+                                ICollection<DatumPlane> collected_datum = unfolded_part.DatumPlanes;
                                 DatumPlane top_view_plane = null;
                                 // The last datum plane of the unfolded part's collection is used
                                 // as the top view; with none the frame lookup throws.
@@ -166,19 +166,19 @@ namespace OblaLio.Api.V241.Examples
                                 Window.ActiveWindow.ZoomExtents();
                                 Matrix view_projection = Window.ActiveWindow.Projection;
                                 Matrix Isometric_projection = ViewProjection.Isometric;
-                                DrawingView section_view_1 = DrawingView.CreateGeneralView(d_current, drawing_part_folded, Isometric_projection, drawing_view_position);
+                                DrawingView part_view = DrawingView.CreateGeneralView(d_current, unfolded_part, Isometric_projection, drawing_view_position);
                                 Matrix need_right = view_projection.Rotation;
-                                section_view_1.Projection = need_right;
-                                bbox_scale_management = section_view_1.Extent;
+                                part_view.Projection = need_right;
+                                view_extent = part_view.Extent;
                                 // Halves the scale until the view fits within 0.06 in U and V:
                                 // 1:1, then 1:2, 1:4, and so on. The first pass sets 1:1, and
                                 // scale_size grows after each set.
-                                while (bbox_scale_management.RangeU.Span > 0.06 || bbox_scale_management.RangeV.Span > 0.06)
+                                while (view_extent.RangeU.Span > 0.06 || view_extent.RangeV.Span > 0.06)
                                 {
                                     FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
                                     DrawingViewScale different_scale = new_scale;
-                                    section_view_1.ViewScale = different_scale;
-                                    bbox_scale_management = section_view_1.Extent;
+                                    part_view.ViewScale = different_scale;
+                                    view_extent = part_view.Extent;
                                     scale_size *=2;
                                 }
                                         
@@ -194,12 +194,12 @@ namespace OblaLio.Api.V241.Examples
 
                                 if (ci.ThreeLetterWindowsLanguageName == "FRA")
                                 {
-                                    String datadisplay = "Nom: " + selectedComponent.Content.Master.Name.ToString();
+                                    String name_line = "Nom: " + selectedComponent.Content.Master.Name.ToString();
                                     // Thickness is multiplied by 1000 and rounded to 2 decimals,
                                     // e.g. 0.0015 gives 1.5.
-                                    String datadisplay3 = "Epaisseur: " + Math.Round(selectedComponent.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
-                                    String datadisplay4 = "Quantité: " + distinct_quantity_str;
-                                    datatosend = datadisplay + "\r\n" + datadisplay3 + "\r\n" + datadisplay4;
+                                    String thickness_line = "Epaisseur: " + Math.Round(selectedComponent.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
+                                    String quantity_line = "Quantité: " + distinct_quantity_str;
+                                    datatosend = name_line + "\r\n" + thickness_line + "\r\n" + quantity_line;
                                 }
                             }
 
@@ -221,17 +221,17 @@ namespace OblaLio.Api.V241.Examples
 
                             Matrix view_projection = Window.ActiveWindow.Projection;
                             Matrix Isometric_projection = ViewProjection.Isometric;
-                            DrawingView section_view_1 = DrawingView.CreateGeneralView(d_current, selectedComponent.Content.Master, Isometric_projection, drawing_view_position);
-                            IDictionary<string, string> allowed_texts = section_view_1.TextAttributes;
+                            DrawingView part_view = DrawingView.CreateGeneralView(d_current, selectedComponent.Content.Master, Isometric_projection, drawing_view_position);
+                            IDictionary<string, string> allowed_texts = part_view.TextAttributes;
                             Matrix need_right = view_projection.Rotation;
-                            section_view_1.Projection = need_right;
-                            bbox_scale_management = section_view_1.Extent;
-                            while (bbox_scale_management.RangeU.Span > 0.06 || bbox_scale_management.RangeV.Span > 0.06)
+                            part_view.Projection = need_right;
+                            view_extent = part_view.Extent;
+                            while (view_extent.RangeU.Span > 0.06 || view_extent.RangeV.Span > 0.06)
                             {
                                 FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
                                 DrawingViewScale different_scale = new_scale;
-                                section_view_1.ViewScale = different_scale;
-                                bbox_scale_management = section_view_1.Extent;
+                                part_view.ViewScale = different_scale;
+                                view_extent = part_view.Extent;
                                 scale_size *=2;
                             }
 
@@ -245,22 +245,22 @@ namespace OblaLio.Api.V241.Examples
 
                             if (ci.ThreeLetterWindowsLanguageName == "FRA")
                             {
-                                String datadisplay = "Nom: " + selectedComponent.Content.Master.Name.ToString();
-                                String datadisplay4 = "Quantité: " + distinct_quantity_str;
-                                datatosend = datadisplay + "\r\n"  + datadisplay4;
+                                String name_line = "Nom: " + selectedComponent.Content.Master.Name.ToString();
+                                String quantity_line = "Quantité: " + distinct_quantity_str;
+                                datatosend = name_line + "\r\n"  + quantity_line;
                             }
                             
                         }
                                                 
                         //Adding note at right location
-                        PointUV anchor_note_up = PointUV.Create(drawing_view_position.U, drawing_view_position.V - (bbox_scale_management.RangeV.Span)/2 - 0.01);
+                        PointUV anchor_note_up = PointUV.Create(drawing_view_position.U, drawing_view_position.V - (view_extent.RangeV.Span)/2 - 0.01);
                         // The note sits 0.01 below the lower edge of the view's box, centred on
                         // the view, in 0.004 text.
-                        Note draw_height = Note.Create(d_current, anchor_note_up, LocationPoint.TopCenter, 0.004, datatosend);
-                        draw_height.SetColor(d_current, Color.Red);                    
+                        Note data_note = Note.Create(d_current, anchor_note_up, LocationPoint.TopCenter, 0.004, datatosend);
+                        data_note.SetColor(d_current, Color.Red);                    
                        
                         //Window.ActiveWindow : We can add another drawing for another component
-                        drawing_view_position = PointUV.Create(drawing_view_position.U + bbox_scale_management.RangeU.Span + marge_drawing_droite, drawing_view_position.V);
+                        drawing_view_position = PointUV.Create(drawing_view_position.U + view_extent.RangeU.Span + marge_drawing_droite, drawing_view_position.V);
                         // Puts the model window back in isometric after the per-part
                         // reorientation.
                         window.SetProjection(ViewProjection.Isometric, true, false);

@@ -121,30 +121,30 @@ namespace OblaLio.Api.V241.Examples
                     if (selectedComponent != null)
                     {
                         int scale_size = 1;
-                        BoxUV bbox_scale_management = BoxUV.Empty;
+                        BoxUV view_extent = BoxUV.Empty;
                         
                         if (selectedComponent.Content.Master.Type == PartType.SheetMetal)
                         {
                             Nop++;
-                            List <IPart> considered_rigid_part = new List<IPart>();
+                            List <IPart> unfolded_parts = new List<IPart>();
                             ICollection<IPart> descendant_list = selectedComponent.Content.Master.GetDescendants<IPart>();
-                            foreach (IPart part_to_unfold in descendant_list)
+                            foreach (IPart descendant_part in descendant_list)
                             {
-                                if (part_to_unfold.Master.Type == PartType.Unfolded)
+                                if (descendant_part.Master.Type == PartType.Unfolded)
                                 {
-                                    considered_rigid_part.Add(part_to_unfold);
+                                    unfolded_parts.Add(descendant_part);
                                 }
                             }
                             
                             // Only a sheet-metal part with no sheet-metal descendants is unfolded;
                             // otherwise the note and offset use an empty box and the previous
                             // text.
-                            if (considered_rigid_part.Count() == 0)
+                            if (unfolded_parts.Count() == 0)
                             {
                                 IDesignFace selectedobject_converted = selectedobject as IDesignFace;
                                 IDocObject unfolded_object = selectedComponent.Content.Master.SheetMetal.Unfold(selectedobject_converted.Master);
-                                Part drawing_part_folded = unfolded_object.GetAncestor<Part>();
-                                ICollection<DatumPlane> collected_datum = drawing_part_folded.DatumPlanes;
+                                Part unfolded_part = unfolded_object.GetAncestor<Part>();
+                                ICollection<DatumPlane> collected_datum = unfolded_part.DatumPlanes;
                                 DatumPlane top_view_plane = null;
                                 // The last datum plane of the unfolded part is taken as the top
                                 // plane; none makes this throw.
@@ -160,18 +160,18 @@ namespace OblaLio.Api.V241.Examples
                                 Matrix view_projection = Window.ActiveWindow.Projection;
                                 Matrix Isometric_projection = ViewProjection.Isometric;
 
-                                DrawingView section_view_1 = DrawingView.CreateGeneralView(sheet, drawing_part_folded, Isometric_projection, Drawingspace_center_1);
+                                DrawingView part_view = DrawingView.CreateGeneralView(sheet, unfolded_part, Isometric_projection, Drawingspace_center_1);
                                 Matrix need_right = view_projection.Rotation;
-                                section_view_1.Projection = need_right;
-                                bbox_scale_management = section_view_1.Extent;
+                                part_view.Projection = need_right;
+                                view_extent = part_view.Extent;
                                 // Doubles the denominator until both spans are within 0.06, e.g. a
                                 // 0.2 extent goes 1:1, 1:2, then 1:4 at 0.05.
-                                while (bbox_scale_management.RangeU.Span > 0.06 || bbox_scale_management.RangeV.Span > 0.06)
+                                while (view_extent.RangeU.Span > 0.06 || view_extent.RangeV.Span > 0.06)
                                 {
                                     FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
                                     DrawingViewScale different_scale = new_scale;
-                                    section_view_1.ViewScale = different_scale;
-                                    bbox_scale_management = section_view_1.Extent;
+                                    part_view.ViewScale = different_scale;
+                                    view_extent = part_view.Extent;
                                     scale_size *=2;
                                 }
 
@@ -209,17 +209,17 @@ namespace OblaLio.Api.V241.Examples
 
                             Matrix view_projection = Window.ActiveWindow.Projection;
                             Matrix Isometric_projection = ViewProjection.Isometric;
-                            DrawingView section_view_1 = DrawingView.CreateGeneralView(sheet, selectedComponent.Content.Master, Isometric_projection, Drawingspace_center_1);
-                            IDictionary<string, string> allowed_texts = section_view_1.TextAttributes;
+                            DrawingView part_view = DrawingView.CreateGeneralView(sheet, selectedComponent.Content.Master, Isometric_projection, Drawingspace_center_1);
+                            IDictionary<string, string> allowed_texts = part_view.TextAttributes;
                             Matrix need_right = view_projection.Rotation;
-                            section_view_1.Projection = need_right;
-                            bbox_scale_management = section_view_1.Extent;
-                            while (bbox_scale_management.RangeU.Span > 0.06 || bbox_scale_management.RangeV.Span > 0.06)
+                            part_view.Projection = need_right;
+                            view_extent = part_view.Extent;
+                            while (view_extent.RangeU.Span > 0.06 || view_extent.RangeV.Span > 0.06)
                             {
                                 FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
                                 DrawingViewScale different_scale = new_scale;
-                                section_view_1.ViewScale = different_scale;
-                                bbox_scale_management = section_view_1.Extent;
+                                part_view.ViewScale = different_scale;
+                                view_extent = part_view.Extent;
                                 scale_size *=2;
                             }
 
@@ -237,13 +237,13 @@ namespace OblaLio.Api.V241.Examples
                         }
 
                         //Adding note at right location
-                        PointUV anchor_note_up = PointUV.Create(Drawingspace_center_1.U, Drawingspace_center_1.V - (bbox_scale_management.RangeV.Span)/2 - 0.01);
-                        Note draw_height = Note.Create(sheet, anchor_note_up, LocationPoint.TopCenter, 0.004, datadisplay);
-                        draw_height.SetColor(sheet, Color.Red);
+                        PointUV anchor_note_up = PointUV.Create(Drawingspace_center_1.U, Drawingspace_center_1.V - (view_extent.RangeV.Span)/2 - 0.01);
+                        Note data_note = Note.Create(sheet, anchor_note_up, LocationPoint.TopCenter, 0.004, datadisplay);
+                        data_note.SetColor(sheet, Color.Red);
 
                         // Steps right by the view width plus 0.05 on the same row; nothing wraps,
                         // so many parts run off the sheet.
-                        Drawingspace_center_1 = PointUV.Create(Drawingspace_center_1.U + bbox_scale_management.RangeU.Span + 0.05, Drawingspace_center_1.V);
+                        Drawingspace_center_1 = PointUV.Create(Drawingspace_center_1.U + view_extent.RangeU.Span + 0.05, Drawingspace_center_1.V);
 
                         window.SetProjection(ViewProjection.Isometric, true, false);
 
@@ -259,20 +259,20 @@ namespace OblaLio.Api.V241.Examples
                 ICollection<DrawingSheet> drawing_list_3 = doc.DrawingSheets;
                 // Opens a window for every sheet in the document that has none yet, not only the
                 // new one, and makes datum planes of their views visible.
-                foreach (DrawingSheet drawdw in drawing_list_3)
+                foreach (DrawingSheet drawing_sheet in drawing_list_3)
                 {
-                    if (!Window.GetWindows(doc).Any(w => w.Scene == drawdw))
+                    if (!Window.GetWindows(doc).Any(w => w.Scene == drawing_sheet))
                     {
-                        Window.Create(drawdw);
+                        Window.Create(drawing_sheet);
                     }
 
-                    ICollection<DrawingView> views = drawdw.Views;
+                    ICollection<DrawingView> views = drawing_sheet.Views;
                     foreach (DrawingView view in views)
                     {
                         ICollection<DatumPlane> datum_planes = view.Content.Master.DatumPlanes;
                         foreach (DatumPlane datum in datum_planes)
                         {
-                            DrawingSheet ds = drawdw;
+                            DrawingSheet ds = drawing_sheet;
                             datum.SetVisibility(ds, true);
 
                             ICollection<Note> notes_to_remove = datum.Notes;

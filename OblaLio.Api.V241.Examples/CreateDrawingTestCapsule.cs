@@ -94,10 +94,10 @@ namespace OblaLio.Api.V241.Examples
 
             // create the general view
             PointUV position = PointUV.Create((width - 0.1), (height - 0.1));
-            DrawingView myFoldView = DrawingView.CreateGeneralView(drawingsheet, mainPart, ViewProjection.Isometric, position); // create view
+            DrawingView isometricView = DrawingView.CreateGeneralView(drawingsheet, mainPart, ViewProjection.Isometric, position); // create view
             DecimalViewScale decimalScale = new DecimalViewScale(.5);
             DrawingViewScale viewScaleNew = (DrawingViewScale)decimalScale;
-            myFoldView.ViewScale = viewScaleNew;
+            isometricView.ViewScale = viewScaleNew;
 
         }
     }

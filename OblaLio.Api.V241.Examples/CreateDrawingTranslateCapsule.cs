@@ -76,7 +76,7 @@ namespace OblaLio.Api.V241.Examples
             Window window = Window.ActiveWindow;
             Document document = window.Document;
             window.InteractionMode = InteractionMode.Solid;
-            Part savePart = document.MainPart;
+            Part mainPart = document.MainPart;
             DrawingSheet theSheet = null;
             string selectedFileName = OblaLio.Api.V241.Examples.Properties.Settings.Default.txt_drawing_template;
             // An empty template setting stops the command before any sheet is created.
@@ -105,7 +105,7 @@ namespace OblaLio.Api.V241.Examples
             int nbRow = 1;
 
             IComponent compo_ = null;
-            List<Part> recorded_id = new List<Part>();
+            List<Part> recordedTemplates = new List<Part>();
             if (Window.ActiveWindow.ActiveContext.Selection.Count() != 0)
             {
                 foreach (IDocObject selected_object in selected_objects)
@@ -130,29 +130,29 @@ namespace OblaLio.Api.V241.Examples
                     {
                         // Components that share a master template get a single view, so repeated
                         // instances of a part are drawn once.
-                        if (recorded_id.Contains(compo_.Master.Template))
+                        if (recordedTemplates.Contains(compo_.Master.Template))
                         {
                             continue;
                         }
-                        if (!recorded_id.Contains(compo_.Master.Template))
+                        if (!recordedTemplates.Contains(compo_.Master.Template))
                         {
-                            recorded_id.Add(compo_.Master.Template);
+                            recordedTemplates.Add(compo_.Master.Template);
                         }
                         DrawingView newViewGeneral = DrawingView.CreateGeneralView(theSheet, compo_.Content.Master,
                             ViewProjection.Isometric, pt_first);
                         var extent = newViewGeneral.Extent;
-                        var imp = 1;
+                        var denominateur = 1;
                         // Halves the scale (1:1, 1:2, 1:4 and so on) until both extents fit in
                         // 0.06. The first pass sets 1:1. A view already within 0.06 keeps its
                         // default scale.
                         while (extent.RangeU.Span > 0.06 || extent.RangeV.Span > 0.06)
                         {
 
-                            var calcu = new FractionalViewScale(1, imp);
+                            var calcu = new FractionalViewScale(1, denominateur);
                             DrawingViewScale scal = calcu;
                             newViewGeneral.ViewScale = scal;
                             extent = newViewGeneral.Extent;
-                            imp *= 2;
+                            denominateur *= 2;
                         }
 
 
@@ -181,16 +181,16 @@ namespace OblaLio.Api.V241.Examples
             // selected.
             if (Window.ActiveWindow.ActiveContext.Selection.Count() == 0)
             {
-                ICollection<IComponent> compos = savePart.GetDescendants<IComponent>();
+                ICollection<IComponent> compos = mainPart.GetDescendants<IComponent>();
                 foreach (var compo in compos)
                 {
-                    if (recorded_id.Contains(compo.Master.Template))
+                    if (recordedTemplates.Contains(compo.Master.Template))
                     {
                         continue;
                     }
-                    if (!recorded_id.Contains(compo.Master.Template))
+                    if (!recordedTemplates.Contains(compo.Master.Template))
                     {
-                        recorded_id.Add(compo.Master.Template);
+                        recordedTemplates.Add(compo.Master.Template);
                     }
                     List<DrawingView> viewMove = new List<DrawingView>();
 
@@ -198,14 +198,14 @@ namespace OblaLio.Api.V241.Examples
                     DrawingView newViewGeneral = DrawingView.CreateGeneralView(theSheet, compo.Content.Master,
                         ViewProjection.Isometric, pt_first);
                     var extent = newViewGeneral.Extent;
-                    var imp = 1;
+                    var denominateur = 1;
                     while (extent.RangeU.Span > 0.06 || extent.RangeV.Span > 0.06)
                     {
-                        var calcu = new FractionalViewScale(1, imp);
+                        var calcu = new FractionalViewScale(1, denominateur);
                         DrawingViewScale scal = calcu;
                         newViewGeneral.ViewScale = scal;
                         extent = newViewGeneral.Extent;
-                        imp *= 2;
+                        denominateur *= 2;
 
                     }
 

@@ -62,15 +62,15 @@ namespace OblaLio.Api.V241.Examples
             Window window = Window.ActiveWindow;
             Document doc = window.Document;
             window.InteractionMode = InteractionMode.Solid;//ouvre select surface etc...
-            Part mainPartString = doc.MainPart;
+            Part mainPart = doc.MainPart;
             IPart activePart = Window.ActiveWindow.ActiveContext.ActivePart;
             ICollection<Part> parts = doc.Parts;
             List<Component> NotExistComp = new List<Component>();
-            foreach (IPart part in WalkParts(mainPartString))
+            foreach (IPart part in WalkParts(mainPart))
             {
                 Part partMaster = part.Master;
                 if (partMaster.Bodies.Count == 0) continue; //pas un compo avec modèle
-                if (partMaster.Document == mainPartString.Document)
+                if (partMaster.Document == mainPart.Document)
                 {
 
                     MessageBox.Show(partMaster.Name);
@@ -124,9 +124,9 @@ namespace OblaLio.Api.V241.Examples
             { sb.AppendFormat("{0}\n", mast); }
 
             MessageBox.Show(Application.MainWindow, sb.ToString(), "Liste drawing");
-            var components = mainPartString.GetDescendants<IComponent>();
+            var components = mainPart.GetDescendants<IComponent>();
             var mastercomponent = activePart.GetDescendants<IComponent>();
-            if (mastercomponent.Count == 0 & activePart.Master.DisplayName == mainPartString.DisplayName)
+            if (mastercomponent.Count == 0 & activePart.Master.DisplayName == mainPart.DisplayName)
             {
                 MessageBox.Show("Cet outil ne fonctionne pas sur des pièces");
                 return;
@@ -204,16 +204,16 @@ namespace OblaLio.Api.V241.Examples
             Window window = Window.ActiveWindow;
             Document doc = window.Document;
             window.InteractionMode = InteractionMode.Solid;//ouvre select surface etc...
-            Part mainPartString = doc.MainPart;
+            Part mainPart = doc.MainPart;
             IPart activePart = Window.ActiveWindow.ActiveContext.ActivePart;
             ICollection<Part> parts = doc.Parts;
-            ICollection<Component> ComponentExist = mainPartString.Components;
+            ICollection<Component> ComponentExist = mainPart.Components;
             List<Part> NotExistComp = new List<Part>();
-            foreach (IPart part in WalkParts(mainPartString))
+            foreach (IPart part in WalkParts(mainPart))
             {
                 Part partMaster = part.Master;
                 if (partMaster.Bodies.Count == 0) continue; //pas un compo avec modèle
-                if (partMaster.Document != mainPartString.Document)
+                if (partMaster.Document != mainPart.Document)
                 {
                     if ((partMaster.Document.DrawingSheets.Count > 0)) continue;
 
@@ -315,10 +315,10 @@ namespace OblaLio.Api.V241.Examples
             Window window = Window.ActiveWindow;
             Document doc = window.Document;
             window.InteractionMode = InteractionMode.Solid;//ouvre select surface etc...
-            Part mainPartString = doc.MainPart;
+            Part mainPart = doc.MainPart;
             DrawingSheet sheet = Window.ActiveWindow.Scene as DrawingSheet;
             if (sheet == null) return;
-            AppearanceState keepAlive = AppearanceState.Create(mainPartString, "test");
+            AppearanceState keepAlive = AppearanceState.Create(mainPart, "test");
 
             ICollection<IDocObject> sel = Window.ActiveWindow.ActiveContext.Selection;
             MessageBox.Show("0");
