@@ -99,7 +99,7 @@ namespace OblaLio.Api.V241.Examples
             // Captured before any window is created, so the loop keeps iterating the original
             // selection even though later steps change the active window.
             System.Collections.Generic.ICollection<IDocObject> selection = Window.ActiveWindow.ActiveContext.Selection;
-            System.Collections.Generic.List<IDocObject> Views = new System.Collections.Generic.List<IDocObject>();
+            System.Collections.Generic.List<IDocObject> planesToShow = new System.Collections.Generic.List<IDocObject>();
             PointUV positionVueDepliee = PointUV.Create(0, 0);
 
             string meta = "";
@@ -127,7 +127,7 @@ namespace OblaLio.Api.V241.Examples
                         continue;
                     }
                     // Only the datum planes drawn on this item's sheet are shown by ShowDimension.
-                    Views.Clear();
+                    planesToShow.Clear();
                     
                     // Opens the component's master in its own window so the new drawing sheet is
                     // built from that part, not from the assembly.
@@ -138,7 +138,7 @@ namespace OblaLio.Api.V241.Examples
                     // that command having run first.
                     DrawingSheet sheet = (DrawingSheet)Window.ActiveWindow.Scene;
 
-                    int numViewScaleScale = 1;
+                    int denominateur = 1;
 
                     BoxUV enveloppeRecu = BoxUV.Empty;
                     PointUV positionRegle;
@@ -193,14 +193,14 @@ namespace OblaLio.Api.V241.Examples
                                 // drawing view.
                                 Window.ActiveWindow.SetProjection(projectionOrientation, 0.1);
                                 Window.ActiveWindow.ZoomExtents();
-                                Matrix homeProjection = Window.ActiveWindow.Projection;
+                                Matrix planeProjection = Window.ActiveWindow.Projection;
                                 Matrix isometricProjection = ViewProjection.Isometric;
-                                Matrix autorotate = homeProjection.Rotation;
+                                Matrix autorotate = planeProjection.Rotation;
                                 foldView.Projection = autorotate;
                                 enveloppeRecu = foldView.Extent;
                                 datumplane.SetVisibility(sheet, true);
                                 // Add plane to selection to hide it
-                                Views.Add(datumplane);
+                                planesToShow.Add(datumplane);
                             }
                         }
 
@@ -225,27 +225,27 @@ namespace OblaLio.Api.V241.Examples
                             Frame projectionOrientation = plane.Shape.Geometry.Frame;
                             Window.ActiveWindow.SetProjection(projectionOrientation, 0.1);
                             Window.ActiveWindow.ZoomExtents();
-                            Matrix homeProjection = Window.ActiveWindow.Projection;
+                            Matrix planeProjection = Window.ActiveWindow.Projection;
                             Matrix isometricProjection = ViewProjection.Isometric;
 
                             DrawingViewScale viewScale = null;
                             foldView = DrawingView.CreateGeneralView(sheet, foldPart, isometricProjection, positionVueDepliee);
-                            Matrix projection = homeProjection.Rotation;
+                            Matrix projection = planeProjection.Rotation;
                             foldView.Projection = projection;
 
                             enveloppeRecu = foldView.Extent;
                             plane.SetVisibility(sheet, true);
 
-                            Views.Add(plane);
+                            planesToShow.Add(plane);
 
                             System.Collections.Generic.ICollection<Note> notes = plane.Notes;
                         }
                         // The unfolded view, found or just made, is fitted and noted the same way.
                         Layer dimLayer = doc.GetLayer("Dimension");
-                        Layer RaileLayer = doc.GetLayer("Cotes de pliage");
+                        Layer bendDimensionLayer = doc.GetLayer("Cotes de pliage");
 
                         dimLayer.SetVisible(sheet, true);
-                        RaileLayer.SetVisible(sheet, true);
+                        bendDimensionLayer.SetVisible(sheet, true);
 
                         // Halves the view scale until both extents are at most 0.06 m: 1/1,
                         // 1/2, 1/4 and so on. The first pass sets 1/1, so an oversized view
@@ -253,13 +253,13 @@ namespace OblaLio.Api.V241.Examples
                         while (enveloppeRecu.RangeU.Span > 0.06 | enveloppeRecu.RangeV.Span > 0.06)
                         {
 
-                            FractionalViewScale viewScaleScale = new FractionalViewScale(1, numViewScaleScale);
+                            FractionalViewScale viewScaleScale = new FractionalViewScale(1, denominateur);
 
                             DrawingViewScale viewScaleScaleCourt = viewScaleScale;
                             foldView.ViewScale = viewScaleScaleCourt;
                             enveloppeRecu = foldView.Extent;
 
-                            numViewScaleScale = numViewScaleScale * 2;
+                            denominateur = denominateur * 2;
 
 
                             DrawingViewScale viewScaleScaleOld = viewScaleScale;
@@ -297,7 +297,7 @@ namespace OblaLio.Api.V241.Examples
                     regleWindow = Window.ActiveWindow;
                     // The datum planes gathered above are selected so that ShowDimension acts on
                     // them.
-                    Window.ActiveWindow.ActiveContext.Selection = Views;
+                    Window.ActiveWindow.ActiveContext.Selection = planesToShow;
                     
                     Command.Execute("ShowDimension");
                     // Only the part window is closed; the sheet window stays open unless the
@@ -425,17 +425,17 @@ namespace OblaLio.Api.V241.Examples
                         double entraxe = 0;
                         int compteurVue = 0;
 
-                        DrawingSheet y = (DrawingSheet)Window.ActiveWindow.Scene;
+                        DrawingSheet drawingSheet = (DrawingSheet)Window.ActiveWindow.Scene;
 
                         //Create the drawing view
-                        int numViewScaleScale = 1;
+                        int denominateur = 1;
 
                         BoxUV enveloppeRecu = BoxUV.Empty;
                         PointUV positionRegle;
                         Note cartouche;
 
                         // On récupere la positon de la premiere vue géneral (celle du part)
-                        foreach (DrawingView view in y.Views)
+                        foreach (DrawingView view in drawingSheet.Views)
                         {
                             enveloppeRecu = view.Extent;
                             positionVueDepliee = view.Extent.Center;
@@ -447,7 +447,7 @@ namespace OblaLio.Api.V241.Examples
                         positionVueDepliee = PointUV.Create(positionVueDepliee.U + enveloppeRecu.RangeU.Span + 0.2, positionVueDepliee.V);
 
                         // Creation de la vue dépliée
-                        DrawingView foldView = DrawingView.CreateGeneralView(y, foldPart.Master, window.HomeProjection, positionVueDepliee);
+                        DrawingView foldView = DrawingView.CreateGeneralView(drawingSheet, foldPart.Master, window.HomeProjection, positionVueDepliee);
 
                         foldView.Style = DrawingViewStyle.Outline;
 
@@ -456,36 +456,36 @@ namespace OblaLio.Api.V241.Examples
                         Frame projectionOrientation = datumplane.Shape.Geometry.Frame;
                         Window.ActiveWindow.SetProjection(projectionOrientation, 0.1);
                         Window.ActiveWindow.ZoomExtents();
-                        Matrix homeProjection = Window.ActiveWindow.Projection;
+                        Matrix planeProjection = Window.ActiveWindow.Projection;
                         Matrix isometricProjection = ViewProjection.Isometric;
-                        Matrix autorotate = homeProjection.Rotation;
+                        Matrix autorotate = planeProjection.Rotation;
                         foldView.Projection = autorotate;
 
                         enveloppeRecu = foldView.Extent;
-                        datumplane.SetVisibility(y, true);
+                        datumplane.SetVisibility(drawingSheet, true);
 
                         // Add plane to selection to hide it
-                        Views.Add(datumplane);
+                        planesToShow.Add(datumplane);
 
                         System.Collections.Generic.ICollection<Note> notes = datumplane.Notes;
                         Layer dimLayer = doc.GetLayer("Dimension");
-                        Layer RaileLayer = doc.GetLayer("Cotes de pliage");
+                        Layer bendDimensionLayer = doc.GetLayer("Cotes de pliage");
 
-                        dimLayer.SetVisible(y, true);
-                        RaileLayer.SetVisible(y, true);
+                        dimLayer.SetVisible(drawingSheet, true);
+                        bendDimensionLayer.SetVisible(drawingSheet, true);
 
                         // Same halving loop as for a selection: the scale goes 1/1, 1/2, 1/4 until
                         // both spans are at most 0.06 m.
                         while (enveloppeRecu.RangeU.Span > 0.06 | enveloppeRecu.RangeV.Span > 0.06)
                         {
 
-                            FractionalViewScale viewScaleScale = new FractionalViewScale(1, numViewScaleScale);
+                            FractionalViewScale viewScaleScale = new FractionalViewScale(1, denominateur);
 
                             DrawingViewScale viewScaleScaleCourt = viewScaleScale;
                             foldView.ViewScale = viewScaleScaleCourt;
                             enveloppeRecu = foldView.Extent;
 
-                            numViewScaleScale = numViewScaleScale * 2;
+                            denominateur = denominateur * 2;
 
 
                             DrawingViewScale viewScaleScaleOld = viewScaleScale;
@@ -509,8 +509,8 @@ namespace OblaLio.Api.V241.Examples
 
                         positionRegle = PointUV.Create(positionVueDepliee.U, positionVueDepliee.V - enveloppeRecu.RangeV.Span / 2 - 0.025);
 
-                        cartouche = Note.Create(y, positionRegle, LocationPoint.BottomLeft, 0.004, meta); // Dit et regle les parametres du txt (valeur, taille, position)
-                        cartouche.SetColor(y, System.Drawing.Color.Red);
+                        cartouche = Note.Create(drawingSheet, positionRegle, LocationPoint.BottomLeft, 0.004, meta); // Dit et regle les parametres du txt (valeur, taille, position)
+                        cartouche.SetColor(drawingSheet, System.Drawing.Color.Red);
                     }
                     
                     // Creation FEUILLE SI PART

@@ -82,22 +82,22 @@ namespace OblaLio.Api.V241.Examples
                   return;
               }
 
-              IDesignFace DesignFace2 = null;
+              IDesignFace selectedFace = null;
 
               IComponent component = null;
               List<Part> templateList = new List<Part>();
               ICollection<IDocObject> pickedObj1 = (Window.ActiveWindow.ActiveContext.Selection);
-              List<IDocObject> objsForview = new List<IDocObject>();
-              PointUV point = PointUV.Create(0, 0);
-              PointUV point2 = PointUV.Create(0, 0);
+              List<IDocObject> planesToShow = new List<IDocObject>();
+              PointUV flatViewPosition = PointUV.Create(0, 0);
+              PointUV isometricViewPosition = PointUV.Create(0, 0);
               string txt = "";
               string qty = "";
               Note noteP = null;
-              PointUV point3 = PointUV.Create(0, 0);
-              DrawingView viewPoly2 = null;
+              PointUV notePosition = PointUV.Create(0, 0);
+              DrawingView isometricView = null;
 
               ICollection<DrawingView> viewList = null;
-              IPart newPoly2 = null;
+              IPart flatPart = null;
 
     //----------------------------------------Version Selection d'une piece----------------------------------------
               //IF ESSAIE DE VERSION AVEC LA SELECTION EN COURS
@@ -111,8 +111,8 @@ namespace OblaLio.Api.V241.Examples
                       component = null;
                       if (obj.GetType().Name == "DesignFaceGeneral")
                       {
-                          DesignFace2 = obj as IDesignFace;
-                          component = ((IDocObject)DesignFace2).GetAncestor<IComponent>();
+                          selectedFace = obj as IDesignFace;
+                          component = ((IDocObject)selectedFace).GetAncestor<IComponent>();
                       }
 
                       // Both the plain and the general component type names are accepted.
@@ -125,19 +125,19 @@ namespace OblaLio.Api.V241.Examples
                           continue;
                       }
                       // Only the datum planes drawn on this item's sheet are shown by ShowDimension.
-                      objsForview.Clear();
+                      planesToShow.Clear();
 
                       // Each selected face or component gets its own part window and its own
                       // drawing sheet.
                       Window.Create(component.Content.Master, true);
-                      Window window1 = Window.ActiveWindow;
+                      Window partWindow = Window.ActiveWindow;
 
                       Command.Execute("NewDrawingSheet");
                       // NewDrawingSheet makes the new sheet the scene of the active window, and
                       // the code reads it back from there.
                       DrawingSheet sheet = (DrawingSheet)Window.ActiveWindow.Scene;
                       int i = 1;
-                      BoxUV box2 = BoxUV.Empty;
+                      BoxUV flatViewExtent = BoxUV.Empty;
 
                       if (component.Content.Master.Type == PartType.SheetMetal)
                       {
@@ -146,12 +146,12 @@ namespace OblaLio.Api.V241.Examples
                           ;
                           int marge = 0;
 
-                          ICollection<DrawingView> listViewpoly = sheet.Views;
+                          ICollection<DrawingView> sheetViews = sheet.Views;
 
                           // Views 1 and 2 are indexed directly, so the new sheet must already hold
                           // at least three standard views.
-                          point2 = PointUV.Create(listViewpoly.ToArray()[1].Extent.Center.U, listViewpoly.ToArray()[2].Extent.Center.V);
-                          point = PointUV.Create(listViewpoly.ToArray()[2].Extent.Center.U + box2.RangeU.Span + 0.2, listViewpoly.ToArray()[2].Extent.Center.V);
+                          isometricViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U, sheetViews.ToArray()[2].Extent.Center.V);
+                          flatViewPosition = PointUV.Create(sheetViews.ToArray()[2].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
                           List<IPart> partList = new List<IPart>();
 
                           // I get all part and store all couple because my choice it's their couple
@@ -173,11 +173,11 @@ namespace OblaLio.Api.V241.Examples
                           {
                               // This path unfolds from the selected face, or without a face when a
                               // component is selected.
-                              IDesignFace DesignFace = obj as IDesignFace;
+                              IDesignFace designFace = obj as IDesignFace;
 
-                              IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(DesignFace == null ? null : DesignFace.Master);
-                              newPoly2 = unfoldResult.GetAncestor<Part>();
-                              ICollection<DatumPlane> datumPlaneList = newPoly2.Master.DatumPlanes;
+                              IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(designFace == null ? null : designFace.Master);
+                              flatPart = unfoldResult.GetAncestor<Part>();
+                              ICollection<DatumPlane> datumPlaneList = flatPart.Master.DatumPlanes;
 
                               DatumPlane datumPlane = null;
 
@@ -188,22 +188,22 @@ namespace OblaLio.Api.V241.Examples
                                   datumPlane = datumPlane2;
                               }
 
-                              Frame myFace = datumPlane.Shape.Geometry.Frame;
+                              Frame planeFrame = datumPlane.Shape.Geometry.Frame;
                               // The window is first turned to look along the datum plane, and its
                               // rotation is then copied onto the flat view so the flat pattern is
                               // drawn face on.
-                              Window.ActiveWindow.SetProjection(myFace, 0.1);
+                              Window.ActiveWindow.SetProjection(planeFrame, 0.1);
                               Window.ActiveWindow.ZoomExtents();
-                              Matrix currentViewP = Window.ActiveWindow.Projection;
-                              Matrix newViewP = ViewProjection.Isometric;
+                              Matrix planeProjection = Window.ActiveWindow.Projection;
+                              Matrix isometric = ViewProjection.Isometric;
                               DrawingViewScale viewScale = null;
-                              point = PointUV.Create(listViewpoly.ToArray()[1].Extent.Center.U + box2.RangeU.Span + 0.2, listViewpoly.ToArray()[2].Extent.Center.V);
-                              DrawingView viewPoly = DrawingView.CreateGeneralView(sheet, newPoly2.Master, newViewP, point);
-                              Matrix rotation = currentViewP.Rotation;
-                              viewPoly.Projection = rotation;
-                              box2 = viewPoly.Extent;
+                              flatViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
+                              DrawingView flatView = DrawingView.CreateGeneralView(sheet, flatPart.Master, isometric, flatViewPosition);
+                              Matrix rotation = planeProjection.Rotation;
+                              flatView.Projection = rotation;
+                              flatViewExtent = flatView.Extent;
                               datumPlane.SetVisibility(sheet, true);
-                              objsForview.Add(datumPlane);
+                              planesToShow.Add(datumPlane);
 
                               double scaleView = sheet.ViewScale.Scale;
 
@@ -214,17 +214,17 @@ namespace OblaLio.Api.V241.Examples
 
                               // All standard views move 0.05 to the left to make room for the flat
                               // pattern on the right.
-                              sheet.TranslateViews(listViewpoly, VectorUV.Create(-0.05, 0));
+                              sheet.TranslateViews(sheetViews, VectorUV.Create(-0.05, 0));
 
                               //------------------------------------------------Sheet Metal View------------------------------------------------
-                              point2 = PointUV.Create(listViewpoly.ToArray()[2].Extent.Center.U, listViewpoly.ToArray()[1].Extent.Center.V);
-                              viewPoly2 = DrawingView.CreateGeneralView(sheet, component.Content.Master, ViewProjection.Isometric, point2);
+                              isometricViewPosition = PointUV.Create(sheetViews.ToArray()[2].Extent.Center.U, sheetViews.ToArray()[1].Extent.Center.V);
+                              isometricView = DrawingView.CreateGeneralView(sheet, component.Content.Master, ViewProjection.Isometric, isometricViewPosition);
 
                               viewList = new List<DrawingView>();
                               // View 2 and the new isometric view move a further 0.1 to the left,
                               // so they clear the flat view.
-                              viewList.Add(listViewpoly.ToArray()[2]);
-                              viewList.Add(viewPoly2);
+                              viewList.Add(sheetViews.ToArray()[2]);
+                              viewList.Add(isometricView);
                               sheet.TranslateViews(viewList, VectorUV.Create(-0.1, 0));
                               // The halved scale is applied only after every view exists, so the
                               // flat view and the isometric view take the same scale as the
@@ -232,7 +232,7 @@ namespace OblaLio.Api.V241.Examples
                               sheet.ViewScale = newScale;
                               // The flat view extent is read again after the rescale, because the
                               // note is placed from its new size.
-                              box2 = viewPoly.Extent;
+                              flatViewExtent = flatView.Extent;
 
                               ICollection<Note> lstNote = datumPlane.Notes;
                               Layer layerCote = currentDoc.GetLayer(Properties.Resources.LayerNameDimensionText);
@@ -265,21 +265,21 @@ namespace OblaLio.Api.V241.Examples
 
                               // The note sits 0.025 below the lower edge of the flat view; with a
                               // view 0.1 high, that puts it 0.075 below the view centre.
-                              point3 = PointUV.Create(point.U, point.V - box2.RangeV.Span / 2 - 0.025);
+                              notePosition = PointUV.Create(flatViewPosition.U, flatViewPosition.V - flatViewExtent.RangeV.Span / 2 - 0.025);
                               // The note is anchored at its bottom centre, with a text height of
                               // 0.004.
-                              noteP = Note.Create(sheet, point3, LocationPoint.BottomCenter, 0.004, txt);
+                              noteP = Note.Create(sheet, notePosition, LocationPoint.BottomCenter, 0.004, txt);
                               noteP.SetColor(sheet, Color.Red);
                           }
                           // Here the flat view uses the unfolded descendant part of the master
                           // rather than a part found from the unfold result.
                           if (Enumerable.Count(partList) != 0)  // If there is at least one solid body
                           {
-                              IDesignFace DesignFace = obj as IDesignFace;
+                              IDesignFace designFace = obj as IDesignFace;
 
-                              IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(DesignFace == null ? null : DesignFace.Master);
-                              newPoly2 = ((DocObject)component.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
-                              ICollection<DatumPlane> datumPlaneList = newPoly2.Master.DatumPlanes;
+                              IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(designFace == null ? null : designFace.Master);
+                              flatPart = ((DocObject)component.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
+                              ICollection<DatumPlane> datumPlaneList = flatPart.Master.DatumPlanes;
 
                               DatumPlane datumPlane = null;
 
@@ -288,36 +288,36 @@ namespace OblaLio.Api.V241.Examples
                                   datumPlane = datumPlane2;
                               }
 
-                              Frame myFace = datumPlane.Shape.Geometry.Frame;
-                              Window.ActiveWindow.SetProjection(myFace, 0.1);
+                              Frame planeFrame = datumPlane.Shape.Geometry.Frame;
+                              Window.ActiveWindow.SetProjection(planeFrame, 0.1);
                               Window.ActiveWindow.ZoomExtents();
-                              Matrix currentViewP = Window.ActiveWindow.Projection;
-                              Matrix newViewP = ViewProjection.Isometric;
+                              Matrix planeProjection = Window.ActiveWindow.Projection;
+                              Matrix isometric = ViewProjection.Isometric;
                               DrawingViewScale viewScale = null;
-                              point = PointUV.Create(listViewpoly.ToArray()[1].Extent.Center.U + box2.RangeU.Span + 0.2, listViewpoly.ToArray()[2].Extent.Center.V);
-                              DrawingView viewPoly = DrawingView.CreateGeneralView(sheet, newPoly2.Master, newViewP, point);
-                              Matrix rotation = currentViewP.Rotation;
-                              viewPoly.Projection = rotation;
-                              box2 = viewPoly.Extent;
+                              flatViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
+                              DrawingView flatView = DrawingView.CreateGeneralView(sheet, flatPart.Master, isometric, flatViewPosition);
+                              Matrix rotation = planeProjection.Rotation;
+                              flatView.Projection = rotation;
+                              flatViewExtent = flatView.Extent;
                               datumPlane.SetVisibility(sheet, true);
-                              objsForview.Add(datumPlane);
+                              planesToShow.Add(datumPlane);
 
                               double scaleView = sheet.ViewScale.Scale;
 
                               DecimalViewScale newScale = new DecimalViewScale(scaleView / 2);
 
-                              sheet.TranslateViews(listViewpoly, VectorUV.Create(-0.05, 0));
+                              sheet.TranslateViews(sheetViews, VectorUV.Create(-0.05, 0));
 
                               //------------------------------------------------Sheet Metal View------------------------------------------------
-                              point2 = PointUV.Create(listViewpoly.ToArray()[2].Extent.Center.U, listViewpoly.ToArray()[1].Extent.Center.V);
-                              viewPoly2 = DrawingView.CreateGeneralView(sheet, component.Content.Master, ViewProjection.Isometric, point2);
+                              isometricViewPosition = PointUV.Create(sheetViews.ToArray()[2].Extent.Center.U, sheetViews.ToArray()[1].Extent.Center.V);
+                              isometricView = DrawingView.CreateGeneralView(sheet, component.Content.Master, ViewProjection.Isometric, isometricViewPosition);
 
                               viewList = new List<DrawingView>();
-                              viewList.Add(listViewpoly.ToArray()[2]);
-                              viewList.Add(viewPoly2);
+                              viewList.Add(sheetViews.ToArray()[2]);
+                              viewList.Add(isometricView);
                               sheet.TranslateViews(viewList, VectorUV.Create(-0.1, 0));
                               sheet.ViewScale = newScale;
-                              box2 = viewPoly.Extent;
+                              flatViewExtent = flatView.Extent;
 
                               ICollection<Note> lstNote = datumPlane.Notes;
                               Layer layerCote = currentDoc.GetLayer(Properties.Resources.LayerNameDimensionText);
@@ -346,24 +346,24 @@ namespace OblaLio.Api.V241.Examples
 
                                   txt = nameT + "\r\n" + thcknessT + "\r\n" + qtyT;
 
-                                  point3 = PointUV.Create(point.U, point.V - box2.RangeV.Span / 2 - 0.025);
-                                  noteP = Note.Create(sheet, point3, LocationPoint.BottomCenter, 0.004, txt);
+                                  notePosition = PointUV.Create(flatViewPosition.U, flatViewPosition.V - flatViewExtent.RangeV.Span / 2 - 0.025);
+                                  noteP = Note.Create(sheet, notePosition, LocationPoint.BottomCenter, 0.004, txt);
                                   noteP.SetColor(sheet, Color.Red);
                               }
                           }
                       }
-                      Window modelWindow = Window.ActiveWindow;
+                      Window sheetWindow = Window.ActiveWindow;
 
                       // The datum planes collected for the views are selected so that
                       // ShowDimension acts on them.
-                      Window.ActiveWindow.ActiveContext.Selection = objsForview;
+                      Window.ActiveWindow.ActiveContext.Selection = planesToShow;
                       Command.Execute("ShowDimension");
                       // The part window is closed once the sheet exists.
-                      window1.Close();
+                      partWindow.Close();
                       // The sheet window is kept open only when the open sheet setting is on.
                       if (Properties.Settings.Default.checkBoxOpenSheet.Equals(false))
                       {
-                          modelWindow.Close();
+                          sheetWindow.Close();
                       }
                   }
               }
@@ -396,7 +396,7 @@ namespace OblaLio.Api.V241.Examples
                           }
 
                           Window.Create(comp.Content.Master, true);
-                          Window window1 = Window.ActiveWindow;
+                          Window partWindow = Window.ActiveWindow;
                           IDocObject unfoldResult = null;
                           if (comp.Content.Master.Type == PartType.SheetMetal)
                           {
@@ -414,10 +414,10 @@ namespace OblaLio.Api.V241.Examples
                               // largest face, and only when it has exactly one body.
                               if (Enumerable.Count(partList) == 0)  // If no solid body
                               {
-                                  IPart compo = Window.ActiveWindow.ActiveContext.ActivePart;
+                                  IPart activePart = Window.ActiveWindow.ActiveContext.ActivePart;
                                   DesignFace myface = null;
 
-                                  ICollection<IDesignBody> bodies = compo.Bodies;
+                                  ICollection<IDesignBody> bodies = activePart.Bodies;
                                   if (bodies.Count == 1)
                                   {
                                       foreach (IDesignBody bod in bodies)
@@ -425,19 +425,19 @@ namespace OblaLio.Api.V241.Examples
                                           ICollection<IDesignFace> faces = bod.Faces;
                                           if (myface == null)
                                           {
-                                              double maxFace = 0;
+                                              double maxArea = 0;
                                               IDesignFace iface = null;
                                               ICollection<IDocObject> selFaces = new List<IDocObject>();
                                               foreach (IDesignFace face in faces)
                                               {
-                                                  double acFace = face.Area;
+                                                  double area = face.Area;
                                                   // The comparison is strict, so among faces of equal
                                                   // area the first one found is kept.
-                                                  if (acFace > maxFace)
+                                                  if (area > maxArea)
                                                   {
                                                       selFaces.Clear();
                                                       iface = face;
-                                                      maxFace = acFace;
+                                                      maxArea = area;
                                                       selFaces.Add(face);
                                                   }
                                               }
@@ -457,51 +457,51 @@ namespace OblaLio.Api.V241.Examples
                               Command.Execute("NewDrawingSheet");
                               DrawingSheet sheet = (DrawingSheet)Window.ActiveWindow.Scene;
 
-                              BoxUV box2 = BoxUV.Empty;
+                              BoxUV flatViewExtent = BoxUV.Empty;
 
-                              ICollection<DrawingView> listViewpoly = sheet.Views;
+                              ICollection<DrawingView> sheetViews = sheet.Views;
 
                               // The flat view uses the unfolded descendant part and its first datum
                               // plane, so both have to exist.
-                              newPoly2 = ((DocObject)comp.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
-                              point = PointUV.Create(listViewpoly.ToArray()[1].Extent.Center.U + box2.RangeU.Span + 0.2, listViewpoly.ToArray()[2].Extent.Center.V);
+                              flatPart = ((DocObject)comp.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
+                              flatViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
                               // The flat view starts from the home projection of the window where
                               // the command was run, is drawn shaded with edges, and is then
                               // turned to face the datum plane.
-                              DrawingView viewPoly = DrawingView.CreateGeneralView(sheet, newPoly2.Master, myWindow.HomeProjection, point);
-                              viewPoly.Style = DrawingViewStyle.ShadedWithEdges;
-                              DatumPlane datumPlane = newPoly2.Master.DatumPlanes.ToArray()[0];
+                              DrawingView flatView = DrawingView.CreateGeneralView(sheet, flatPart.Master, myWindow.HomeProjection, flatViewPosition);
+                              flatView.Style = DrawingViewStyle.ShadedWithEdges;
+                              DatumPlane datumPlane = flatPart.Master.DatumPlanes.ToArray()[0];
 
-                              Frame myFace = datumPlane.Shape.Geometry.Frame;
-                              Window.ActiveWindow.SetProjection(myFace, 0.1);
+                              Frame planeFrame = datumPlane.Shape.Geometry.Frame;
+                              Window.ActiveWindow.SetProjection(planeFrame, 0.1);
                               Window.ActiveWindow.ZoomExtents();
-                              Matrix currentViewP = Window.ActiveWindow.Projection;
-                              Matrix newViewP = ViewProjection.Isometric;
-                              Matrix rotation = currentViewP.Rotation;
-                              viewPoly.Projection = rotation;
+                              Matrix planeProjection = Window.ActiveWindow.Projection;
+                              Matrix isometric = ViewProjection.Isometric;
+                              Matrix rotation = planeProjection.Rotation;
+                              flatView.Projection = rotation;
                               // The halve, shift and rescale steps here follow the same order as
                               // the selection path, so every layout lands the same way.
                               double scaleView = sheet.ViewScale.Scale;
 
                               DecimalViewScale newScale = new DecimalViewScale(scaleView / 2);
 
-                              sheet.TranslateViews(listViewpoly, VectorUV.Create(-0.05, 0));
-                              point2 = PointUV.Create(listViewpoly.ToArray()[2].Extent.Center.U, listViewpoly.ToArray()[1].Extent.Center.V);
-                              viewPoly2 = DrawingView.CreateGeneralView(sheet, comp.Content.Master, ViewProjection.Isometric, point2);
+                              sheet.TranslateViews(sheetViews, VectorUV.Create(-0.05, 0));
+                              isometricViewPosition = PointUV.Create(sheetViews.ToArray()[2].Extent.Center.U, sheetViews.ToArray()[1].Extent.Center.V);
+                              isometricView = DrawingView.CreateGeneralView(sheet, comp.Content.Master, ViewProjection.Isometric, isometricViewPosition);
 
                               viewList = new List<DrawingView>();
-                              viewList.Add(listViewpoly.ToArray()[2]);
-                              viewList.Add(viewPoly2);
+                              viewList.Add(sheetViews.ToArray()[2]);
+                              viewList.Add(isometricView);
                               sheet.TranslateViews(viewList, VectorUV.Create(-0.1, 0));
                               sheet.ViewScale = newScale;
-                              box2 = viewPoly.Extent;
+                              flatViewExtent = flatView.Extent;
 
                               datumPlane.SetVisibility(sheet, true);
-                              objsForview.Add(datumPlane);
+                              planesToShow.Add(datumPlane);
 
                               // The note position is computed from the rescaled flat view even
                               // when no note is created.
-                              point3 = PointUV.Create(point.U, point.V - box2.RangeV.Span / 2 - 0.025);
+                              notePosition = PointUV.Create(flatViewPosition.U, flatViewPosition.V - flatViewExtent.RangeV.Span / 2 - 0.025);
                               if (Properties.Settings.Default.checkBoxAddUnfolNotes.Equals(true))
                               {
                                   string nameT = Properties.Resources.NameText + " : " + comp.Content.Master.Name.ToString();
@@ -515,7 +515,7 @@ namespace OblaLio.Api.V241.Examples
 
                                   txt = nameT + "\r\n" + thcknessT + "\r\n" + qtyT;
 
-                                  noteP = Note.Create(sheet, point3, LocationPoint.BottomCenter, 0.004, txt);
+                                  noteP = Note.Create(sheet, notePosition, LocationPoint.BottomCenter, 0.004, txt);
                                   noteP.SetColor(sheet, Color.Red);
                               }
 
@@ -539,14 +539,14 @@ namespace OblaLio.Api.V241.Examples
                           // made, otherwise it is the part window.
                           DrawingSheet sheet2 = Window.ActiveWindow.Scene as DrawingSheet;
 
-                          Window window2 = Window.ActiveWindow;
+                          Window sheetWindow = Window.ActiveWindow;
 
                           // The part window is closed, and the sheet window is closed too unless
                           // the open sheet setting is on.
-                          window1.Close();
+                          partWindow.Close();
                           if (Properties.Settings.Default.checkBoxOpenSheet.Equals(false))
                           {
-                              window2.Close();
+                              sheetWindow.Close();
                           }
                       }
                   }
@@ -580,10 +580,10 @@ namespace OblaLio.Api.V241.Examples
                           // unfolded.
                           if (Enumerable.Count(partList) == 0)  // If no solid body
                           {
-                              IPart comp = Window.ActiveWindow.ActiveContext.ActivePart;
+                              IPart activePart = Window.ActiveWindow.ActiveContext.ActivePart;
                               DesignFace myface = null;
 
-                              ICollection<IDesignBody> bodies = comp.Bodies;
+                              ICollection<IDesignBody> bodies = activePart.Bodies;
                               if (bodies.Count == 1)
                               {
                                   foreach (IDesignBody bod in bodies)
@@ -591,17 +591,17 @@ namespace OblaLio.Api.V241.Examples
                                       ICollection<IDesignFace> faces = bod.Faces;
                                       if (myface == null)
                                       {
-                                          double maxFace = 0;
+                                          double maxArea = 0;
                                           IDesignFace iface = null;
                                           ICollection<IDocObject> selFaces = new List<IDocObject>();
                                           foreach (IDesignFace face in faces)
                                           {
-                                              double acFace = face.Area;
-                                              if (acFace > maxFace)
+                                              double area = face.Area;
+                                              if (area > maxArea)
                                               {
                                                   selFaces.Clear();
                                                   iface = face;
-                                                  maxFace = acFace;
+                                                  maxArea = area;
                                                   selFaces.Add(face);
                                               }
                                           }
@@ -618,44 +618,44 @@ namespace OblaLio.Api.V241.Examples
                           Command.Execute("NewDrawingSheet");
                           DrawingSheet sheet = (DrawingSheet)Window.ActiveWindow.Scene;
 
-                          BoxUV box2 = BoxUV.Empty;
+                          BoxUV flatViewExtent = BoxUV.Empty;
 
-                          ICollection<DrawingView> listViewpoly = sheet.Views;
+                          ICollection<DrawingView> sheetViews = sheet.Views;
 
                           // The flat view source is the first descendant part of the main part.
-                          newPoly2 = ((DocObject)mainPart).GetDescendants<IPart>().ToArray()[0];
-                          point = PointUV.Create(listViewpoly.ToArray()[1].Extent.Center.U + box2.RangeU.Span + 0.2, listViewpoly.ToArray()[2].Extent.Center.V);
-                          DrawingView viewPoly = DrawingView.CreateGeneralView(sheet, newPoly2.Master, myWindow.HomeProjection, point);
-                          viewPoly.Style = DrawingViewStyle.ShadedWithEdges;
-                          DatumPlane datumPlane = newPoly2.Master.DatumPlanes.ToArray()[0];
+                          flatPart = ((DocObject)mainPart).GetDescendants<IPart>().ToArray()[0];
+                          flatViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
+                          DrawingView flatView = DrawingView.CreateGeneralView(sheet, flatPart.Master, myWindow.HomeProjection, flatViewPosition);
+                          flatView.Style = DrawingViewStyle.ShadedWithEdges;
+                          DatumPlane datumPlane = flatPart.Master.DatumPlanes.ToArray()[0];
 
-                          Frame myFace = datumPlane.Shape.Geometry.Frame;
-                          Window.ActiveWindow.SetProjection(myFace, 0.1);
+                          Frame planeFrame = datumPlane.Shape.Geometry.Frame;
+                          Window.ActiveWindow.SetProjection(planeFrame, 0.1);
                           Window.ActiveWindow.ZoomExtents();
-                          Matrix currentViewP = Window.ActiveWindow.Projection;
-                          Matrix newViewP = ViewProjection.Isometric;
-                          Matrix rotation = currentViewP.Rotation;
-                          viewPoly.Projection = rotation;
+                          Matrix planeProjection = Window.ActiveWindow.Projection;
+                          Matrix isometric = ViewProjection.Isometric;
+                          Matrix rotation = planeProjection.Rotation;
+                          flatView.Projection = rotation;
                           double scaleView = sheet.ViewScale.Scale;
 
                           DecimalViewScale newScale = new DecimalViewScale(scaleView / 2);
 
-                          sheet.TranslateViews(listViewpoly, VectorUV.Create(-0.05, 0));
-                          point2 = PointUV.Create(listViewpoly.ToArray()[2].Extent.Center.U, listViewpoly.ToArray()[1].Extent.Center.V);
+                          sheet.TranslateViews(sheetViews, VectorUV.Create(-0.05, 0));
+                          isometricViewPosition = PointUV.Create(sheetViews.ToArray()[2].Extent.Center.U, sheetViews.ToArray()[1].Extent.Center.V);
                           // The isometric view shows the whole main part.
-                          viewPoly2 = DrawingView.CreateGeneralView(sheet, mainPart, ViewProjection.Isometric, point2);
+                          isometricView = DrawingView.CreateGeneralView(sheet, mainPart, ViewProjection.Isometric, isometricViewPosition);
 
                           viewList = new List<DrawingView>();
-                          viewList.Add(listViewpoly.ToArray()[2]);
-                          viewList.Add(viewPoly2);
+                          viewList.Add(sheetViews.ToArray()[2]);
+                          viewList.Add(isometricView);
                           sheet.TranslateViews(viewList, VectorUV.Create(-0.1, 0));
                           sheet.ViewScale = newScale;
-                          box2 = viewPoly.Extent;
+                          flatViewExtent = flatView.Extent;
 
                           datumPlane.SetVisibility(sheet, true);
-                          objsForview.Add(datumPlane);
+                          planesToShow.Add(datumPlane);
 
-                          point3 = PointUV.Create(point.U, point.V - box2.RangeV.Span / 2 - 0.025);
+                          notePosition = PointUV.Create(flatViewPosition.U, flatViewPosition.V - flatViewExtent.RangeV.Span / 2 - 0.025);
                           if (Properties.Settings.Default.checkBoxAddUnfolNotes.Equals(true))
                           {
                               string nameT = Properties.Resources.NameText + " : " + mainPart.Name.ToString();
@@ -668,7 +668,7 @@ namespace OblaLio.Api.V241.Examples
 
                               txt = nameT + "\r\n" + thcknessT + "\r\n" + qtyT;
 
-                              noteP = Note.Create(sheet, point3, LocationPoint.BottomCenter, 0.004, txt);
+                              noteP = Note.Create(sheet, notePosition, LocationPoint.BottomCenter, 0.004, txt);
                               noteP.SetColor(sheet, Color.Red);
                           }
 

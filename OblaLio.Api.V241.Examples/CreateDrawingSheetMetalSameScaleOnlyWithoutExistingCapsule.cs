@@ -103,18 +103,18 @@ namespace OblaLio.Api.V241.Examples
             // on les integre dans une collection
             List<IDocObject> currentSelectList = new List<IDocObject>();
 
-            PointUV pointBendUpDown = PointUV.Create(0, 0);
+            PointUV notePosition = PointUV.Create(0, 0);
 
-            string uUpBendNum = "";
-            string currentBendUp = "";
+            string quantity = "";
+            string noteText = "";
 
-            PointUV pointForNote = PointUV.Create(0, 0);
+            PointUV flatViewPosition = PointUV.Create(0, 0);
 
             Note noteCreate = null;
 
-            PointUV locationUn = PointUV.Create(0, 0);
+            PointUV isometricViewPosition = PointUV.Create(0, 0);
 
-            DrawingView viewCreate = null;
+            DrawingView isometricView = null;
 
             ICollection<DrawingView> currentViews = null;
 
@@ -123,7 +123,7 @@ namespace OblaLio.Api.V241.Examples
 
             List<Component> uniCompMasters = new List<Component>();
 
-            List<Part> newPartExist = new List<Part>();
+            List<Part> partsWithoutDrawing = new List<Part>();
 
 
             // je verifie si il y a une selection
@@ -131,7 +131,7 @@ namespace OblaLio.Api.V241.Examples
 
             {
                 // s'il y a une selection, je boucle dans la selection
-                foreach (IDocObject doc1 in currentSelection)
+                foreach (IDocObject selectedObject in currentSelection)
 
                 {
 
@@ -139,20 +139,20 @@ namespace OblaLio.Api.V241.Examples
                     // comp null, and the object is skipped.
                     SelectedFace = null;
                     comp = null;
-                    uUpBendNum = "";
+                    quantity = "";
 
-                    if (doc1.GetType().Name == "DesignFaceGeneral")
+                    if (selectedObject.GetType().Name == "DesignFaceGeneral")
                     {
-                        SelectedFace = doc1 as IDesignFace;
+                        SelectedFace = selectedObject as IDesignFace;
 
                         comp = SelectedFace.GetAncestor<IComponent>();
                     }
 
                     // Both names are tested because a component can appear under either class
                     // name.
-                    if (doc1.GetType().Name == "Component" | doc1.GetType().Name == "ComponentGeneral")
+                    if (selectedObject.GetType().Name == "Component" | selectedObject.GetType().Name == "ComponentGeneral")
                     {
-                        comp = doc1 as IComponent;
+                        comp = selectedObject as IComponent;
 
                         // A sheet-metal component selected directly stops the whole command, so no
                         // sheet is made for the selected objects that come after it.
@@ -172,19 +172,19 @@ namespace OblaLio.Api.V241.Examples
                     Window.Create(comp.Content.Master, true);
 
                     // je prend la fenetre active
-                    Window letterTail = Window.ActiveWindow;
+                    Window partWindow = Window.ActiveWindow;
 
                     // je cree un nouveau dessin
 
                     OblaLio.Api.V241.Command.Execute("NewDrawingSheet");
 
                     // je recupere le nouveau dessin
-                    DrawingSheet drawingSheetTailCreate = (DrawingSheet)Window.ActiveWindow.Scene;
+                    DrawingSheet drawingSheet = (DrawingSheet)Window.ActiveWindow.Scene;
                     // j'initialise l'echelle
                     int scaleBigView = 1;
 
                     // j'initialise la dimension des vues
-                    BoxUV rectExtantBendView = BoxUV.Empty;
+                    BoxUV flatViewExtent = BoxUV.Empty;
 
 
                     // si composant est toletie
@@ -196,56 +196,56 @@ namespace OblaLio.Api.V241.Examples
                         int drag = 0;
 
                         // je calcul les points d'emplacement de création
-                        ICollection<DrawingView> currentViewsList = drawingSheetTailCreate.Views;
+                        ICollection<DrawingView> currentViewsList = drawingSheet.Views;
 
                         // These positions index the default views of the new sheet by their order,
                         // so the sheet must come with at least three views.
-                        locationUn = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U, currentViewsList.ToArray()[2].Extent.Center.V);
+                        isometricViewPosition = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U, currentViewsList.ToArray()[2].Extent.Center.V);
 
-                        // rectExtantBendView is still the empty box here, so the offset comes from
+                        // flatViewExtent is still the empty box here, so the offset comes from
                         // view 2's centre and the fixed 0.2.
-                        pointForNote = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U + rectExtantBendView.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
+                        flatViewPosition = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
 
 
 
 
 
                         // je cree les vues iso de la puce deroulée sur le dessin
-                        List<IPart> bodiesTol = new List<IPart>();
+                        List<IPart> unfoldedParts = new List<IPart>();
 
                         // This only finds out whether an unfolded part already exists under the
                         // master. The nested loop can add the same part more than once, but the
                         // count is only compared with zero.
-                        ICollection<IPart> collBodiesIPart = comp.Content.Master.GetDescendants<IPart>();
+                        ICollection<IPart> descendantParts = comp.Content.Master.GetDescendants<IPart>();
 
-                        foreach (IPart part in collBodiesIPart)
+                        foreach (IPart part in descendantParts)
                         {
 
 
 
-                            foreach (IPart mts in collBodiesIPart)
+                            foreach (IPart descendant in descendantParts)
 
                             {
-                                if (mts.Master.Type == PartType.Unfolded)
+                                if (descendant.Master.Type == PartType.Unfolded)
                                 {
-                                    bodiesTol.Add(mts);
+                                    unfoldedParts.Add(descendant);
                                 }
                             }
 
                         }
 
                         // There is no flat pattern yet, so one is unfolded from the selected face.
-                        // doc1 must be a face here.
-                        if (bodiesTol.Count().Equals(0))
+                        // selectedObject must be a face here.
+                        if (unfoldedParts.Count().Equals(0))
                         {
-                            IDesignFace face = doc1 as IDesignFace;
+                            IDesignFace face = selectedObject as IDesignFace;
                             IDocObject unfoldedface = comp.Content.Master.SheetMetal.Unfold(face.Master);
 
                             // The part that owns the unfolded face becomes the source of the flat
                             // view.
                             partUnfold = unfoldedface.GetAncestor<Part>();
 
-                            ICollection<DatumPlane> mycol = partUnfold.Master.DatumPlanes;
+                            ICollection<DatumPlane> datumPlanes = partUnfold.Master.DatumPlanes;
 
 
 
@@ -253,9 +253,9 @@ namespace OblaLio.Api.V241.Examples
 
                             // When there are several datum planes, the loop leaves the last one in
                             // myDatum.
-                            foreach (DatumPlane db in mycol)
+                            foreach (DatumPlane plane in datumPlanes)
                             {
-                                myDatum = db;
+                                myDatum = plane;
                             }
 
                             // je definis mon repere
@@ -270,30 +270,30 @@ namespace OblaLio.Api.V241.Examples
 
                             Matrix matriceCurrentView = Window.ActiveWindow.Projection;
 
-                            Matrix Projection = ViewProjection.Isometric;
+                            Matrix isometric = ViewProjection.Isometric;
 
                             DrawingViewScale viewScaleOne = null;
 
 
-                            pointForNote = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + rectExtantBendView.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
+                            flatViewPosition = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
 
-                            DrawingView viewDp = DrawingView.CreateGeneralView(drawingSheetTailCreate, partUnfold.Master, Projection, pointForNote);
+                            DrawingView flatView = DrawingView.CreateGeneralView(drawingSheet, partUnfold.Master, isometric, flatViewPosition);
 
                             // Only the rotation is copied, so the view keeps its own placement and
                             // scale and looks straight at the flat pattern.
                             Matrix aa = matriceCurrentView.Rotation;
-                            viewDp.Projection = aa;
-                            rectExtantBendView = viewDp.Extent;
+                            flatView.Projection = aa;
+                            flatViewExtent = flatView.Extent;
 
                             // The datum plane is also added to currentSelectList so that
                             // ShowDimension, run later, acts on it.
-                            myDatum.SetVisibility(drawingSheetTailCreate, true);
+                            myDatum.SetVisibility(drawingSheet, true);
 
                             // je stock les elements à rendre visible
                             currentSelectList.Add(myDatum);
 
                             // on initialise l'echelle à mettre sur la derniere vue en 1/2
-                            double scalevalue = drawingSheetTailCreate.ViewScale.Scale;
+                            double scalevalue = drawingSheet.ViewScale.Scale;
 
                             // The sheet scale is halved, for example 1:1 becomes 0.5. It is
                             // applied only after all views have been placed, further down.
@@ -302,30 +302,30 @@ namespace OblaLio.Api.V241.Examples
 
                             // All default views move 0.05 left to make room for the views added
                             // here.
-                            drawingSheetTailCreate.TranslateViews(currentViewsList, VectorUV.Create(-0.05, 0));
+                            drawingSheet.TranslateViews(currentViewsList, VectorUV.Create(-0.05, 0));
 
                             // The isometric view takes U from view 2 and V from view 1, so it
                             // lines up with both.
-                            locationUn = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U, currentViewsList.ToArray()[1].Extent.Center.V);
+                            isometricViewPosition = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U, currentViewsList.ToArray()[1].Extent.Center.V);
 
-                            viewCreate = DrawingView.CreateGeneralView(drawingSheetTailCreate, comp.Content.Master, ViewProjection.Isometric, locationUn);
+                            isometricView = DrawingView.CreateGeneralView(drawingSheet, comp.Content.Master, ViewProjection.Isometric, isometricViewPosition);
 
 
 
                             currentViews = new List<DrawingView>();
 
                             currentViews.Add(currentViewsList.ToArray()[2]);
-                            currentViews.Add(viewCreate);
+                            currentViews.Add(isometricView);
 
                             // View 2 and the new isometric view move a further 0.1 left, which is
                             // 0.15 in total for view 2.
-                            drawingSheetTailCreate.TranslateViews(currentViews, VectorUV.Create(-0.1, 0));
+                            drawingSheet.TranslateViews(currentViews, VectorUV.Create(-0.1, 0));
 
 
                             // The scale is set for the whole sheet, so every view on it, not only
                             // the last one, goes to half scale.
-                            drawingSheetTailCreate.ViewScale = decscale;
-                            rectExtantBendView = viewDp.Extent;
+                            drawingSheet.ViewScale = decscale;
+                            flatViewExtent = flatView.Extent;
 
                         // In this branch the layers and the note are inside the flat-pattern
                         // block, so they are added only when a new unfold was made.
@@ -341,59 +341,59 @@ namespace OblaLio.Api.V241.Examples
                         Layer layerPinkUp = doc.GetLayer(Resources.LayerNameBendUpText);
                         Layer layerIndigoDown = doc.GetLayer(Resources.LayerNameBendDownText);
 
-                        layerBlue.SetVisible(drawingSheetTailCreate, true);
-                        layerGreen.SetVisible(drawingSheetTailCreate, true);
-                        layerIndigoDown.SetVisible(drawingSheetTailCreate, true);
-                        layerPinkUp.SetVisible(drawingSheetTailCreate, true);
+                        layerBlue.SetVisible(drawingSheet, true);
+                        layerGreen.SetVisible(drawingSheet, true);
+                        layerIndigoDown.SetVisible(drawingSheet, true);
+                        layerPinkUp.SetVisible(drawingSheet, true);
 
 
                         // je recupere la quatité de dessin dans les proprietes
                         if (comp.Content.Master.CustomProperties.ContainsKey("Qty"))
                         {
                             // The quantity is kept as text. When the part has no Qty property,
-                            // uUpBendNum stays the empty string set for this object.
-                            uUpBendNum = comp.Content.Master.CustomProperties["Qty"].Value.ToString();
+                            // quantity stays the empty string set for this object.
+                            quantity = comp.Content.Master.CustomProperties["Qty"].Value.ToString();
                         }
 
                         // je cree les notes d'informations
 
-                        string currentNameDrawingSheet = Resources.NameText + " : " + comp.Content.Master.Name.ToString();
+                        string nameLine = Resources.NameText + " : " + comp.Content.Master.Name.ToString();
                         // Thickness is multiplied by 1000 and rounded to 2 places, for example
                         // 0.0015 gives 1.5, which is millimetres if the model is in metres.
-                        string currentThickAssembly = Resources.ThicknessText + " : " + Math.Round(comp.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
-                        string currentQty = Resources.QtyText + " : " + uUpBendNum;
+                        string thicknessLine = Resources.ThicknessText + " : " + Math.Round(comp.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
+                        string currentQty = Resources.QtyText + " : " + quantity;
 
-                        currentBendUp = currentNameDrawingSheet + "\r\n" + currentThickAssembly + "\r\n" + currentQty;
+                        noteText = nameLine + "\r\n" + thicknessLine + "\r\n" + currentQty;
 
                         // The note sits below the flat view, half its height plus 0.025 lower. For
                         // example, with V 0.1 and a height of 0.08: 0.1 - 0.04 - 0.025 = 0.035.
-                        pointBendUpDown = PointUV.Create(pointForNote.U, pointForNote.V - (rectExtantBendView.RangeV.Span / 2) - 0.025);
+                        notePosition = PointUV.Create(flatViewPosition.U, flatViewPosition.V - (flatViewExtent.RangeV.Span / 2) - 0.025);
 
                         // The note text height is 0.004, and the note is anchored at its centre.
-                        noteCreate = Note.Create(drawingSheetTailCreate, pointBendUpDown, LocationPoint.MiddleCenter, 0.004, currentBendUp);
-                        noteCreate.SetColor(drawingSheetTailCreate, Color.Red);
+                        noteCreate = Note.Create(drawingSheet, notePosition, LocationPoint.MiddleCenter, 0.004, noteText);
+                        noteCreate.SetColor(drawingSheet, Color.Red);
 
                     }
 
 
                         // A flat pattern already exists. The first unfolded part found above is
                         // drawn.
-                        if (bodiesTol.Count() != 0)
+                        if (unfoldedParts.Count() != 0)
                         {
-                            IDesignFace face = doc1 as IDesignFace;
+                            IDesignFace face = selectedObject as IDesignFace;
                             IDocObject unfoldedface = comp.Content.Master.SheetMetal.Unfold(face.Master);
 
-                            partUnfold = bodiesTol[0];
+                            partUnfold = unfoldedParts[0];
 
-                            ICollection<DatumPlane> mycol = partUnfold.Master.DatumPlanes;
+                            ICollection<DatumPlane> datumPlanes = partUnfold.Master.DatumPlanes;
 
 
 
                             DatumPlane myDatum = null;
 
-                            foreach (DatumPlane db in mycol)
+                            foreach (DatumPlane plane in datumPlanes)
                             {
-                                myDatum = db;
+                                myDatum = plane;
                             }
 
                             // je definis mon repere
@@ -405,7 +405,7 @@ namespace OblaLio.Api.V241.Examples
 
                             Matrix matriceCurrentView = Window.ActiveWindow.Projection;
 
-                            Matrix Projection = ViewProjection.Isometric;
+                            Matrix isometric = ViewProjection.Isometric;
 
                             DrawingViewScale viewScaleOne = null;
 
@@ -413,47 +413,47 @@ namespace OblaLio.Api.V241.Examples
 
                             // Same layout as for a new unfold: views shift 0.05 and then 0.1, and
                             // the sheet goes to half scale at the end.
-                            pointForNote = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + rectExtantBendView.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
+                            flatViewPosition = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
 
-                            DrawingView viewDp = DrawingView.CreateGeneralView(drawingSheetTailCreate, partUnfold.Master, Projection, pointForNote);
+                            DrawingView flatView = DrawingView.CreateGeneralView(drawingSheet, partUnfold.Master, isometric, flatViewPosition);
 
                             Matrix aa = matriceCurrentView.Rotation;
-                            viewDp.Projection = aa;
-                            rectExtantBendView = viewDp.Extent;
+                            flatView.Projection = aa;
+                            flatViewExtent = flatView.Extent;
 
-                            myDatum.SetVisibility(drawingSheetTailCreate, true);
+                            myDatum.SetVisibility(drawingSheet, true);
 
                             // je stock les elements à rendre visible
                             currentSelectList.Add(myDatum);
 
                             // on initialise l'echelle à mettre sur la derniere vue en 1/2
-                            double scalevalue = drawingSheetTailCreate.ViewScale.Scale;
+                            double scalevalue = drawingSheet.ViewScale.Scale;
 
                             DecimalViewScale decscale = new DecimalViewScale(scalevalue / 2);
 
 
-                            drawingSheetTailCreate.TranslateViews(currentViewsList, VectorUV.Create(-0.05, 0));
+                            drawingSheet.TranslateViews(currentViewsList, VectorUV.Create(-0.05, 0));
 
-                            locationUn = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U, currentViewsList.ToArray()[1].Extent.Center.V);
-
-
+                            isometricViewPosition = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U, currentViewsList.ToArray()[1].Extent.Center.V);
 
 
-                            viewCreate = DrawingView.CreateGeneralView(drawingSheetTailCreate, comp.Content.Master, ViewProjection.Isometric, locationUn);
+
+
+                            isometricView = DrawingView.CreateGeneralView(drawingSheet, comp.Content.Master, ViewProjection.Isometric, isometricViewPosition);
 
 
 
                             currentViews = new List<DrawingView>();
 
                             currentViews.Add(currentViewsList.ToArray()[2]);
-                            currentViews.Add(viewCreate);
+                            currentViews.Add(isometricView);
 
-                            drawingSheetTailCreate.TranslateViews(currentViews, VectorUV.Create(-0.1, 0));
+                            drawingSheet.TranslateViews(currentViews, VectorUV.Create(-0.1, 0));
 
 
-                            drawingSheetTailCreate.ViewScale = decscale;
+                            drawingSheet.ViewScale = decscale;
 
-                            rectExtantBendView = viewDp.Extent;
+                            flatViewExtent = flatView.Extent;
 
                             ICollection<Note> allNotesTole = myDatum.Notes;
 
@@ -465,16 +465,16 @@ namespace OblaLio.Api.V241.Examples
                             Layer layerPinkUp = doc.GetLayer(Resources.LayerNameBendUpText);
                             Layer layerIndigoDown = doc.GetLayer(Resources.LayerNameBendDownText);
 
-                            layerBlue.SetVisible(drawingSheetTailCreate, true);
-                            layerGreen.SetVisible(drawingSheetTailCreate, true);
-                            layerIndigoDown.SetVisible(drawingSheetTailCreate, true);
-                            layerPinkUp.SetVisible(drawingSheetTailCreate, true);
+                            layerBlue.SetVisible(drawingSheet, true);
+                            layerGreen.SetVisible(drawingSheet, true);
+                            layerIndigoDown.SetVisible(drawingSheet, true);
+                            layerPinkUp.SetVisible(drawingSheet, true);
 
 
                             // je recupere la quantité de dessin dans les proprietes
                             if (comp.Content.Master.CustomProperties.ContainsKey("Qty"))
                             {
-                                uUpBendNum = comp.Content.Master.CustomProperties["Qty"].Value.ToString();
+                                quantity = comp.Content.Master.CustomProperties["Qty"].Value.ToString();
                             }
 
                             // Here the note depends on the setting. In the new-unfold branch
@@ -482,16 +482,16 @@ namespace OblaLio.Api.V241.Examples
                             if (Settings.Default.checkBoxAddUnfolNotes.Equals(true))
                             {
                                 // je cree les notes d'informations
-                                string currentNameDrawingSheet = Resources.NameText + " : " + comp.Content.Master.Name.ToString();
-                                string currentThickAssembly = Resources.ThicknessText + " : " + Math.Round(comp.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
-                                string currentQty = Resources.QtyText + " : " + uUpBendNum;
+                                string nameLine = Resources.NameText + " : " + comp.Content.Master.Name.ToString();
+                                string thicknessLine = Resources.ThicknessText + " : " + Math.Round(comp.Content.Master.SheetMetal.Thickness * 1000, 2).ToString();
+                                string currentQty = Resources.QtyText + " : " + quantity;
 
-                                currentBendUp = currentNameDrawingSheet + "\r\n" + currentThickAssembly + "\r\n" + currentQty;
+                                noteText = nameLine + "\r\n" + thicknessLine + "\r\n" + currentQty;
 
-                                pointBendUpDown = PointUV.Create(pointForNote.U, pointForNote.V - (rectExtantBendView.RangeV.Span / 2) - 0.025);
+                                notePosition = PointUV.Create(flatViewPosition.U, flatViewPosition.V - (flatViewExtent.RangeV.Span / 2) - 0.025);
 
-                                noteCreate = Note.Create(drawingSheetTailCreate, pointBendUpDown, LocationPoint.MiddleCenter, 0.004, currentBendUp);
-                                noteCreate.SetColor(drawingSheetTailCreate, Color.Red);
+                                noteCreate = Note.Create(drawingSheet, notePosition, LocationPoint.MiddleCenter, 0.004, noteText);
+                                noteCreate.SetColor(drawingSheet, Color.Red);
                             }
 
                         }
@@ -502,7 +502,7 @@ namespace OblaLio.Api.V241.Examples
 
 
                     // je recupere la fenetre active
-                    Window windowProtoTypeOtherResult = Window.ActiveWindow;
+                    Window sheetWindow = Window.ActiveWindow;
 
 
 
@@ -514,13 +514,13 @@ namespace OblaLio.Api.V241.Examples
                     OblaLio.Api.V241.Command.Execute("ShowDimension");
 
                     // je ferme la fenetre du prototype
-                    letterTail.Close();
+                    partWindow.Close();
 
                     // The new sheet's window stays open only when the open-sheet setting is on.
                     // The part window is closed either way.
                     if (Settings.Default.checkBoxOpenSheet.Equals(false))
                     {
-                        windowProtoTypeOtherResult.Close();
+                        sheetWindow.Close();
                     }
 
                 }
@@ -599,7 +599,7 @@ namespace OblaLio.Api.V241.Examples
 
                         }
 
-                        newPartExist.Add(c.Content.Master);
+                        partsWithoutDrawing.Add(c.Content.Master);
 
 
                     }
@@ -625,9 +625,9 @@ namespace OblaLio.Api.V241.Examples
 
                         Part drawnMaster = viewscoll.ToArray()[0].Content.Master;
 
-                        if (newPartExist.Contains(drawnMaster))
+                        if (partsWithoutDrawing.Contains(drawnMaster))
                         {
-                            newPartExist.Remove(drawnMaster);
+                            partsWithoutDrawing.Remove(drawnMaster);
                         }
 
                         sehemataParsed.Add(drawnMaster);
@@ -636,15 +636,15 @@ namespace OblaLio.Api.V241.Examples
 
 
 
-                    foreach (Part masterpart in newPartExist)
+                    foreach (Part masterpart in partsWithoutDrawing)
                     {
-                        uUpBendNum = "";
+                        quantity = "";
 
                         // j'active la fenetre de la piece trouvee
                         Window.Create(masterpart, true);
 
                         // je prend la fenetre active
-                        Window FalseTail = Window.ActiveWindow;
+                        Window partWindow = Window.ActiveWindow;
 
                         IDocObject curveOffset = null;
 
@@ -653,22 +653,22 @@ namespace OblaLio.Api.V241.Examples
                         if (masterpart.Type == PartType.SheetMetal)
                         {
                             // je prend les piece/sous ensemble d'un ensemble NOT Master
-                            List<IPart> bodiesTol = new List<IPart>();
+                            List<IPart> unfoldedParts = new List<IPart>();
 
-                            ICollection<IPart> collBodiesIPart = masterpart.GetDescendants<IPart>();
+                            ICollection<IPart> descendantParts = masterpart.GetDescendants<IPart>();
 
-                            foreach (IPart mts in collBodiesIPart)
+                            foreach (IPart descendant in descendantParts)
 
                             {
-                                if (mts.Master.Type == PartType.Unfolded)
+                                if (descendant.Master.Type == PartType.Unfolded)
                                 {
-                                    bodiesTol.Add(mts);
+                                    unfoldedParts.Add(descendant);
                                 }
                             }
 
                             // With no flat pattern yet, the part is unfolded automatically, but
                             // only when the active part has exactly one body.
-                            if (bodiesTol.Count().Equals(0))
+                            if (unfoldedParts.Count().Equals(0))
                             {
 
                                 // je recupere les varibale de l'onglet feuille de tole
@@ -688,7 +688,7 @@ namespace OblaLio.Api.V241.Examples
                                         if (face == null)
                                         {
                                             //select biggest area face
-                                            double i = 0;
+                                            double maxArea = 0;
                                             IDesignFace retFace;
 
                                             ICollection<IDocObject> selection = new List<IDocObject>();
@@ -700,11 +700,11 @@ namespace OblaLio.Api.V241.Examples
                                             {
                                                 double value = fa.Area;
 
-                                                if (value > i)
+                                                if (value > maxArea)
                                                 {
                                                     selection.Clear();
                                                     retFace = fa;
-                                                    i = value;
+                                                    maxArea = value;
                                                     selection.Add(fa);
                                                 }
                                             }
@@ -734,23 +734,23 @@ namespace OblaLio.Api.V241.Examples
 
 
                             // je recupere le nouveau dessin
-                            DrawingSheet drawingSheetTailCreate = (DrawingSheet)Window.ActiveWindow.Scene;
+                            DrawingSheet drawingSheet = (DrawingSheet)Window.ActiveWindow.Scene;
 
                             // j'initialise la dimension des vues
-                            BoxUV rectExtantBendView = BoxUV.Empty;
+                            BoxUV flatViewExtent = BoxUV.Empty;
 
 
 
                             // je calcul les points d'emplacement de création
-                            ICollection<DrawingView> currentViewsList = drawingSheetTailCreate.Views;
+                            ICollection<DrawingView> currentViewsList = drawingSheet.Views;
 
                             // The first unfolded descendant part is the flat pattern. Without one
                             // (no unfold was made), the part is drawn without a flat view.
                             partUnfold = masterpart.GetDescendants<IPart>().FirstOrDefault(flat => flat.Master.Type == PartType.Unfolded);
 
-                            pointForNote = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + rectExtantBendView.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
+                            flatViewPosition = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
 
-                            DrawingView viewDp = null;
+                            DrawingView flatView = null;
 
                             DatumPlane myDatum = null;
 
@@ -758,10 +758,10 @@ namespace OblaLio.Api.V241.Examples
                             {
                                 // The home projection is only a starting point. The rotation copied
                                 // from the datum-facing window replaces it further down.
-                                viewDp = DrawingView.CreateGeneralView(drawingSheetTailCreate, partUnfold.Master, window.HomeProjection, pointForNote);
+                                flatView = DrawingView.CreateGeneralView(drawingSheet, partUnfold.Master, window.HomeProjection, flatViewPosition);
 
                                 // The flat view shows hidden edges in grey.
-                                viewDp.Style = DrawingViewStyle.HiddenGray;
+                                flatView.Style = DrawingViewStyle.HiddenGray;
 
                                 // je definis mon repere
 
@@ -776,72 +776,72 @@ namespace OblaLio.Api.V241.Examples
 
                                 Matrix matriceCurrentView = Window.ActiveWindow.Projection;
 
-                                Matrix Projection = ViewProjection.Isometric;
+                                Matrix isometric = ViewProjection.Isometric;
 
                                 Matrix aa = matriceCurrentView.Rotation;
 
-                                viewDp.Projection = aa;
+                                flatView.Projection = aa;
                             }
 
                             // on initialise l'echelle à mettre sur la derniere vue en 1/2
-                            double scalevalue = drawingSheetTailCreate.ViewScale.Scale;
+                            double scalevalue = drawingSheet.ViewScale.Scale;
 
                             DecimalViewScale decscale = new DecimalViewScale(scalevalue / 2);
 
 
-                            drawingSheetTailCreate.TranslateViews(currentViewsList, VectorUV.Create(-0.05, 0));
+                            drawingSheet.TranslateViews(currentViewsList, VectorUV.Create(-0.05, 0));
 
-                            locationUn = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U, currentViewsList.ToArray()[1].Extent.Center.V);
-
-
+                            isometricViewPosition = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U, currentViewsList.ToArray()[1].Extent.Center.V);
 
 
-                            viewCreate = DrawingView.CreateGeneralView(drawingSheetTailCreate, masterpart, ViewProjection.Isometric, locationUn);
+
+
+                            isometricView = DrawingView.CreateGeneralView(drawingSheet, masterpart, ViewProjection.Isometric, isometricViewPosition);
 
 
 
                             currentViews = new List<DrawingView>();
 
                             currentViews.Add(currentViewsList.ToArray()[2]);
-                            currentViews.Add(viewCreate);
+                            currentViews.Add(isometricView);
 
-                            drawingSheetTailCreate.TranslateViews(currentViews, VectorUV.Create(-0.1, 0));
+                            drawingSheet.TranslateViews(currentViews, VectorUV.Create(-0.1, 0));
 
 
-                            drawingSheetTailCreate.ViewScale = decscale;
+                            drawingSheet.ViewScale = decscale;
 
                             if (partUnfold != null)
                             {
-                                rectExtantBendView = viewDp.Extent;
+                                flatViewExtent = flatView.Extent;
 
 
-                                myDatum.SetVisibility(drawingSheetTailCreate, true);
+                                myDatum.SetVisibility(drawingSheet, true);
 
                                 // je stock les elements à rendre visible
                                 currentSelectList.Add(myDatum);
                             }
 
 
-                            pointBendUpDown = PointUV.Create(pointForNote.U, pointForNote.V - (rectExtantBendView.RangeV.Span / 2) - 0.025);
+                            notePosition = PointUV.Create(flatViewPosition.U, flatViewPosition.V - (flatViewExtent.RangeV.Span / 2) - 0.025);
 
                             if (Settings.Default.checkBoxAddUnfolNotes.Equals(true))
                             {
                                 // je cree les notes d'informations
 
-                                string currentNameDrawingSheet = Resources.NameText + " : " + masterpart.Name.ToString();
-                                string currentThickAssembly = Resources.ThicknessText + " : " + Math.Round(masterpart.SheetMetal.Thickness * 1000, 2).ToString();
+                                string nameLine = Resources.NameText + " : " + masterpart.Name.ToString();
+                                string thicknessLine = Resources.ThicknessText + " : " + Math.Round(masterpart.SheetMetal.Thickness * 1000, 2).ToString();
                                 if (masterpart.CustomProperties.ContainsKey("Qty"))
                                 {
-                                    uUpBendNum = masterpart.CustomProperties["Qty"].Value.ToString();
+                                    quantity = masterpart.CustomProperties["Qty"].Value.ToString();
                                 }
-                                string currentQty = Resources.QtyText + " : " + uUpBendNum;
+                                string currentQty = Resources.QtyText + " : " + quantity;
 
-                                currentBendUp = currentNameDrawingSheet + "\r\n" + currentThickAssembly + "\r\n" + currentQty;
+                                noteText = nameLine + "\r\n" + thicknessLine + "\r\n" + currentQty;
 
 
 
-                                noteCreate = Note.Create(drawingSheetTailCreate, pointBendUpDown, LocationPoint.MiddleCenter, 0.004, currentBendUp);
-                                noteCreate.SetColor(drawingSheetTailCreate, Color.Red);
+                                noteCreate = Note.Create(drawingSheet, notePosition, LocationPoint.MiddleCenter, 0.004, noteText);
+                                noteCreate.SetColor(drawingSheet, Color.Red);
                             }
 
 
@@ -855,10 +855,10 @@ namespace OblaLio.Api.V241.Examples
                             Layer layerPinkUp = doc.GetLayer(Resources.LayerNameBendUpText);
                             Layer layerIndigoDown = doc.GetLayer(Resources.LayerNameBendDownText);
 
-                            layerBlue.SetVisible(drawingSheetTailCreate, true);
-                            layerGreen.SetVisible(drawingSheetTailCreate, true);
-                            layerIndigoDown.SetVisible(drawingSheetTailCreate, true);
-                            layerPinkUp.SetVisible(drawingSheetTailCreate, true);
+                            layerBlue.SetVisible(drawingSheet, true);
+                            layerGreen.SetVisible(drawingSheet, true);
+                            layerIndigoDown.SetVisible(drawingSheet, true);
+                            layerPinkUp.SetVisible(drawingSheet, true);
 
                         }
 
@@ -873,10 +873,10 @@ namespace OblaLio.Api.V241.Examples
 
                         // je recupere le nouveau dessin. A part of another type gets no sheet, and
                         // its own window is still the active one.
-                        DrawingSheet drawingSheetTailCreateBis = Window.ActiveWindow.Scene as DrawingSheet;
+                        DrawingSheet drawingSheetBis = Window.ActiveWindow.Scene as DrawingSheet;
 
                         // je recupere la fenetre active
-                        Window windowProtoTypeOtherResult = Window.ActiveWindow;
+                        Window sheetWindow = Window.ActiveWindow;
 
 
 
@@ -885,13 +885,13 @@ namespace OblaLio.Api.V241.Examples
 
 
                         // je ferme la fenetre du prototype
-                        FalseTail.Close();
+                        partWindow.Close();
 
                         // As in the selection path, the sheet window is closed unless the
                         // open-sheet setting is on.
                         if (Settings.Default.checkBoxOpenSheet.Equals(false))
                         {
-                            windowProtoTypeOtherResult.Close();
+                            sheetWindow.Close();
                         }
                     }
                 }
@@ -913,20 +913,20 @@ namespace OblaLio.Api.V241.Examples
                     if (mainPart.Type == PartType.SheetMetal)
                     {
                         // je prend les piece/sous ensemble d'un ensemble NOT Master
-                        List<IPart> bodiesTol = new List<IPart>();
+                        List<IPart> unfoldedParts = new List<IPart>();
 
-                        ICollection<IPart> collBodiesIPart = mainPart.GetDescendants<IPart>();
+                        ICollection<IPart> descendantParts = mainPart.GetDescendants<IPart>();
 
-                        foreach (IPart mts in collBodiesIPart)
+                        foreach (IPart descendant in descendantParts)
 
                         {
-                            if (mts.Master.Type == PartType.Unfolded)
+                            if (descendant.Master.Type == PartType.Unfolded)
                             {
-                                bodiesTol.Add(mts);
+                                unfoldedParts.Add(descendant);
                             }
                         }
 
-                        if (bodiesTol.Count().Equals(0))
+                        if (unfoldedParts.Count().Equals(0))
                         {
 
                             // je recupere les varibale de l'onglet feuille de tole
@@ -948,7 +948,7 @@ namespace OblaLio.Api.V241.Examples
                                     if (face == null)
                                     {
                                         //select biggest area face
-                                        double i = 0;
+                                        double maxArea = 0;
                                         IDesignFace retFace;
 
                                         ICollection<IDocObject> selection = new List<IDocObject>();
@@ -957,11 +957,11 @@ namespace OblaLio.Api.V241.Examples
                                         {
                                             double value = fa.Area;
 
-                                            if (value > i)
+                                            if (value > maxArea)
                                             {
                                                 selection.Clear();
                                                 retFace = fa;
-                                                i = value;
+                                                maxArea = value;
                                                 selection.Add(fa);
                                             }
                                         }
@@ -988,31 +988,31 @@ namespace OblaLio.Api.V241.Examples
 
 
                         // je recupere le nouveau dessin
-                        DrawingSheet drawingSheetTailCreate = (DrawingSheet)Window.ActiveWindow.Scene;
+                        DrawingSheet drawingSheet = (DrawingSheet)Window.ActiveWindow.Scene;
 
                         // j'initialise la dimension des vues
-                        BoxUV rectExtantBendView = BoxUV.Empty;
+                        BoxUV flatViewExtent = BoxUV.Empty;
 
 
 
                         // je calcul les points d'emplacement de création
-                        ICollection<DrawingView> currentViewsList = drawingSheetTailCreate.Views;
+                        ICollection<DrawingView> currentViewsList = drawingSheet.Views;
 
                         // The main part's first unfolded descendant part is its flat pattern.
                         // Without one (no unfold was made), the part is drawn without a flat view.
                         partUnfold = mainPart.GetDescendants<IPart>().FirstOrDefault(flat => flat.Master.Type == PartType.Unfolded);
 
-                        pointForNote = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + rectExtantBendView.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
+                        flatViewPosition = PointUV.Create(currentViewsList.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, currentViewsList.ToArray()[2].Extent.Center.V);
 
-                        DrawingView viewDp = null;
+                        DrawingView flatView = null;
 
                         DatumPlane myDatum = null;
 
                         if (partUnfold != null)
                         {
-                            viewDp = DrawingView.CreateGeneralView(drawingSheetTailCreate, partUnfold.Master, window.HomeProjection, pointForNote);
+                            flatView = DrawingView.CreateGeneralView(drawingSheet, partUnfold.Master, window.HomeProjection, flatViewPosition);
 
-                            viewDp.Style = DrawingViewStyle.HiddenGray;
+                            flatView.Style = DrawingViewStyle.HiddenGray;
 
                             // je definis mon repere
 
@@ -1027,74 +1027,74 @@ namespace OblaLio.Api.V241.Examples
 
                             Matrix matriceCurrentView = Window.ActiveWindow.Projection;
 
-                            Matrix Projection = ViewProjection.Isometric;
+                            Matrix isometric = ViewProjection.Isometric;
 
                             Matrix aa = matriceCurrentView.Rotation;
 
-                            viewDp.Projection = aa;
+                            flatView.Projection = aa;
                         }
 
                         // on initialise l'echelle à mettre sur la derniere vue en 1/2
-                        double scalevalue = drawingSheetTailCreate.ViewScale.Scale;
+                        double scalevalue = drawingSheet.ViewScale.Scale;
 
                         DecimalViewScale decscale = new DecimalViewScale(scalevalue / 2);
 
 
-                        drawingSheetTailCreate.TranslateViews(currentViewsList, VectorUV.Create(-0.05, 0));
+                        drawingSheet.TranslateViews(currentViewsList, VectorUV.Create(-0.05, 0));
 
-                        locationUn = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U, currentViewsList.ToArray()[1].Extent.Center.V);
-
-
+                        isometricViewPosition = PointUV.Create(currentViewsList.ToArray()[2].Extent.Center.U, currentViewsList.ToArray()[1].Extent.Center.V);
 
 
-                        viewCreate = DrawingView.CreateGeneralView(drawingSheetTailCreate, mainPart, ViewProjection.Isometric, locationUn);
+
+
+                        isometricView = DrawingView.CreateGeneralView(drawingSheet, mainPart, ViewProjection.Isometric, isometricViewPosition);
 
 
 
                         currentViews = new List<DrawingView>();
 
                         currentViews.Add(currentViewsList.ToArray()[2]);
-                        currentViews.Add(viewCreate);
+                        currentViews.Add(isometricView);
 
-                        drawingSheetTailCreate.TranslateViews(currentViews, VectorUV.Create(-0.1, 0));
+                        drawingSheet.TranslateViews(currentViews, VectorUV.Create(-0.1, 0));
 
 
                         // Half of the sheet scale read before the views moved, applied to the
                         // whole sheet.
-                        drawingSheetTailCreate.ViewScale = decscale;
+                        drawingSheet.ViewScale = decscale;
 
                         if (partUnfold != null)
                         {
-                            rectExtantBendView = viewDp.Extent;
+                            flatViewExtent = flatView.Extent;
 
 
-                            myDatum.SetVisibility(drawingSheetTailCreate, true);
+                            myDatum.SetVisibility(drawingSheet, true);
 
                             // je stock les elements à rendre visible
                             currentSelectList.Add(myDatum);
                         }
 
 
-                        pointBendUpDown = PointUV.Create(pointForNote.U, pointForNote.V - (rectExtantBendView.RangeV.Span / 2) - 0.025);
+                        notePosition = PointUV.Create(flatViewPosition.U, flatViewPosition.V - (flatViewExtent.RangeV.Span / 2) - 0.025);
 
                         if (Settings.Default.checkBoxAddUnfolNotes.Equals(true))
                         {
                             // je cree les notes d'informations
 
-                            string currentNameDrawingSheet = Resources.NameText + " : " + mainPart.Name.ToString();
-                            string currentThickAssembly = Resources.ThicknessText + " : " + Math.Round(mainPart.SheetMetal.Thickness * 1000, 2).ToString();
+                            string nameLine = Resources.NameText + " : " + mainPart.Name.ToString();
+                            string thicknessLine = Resources.ThicknessText + " : " + Math.Round(mainPart.SheetMetal.Thickness * 1000, 2).ToString();
                             if (mainPart.CustomProperties.ContainsKey("Qty"))
                             {
-                                uUpBendNum = mainPart.CustomProperties["Qty"].Value.ToString();
+                                quantity = mainPart.CustomProperties["Qty"].Value.ToString();
                             }
-                            string currentQty = Resources.QtyText + " : " + uUpBendNum;
+                            string currentQty = Resources.QtyText + " : " + quantity;
 
-                            currentBendUp = currentNameDrawingSheet + "\r\n" + currentThickAssembly + "\r\n" + currentQty;
+                            noteText = nameLine + "\r\n" + thicknessLine + "\r\n" + currentQty;
 
 
 
-                            noteCreate = Note.Create(drawingSheetTailCreate, pointBendUpDown, LocationPoint.MiddleCenter, 0.004, currentBendUp);
-                            noteCreate.SetColor(drawingSheetTailCreate, Color.Red);
+                            noteCreate = Note.Create(drawingSheet, notePosition, LocationPoint.MiddleCenter, 0.004, noteText);
+                            noteCreate.SetColor(drawingSheet, Color.Red);
                         }
 
 
@@ -1108,10 +1108,10 @@ namespace OblaLio.Api.V241.Examples
                         Layer layerPinkUp = doc.GetLayer(Resources.LayerNameBendUpText);
                         Layer layerIndigoDown = doc.GetLayer(Resources.LayerNameBendDownText);
 
-                        layerBlue.SetVisible(drawingSheetTailCreate, true);
-                        layerGreen.SetVisible(drawingSheetTailCreate, true);
-                        layerIndigoDown.SetVisible(drawingSheetTailCreate, true);
-                        layerPinkUp.SetVisible(drawingSheetTailCreate, true);
+                        layerBlue.SetVisible(drawingSheet, true);
+                        layerGreen.SetVisible(drawingSheet, true);
+                        layerIndigoDown.SetVisible(drawingSheet, true);
+                        layerPinkUp.SetVisible(drawingSheet, true);
 
                     }
 
@@ -1123,10 +1123,10 @@ namespace OblaLio.Api.V241.Examples
                     }
 
                     // je recupere le nouveau dessin
-                    DrawingSheet drawingSheetTailCreateBis = (DrawingSheet)Window.ActiveWindow.Scene;
+                    DrawingSheet drawingSheetBis = (DrawingSheet)Window.ActiveWindow.Scene;
 
                     // je recupere la fenetre active
-                    Window windowProtoTypeOtherResultBis = Window.ActiveWindow;
+                    Window sheetWindow = Window.ActiveWindow;
 
 
 
@@ -1136,7 +1136,7 @@ namespace OblaLio.Api.V241.Examples
                     // Without the open-sheet setting, the window of the sheet just made is closed.
                     if (Settings.Default.checkBoxOpenSheet.Equals(false))
                     {
-                        windowProtoTypeOtherResultBis.Close();
+                        sheetWindow.Close();
                     }
 
 
