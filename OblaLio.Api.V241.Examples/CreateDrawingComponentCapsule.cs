@@ -373,14 +373,14 @@ namespace OblaLio.Api.V241.Examples
                                         if (mCulture.ThreeLetterWindowsLanguageName == "ITA") { layer = SM_comp.Master.Document.GetLayer("Quota"); }
                                         if ((mCulture.ThreeLetterWindowsLanguageName != "FRA") & (mCulture.ThreeLetterWindowsLanguageName != "ITA")) { layer = SM_comp.Master.Document.GetLayer("Dimension"); }
                                         if (mCulture.ThreeLetterWindowsLanguageName == "FRA") { layer = SM_comp.Master.Document.GetLayer("Dimension"); }
-                                        var Notes2 = dp != null ? ((IAnnotationParent)dp).Notes : new List<INote>(); //recuper les Notes du sketch du model 3D
+                                        var planeNotes = dp != null ? ((IAnnotationParent)dp).Notes : new List<INote>(); //recuper les Notes du sketch du model 3D
                                         var listNotes = new List<string>();
-                                        var listNotesPoint2 = new List<double>();
-                                        foreach (var Note in Notes2)
+                                        var dimensions = new List<double>();
+                                        foreach (var planeNote in planeNotes)
                                         {
-                                            if ((Note.Master.Layer) == layer)
+                                            if ((planeNote.Master.Layer) == layer)
                                             {
-                                                listNotes.Add(Note.Text);
+                                                listNotes.Add(planeNote.Text);
                                             }
                                         }
                                         // Fewer than two dimension notes give no size, and so no scale.
@@ -388,12 +388,12 @@ namespace OblaLio.Api.V241.Examples
                                         {
                                             listNotes[0] = listNotes[0].TrimEnd('m');
                                             listNotes[1] = listNotes[1].TrimEnd('m');
-                                            listNotesPoint2.Clear();
-                                            listNotesPoint2.Add(Convert.ToDouble(listNotes[0]));
-                                            listNotesPoint2.Add(Convert.ToDouble(listNotes[1]));
+                                            dimensions.Clear();
+                                            dimensions.Add(Convert.ToDouble(listNotes[0]));
+                                            dimensions.Add(Convert.ToDouble(listNotes[1]));
                                             // After sorting, index 1 holds the larger of the two
                                             // dimensions, and only that one drives the scale.
-                                            listNotesPoint2.Sort();
+                                            dimensions.Sort();
                                         }
                                         if (dp != null)
                                         {
@@ -412,29 +412,29 @@ namespace OblaLio.Api.V241.Examples
                                         // threshold wins. Example: 650 mm gives 0.65, which passes
                                         // 0.300 and 0.500, so the scale is 0.25. A value of
                                         // exactly 0.300 takes the scale 1 of the smaller sizes.
-                                        if (listNotesPoint2.Count == 2)
+                                        if (dimensions.Count == 2)
                                         {
-                                            if ((listNotesPoint2[1] * 0.001) > 0.300)
+                                            if ((dimensions[1] * 0.001) > 0.300)
                                             {
                                                 var UsedScale = new DecimalViewScale(0.5);
                                                 drawscale = UsedScale;
                                             }
-                                            if ((listNotesPoint2[1] * 0.001) > 0.500)
+                                            if ((dimensions[1] * 0.001) > 0.500)
                                             {
                                                 var UsedScale = new DecimalViewScale(0.25);
                                                 drawscale = UsedScale;
                                             }
-                                            if ((listNotesPoint2[1] * 0.001) > 0.800)
+                                            if ((dimensions[1] * 0.001) > 0.800)
                                             {
                                                 var UsedScale = new DecimalViewScale(0.2);
                                                 drawscale = UsedScale;
                                             }
-                                            if ((listNotesPoint2[1] * 0.001) > 1.000)
+                                            if ((dimensions[1] * 0.001) > 1.000)
                                             {
                                                 var UsedScale = new DecimalViewScale(0.1);
                                                 drawscale = UsedScale;
                                             }
-                                            if ((listNotesPoint2[1] * 0.001) <= 0.300)
+                                            if ((dimensions[1] * 0.001) <= 0.300)
                                             {
                                                 var UsedScale = new DecimalViewScale(1);
                                                 drawscale = UsedScale;
@@ -576,12 +576,12 @@ namespace OblaLio.Api.V241.Examples
 
                     // A window is opened for each sheet so datum planes can be made visible in
                     // that sheet's scene. These windows are left open.
-                    foreach (var var in drawingsheets)
+                    foreach (var sheet in drawingsheets)
                     {
 
-                        Window win = Window.Create(var);
+                        Window win = Window.Create(sheet);
 
-                        var drawview = var.Views;
+                        var drawview = sheet.Views;
                         foreach (var view1 in drawview)
                         {
                             var views1 = view1.Content;

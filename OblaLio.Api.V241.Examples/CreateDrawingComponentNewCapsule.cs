@@ -85,12 +85,12 @@ namespace OblaLio.Api.V241.Examples
                 MessageBox.Show("Renseigner un format dans les options");
                 return;
             }
-            // suppression des loacks presents dans le document
-            ICollection<DrawingSheet> locks = document.DrawingSheets;
+            // suppression des mises en plan presentes dans le document
+            ICollection<DrawingSheet> existingSheets = document.DrawingSheets;
             DialogResult result_msg = DialogResult.Yes;
             // The user is asked before existing drawing sheets are removed; with no sheets present
             // the deletion goes ahead without asking.
-            if (locks.Count() != 0)
+            if (existingSheets.Count() != 0)
             {
                 result_msg = MessageBox.Show(textConsBis, "Avertissement", System.Windows.Forms.MessageBoxButtons.YesNo);
 
@@ -104,9 +104,9 @@ namespace OblaLio.Api.V241.Examples
             {
                 // All existing sheets are deleted before new ones are built, so running the
                 // command again replaces the sheets rather than adding to them.
-                foreach (DrawingSheet lock_ in locks)
+                foreach (DrawingSheet existingSheet in existingSheets)
                 {
-                    lock_.Delete();
+                    existingSheet.Delete();
                 }
                 // The "drawing" markers go with the sheets, so that every part gets a drawing again.
                 foreach (IPart marked in mainPart.GetDescendants<IPart>())
@@ -230,14 +230,14 @@ namespace OblaLio.Api.V241.Examples
                 // retrieves all window
                 ICollection<Window> window_s = Window.GetWindows(document);
                 // creates a list
-                List<Window> c = new List<Window>();
+                List<Window> windowList = new List<Window>();
                 foreach (Window win in window_s)
                 {
-                    c.Add(win);
+                    windowList.Add(win);
                 }
                 // The second window of the document is activated, which requires at least two
                 // windows to be open for it.
-                Window.ActiveWindow = c[1];
+                Window.ActiveWindow = windowList[1];
             }
 
         }

@@ -101,8 +101,8 @@ namespace OblaLio.Api.V241.Examples
                     // component, so a face and its component both lead to the same part.
                     if (obj.GetType().Name == "DesignFaceGeneral")
                     {
-                        var dbe = obj as IDesignFace;
-                        comDef = dbe.GetAncestor<IComponent>();
+                        var designFace = obj as IDesignFace;
+                        comDef = designFace.GetAncestor<IComponent>();
                     }
                     if (obj.GetType().Name == "Component" | obj.GetType().Name == "ComponentGeneral")
                     {
@@ -124,21 +124,21 @@ namespace OblaLio.Api.V241.Examples
                             }
 
                             DrawingView drawingViewMiniature = DrawingView.CreateGeneralView(drawingSheet, comDef.Content.Master, ViewProjection.Isometric, pos);
-                            var boundingPosBack = drawingViewMiniature.Extent;
+                            var extent = drawingViewMiniature.Extent;
                             int scaleDenominator = 1;
                             // The view scale is halved until the view fits in 0.060 by 0.060; for
                             // example, a view 0.2 wide goes to 1:2 (0.1) and then 1:4 (0.05) and
                             // stops.
-                            while (boundingPosBack.RangeU.Span > 0.060 || boundingPosBack.RangeV.Span > 0.060)
+                            while (extent.RangeU.Span > 0.060 || extent.RangeV.Span > 0.060)
                             {
                                 FractionalViewScale viewScale = new FractionalViewScale(1, scaleDenominator);
                                 drawingViewMiniature.ViewScale = viewScale;
-                                boundingPosBack = drawingViewMiniature.Extent;
+                                extent = drawingViewMiniature.Extent;
                                 scaleDenominator *= 2;
                             }
                             // The next thumbnail starts 0.05 to the right of the one just placed,
                             // so thumbnails run left to right along the top row.
-                            pos = Geo.PointUV.Create(pos.U + boundingPosBack.RangeU.Span + 0.05, pos.V);
+                            pos = Geo.PointUV.Create(pos.U + extent.RangeU.Span + 0.05, pos.V);
                             // Only sheet-metal parts get flat-pattern views and notes; other parts
                             // stop at the thumbnail.
                             if (comDef.Content.Master.Type == PartType.SheetMetal)
@@ -211,21 +211,21 @@ namespace OblaLio.Api.V241.Examples
                                             Window winAct = Window.ActiveWindow;
                                             IPart p = winAct.ActiveContext.ActivePart;
                                             ICollection<IDatumPlane> planPart = p.DatumPlanes;
-                                            IDatumPlane b = null;
+                                            IDatumPlane datumPlane = null;
                                             // The last datum plane in the collection sets the
-                                            // viewing frame; a part without datum planes leaves b
-                                            // null and keeps the window's own projection.
+                                            // viewing frame; a part without datum planes leaves
+                                            // datumPlane null and keeps the window's own projection.
                                             foreach (IDatumPlane pla in planPart)
                                             {
-                                                b = pla;
+                                                datumPlane = pla;
                                             }
-                                            if (b != null)
+                                            if (datumPlane != null)
                                             {
-                                                Geo.Frame ShapePlan = b.Shape.Geometry.Frame;
+                                                Geo.Frame planeFrame = datumPlane.Shape.Geometry.Frame;
                                                 // The window is aligned to the plane frame, and its
                                                 // rotation is then copied into the drawing view, so
                                                 // the flat pattern is shown face-on.
-                                                Window.ActiveWindow.SetProjection(ShapePlan, 0.1);
+                                                Window.ActiveWindow.SetProjection(planeFrame, 0.1);
                                             }
                                             Window.ActiveWindow.ZoomExtents();
                                             cpt_n += 1;
@@ -233,46 +233,46 @@ namespace OblaLio.Api.V241.Examples
                                             Geo.Matrix ISO = ViewProjection.Isometric;
                                             DrawingViewScale viewScaleDef = null;
                                             Geo.PointUV posVue = Geo.PointUV.Create(position_X_vue, position_Y_vue);
-                                            DrawingView dwv1_2 = DrawingView.CreateGeneralView(drawingSheet, partt.Master, ISO, posVue);
+                                            DrawingView flatView = DrawingView.CreateGeneralView(drawingSheet, partt.Master, ISO, posVue);
                                             Geo.Matrix refPos = projectionActive.Rotation;
-                                            dwv1_2.Projection = refPos;
-                                            boundingPosBack = dwv1_2.Extent;
+                                            flatView.Projection = refPos;
+                                            extent = flatView.Extent;
                                             // Each flat view is fitted on its own, from 1:1.
                                             scaleDenominator = 1;
-                                            while (boundingPosBack.RangeU.Span > 0.060 || boundingPosBack.RangeV.Span > 0.060)
+                                            while (extent.RangeU.Span > 0.060 || extent.RangeV.Span > 0.060)
                                             {
                                                 FractionalViewScale viewScale = new FractionalViewScale(1, scaleDenominator);
-                                                dwv1_2.ViewScale = viewScale;
-                                                boundingPosBack = dwv1_2.Extent;
+                                                flatView.ViewScale = viewScale;
+                                                extent = flatView.Extent;
                                                 scaleDenominator *= 2;
                                             }
                                             // The next flat view starts 0.05 to the right of this one.
-                                            position_X_vue = posVue.U + boundingPosBack.RangeU.Span + 0.05;
+                                            position_X_vue = posVue.U + extent.RangeU.Span + 0.05;
 
                                             string nom = "";
                                             CultureInfo myCI = CultureInfo.CurrentCulture;
-                                            string int_back = "";
+                                            string quantity = "";
                                             // Quantity comes from the component's "Qty" custom
                                             // property and is left empty when that property is
                                             // absent.
                                             if (comDef.Content.Master.CustomProperties.ContainsKey("Qty"))
                                             {
-                                                int_back = comDef.Content.Master.CustomProperties["Qty"].Value.ToString();
+                                                quantity = comDef.Content.Master.CustomProperties["Qty"].Value.ToString();
                                             }
                                             // Note text is filled in only for a French culture and
                                             // a flat pattern; otherwise the note is created with
                                             // empty text.
                                             if(myCI.ThreeLetterWindowsLanguageName == "FRA" && Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern != null)
                                             {
-                                                string nom_back = ("Nom: " + Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.Name.ToString());
+                                                string nameLine = ("Nom: " + Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.Name.ToString());
                                                 // Thickness is multiplied by 1000 and rounded to two
                                                 // decimals, so 0.0015 shows as 1.5.
-                                                string ep_back = ("Epaisseur: " + Math.Round((Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.SheetMetal.Thickness * 1000), 2).ToString());
-                                                string qty_back = ("Quantité: " + int_back);
+                                                string thicknessLine = ("Epaisseur: " + Math.Round((Window.ActiveWindow.ActiveContext.ActivePart.Master.FlatPattern.FoldedPart.SheetMetal.Thickness * 1000), 2).ToString());
+                                                string quantityLine = ("Quantité: " + quantity);
                                                 // The reference number cpt_n goes up by one for each
                                                 // flat pattern drawn, across all selected parts.
                                                 nom = "Rep: " + (cpt_n).ToString() +
-                                                "\r\n" + nom_back + "\r\n" + ep_back + "\r\n" + qty_back;
+                                                "\r\n" + nameLine + "\r\n" + thicknessLine + "\r\n" + quantityLine;
                                             }
                                             Geo.PointUV pos_note = Geo.PointUV.Create(posVue.U - 0.05, posVue.V);
                                             Note note = Note.Create(drawingSheet, pos_note, 0, 0.004, nom);
@@ -293,29 +293,29 @@ namespace OblaLio.Api.V241.Examples
                                         Window winActive = Window.ActiveWindow;
                                         IPart p = winActive.ActiveContext.ActivePart;
                                         ICollection<IDatumPlane> planPart = p.DatumPlanes;
-                                        IDatumPlane b = null;
+                                        IDatumPlane datumPlane = null;
                                         foreach (IDatumPlane pla in planPart)
                                         {
-                                            b = pla;
+                                            datumPlane = pla;
                                         }
-                                        if (b != null)
+                                        if (datumPlane != null)
                                         {
-                                            Geo.Frame ShapePlan = b.Shape.Geometry.Frame;
-                                            winActive.SetProjection(ShapePlan, 0.1);
+                                            Geo.Frame planeFrame = datumPlane.Shape.Geometry.Frame;
+                                            winActive.SetProjection(planeFrame, 0.1);
                                         }
                                         winActive.ZoomExtents();
                                         Geo.Matrix projectionActive = Window.ActiveWindow.Projection;
                                         Geo.Matrix ISO = ViewProjection.Isometric;
                                         Geo.PointUV posVue = Geo.PointUV.Create(position_X_vue, position_Y_vue);
-                                        DrawingView dwv1_2 = DrawingView.CreateGeneralView(drawingSheet, part.Master, ISO, posVue);
+                                        DrawingView flatView = DrawingView.CreateGeneralView(drawingSheet, part.Master, ISO, posVue);
                                         Geo.Matrix refPos = projectionActive.Rotation;
-                                        dwv1_2.Projection = refPos;
+                                        flatView.Projection = refPos;
                                         // Existing flat patterns use a fixed 0.5 scale and no
                                         // fitting loop.
                                         DecimalViewScale viewScale = new DecimalViewScale(0.5);
                                         DrawingViewScale viewScale_DrawingViewScale_s = viewScale;
-                                        dwv1_2.ViewScale = viewScale_DrawingViewScale_s;
-                                        position_X_vue = posVue.U + dwv1_2.Extent.RangeU.Span + 0.05;
+                                        flatView.ViewScale = viewScale_DrawingViewScale_s;
+                                        position_X_vue = posVue.U + flatView.Extent.RangeU.Span + 0.05;
                                         string txt = "";
                                         // This branch checks the installed UI culture, while the
                                         // unfold branch checks the current culture.
@@ -329,11 +329,11 @@ namespace OblaLio.Api.V241.Examples
                                         }
                                         Geo.PointUV pos_letxt = Geo.PointUV.Create(posVue.U, posVue.V);
                                         Note note = Note.Create(drawingSheet, pos_letxt, 0, 0.003, txt);
-                                        var ann = b != null ? b.Master.Notes : new List<Note>();
+                                        var planeNotes = datumPlane != null ? datumPlane.Master.Notes : new List<Note>();
                                         var appearanceContext2 = window.Scene as IAppearanceContext;
-                                        foreach (Note no in ann)
+                                        foreach (Note planeNote in planeNotes)
                                         {
-                                            no.SetVisibility(appearanceContext2, true);
+                                            planeNote.SetVisibility(appearanceContext2, true);
                                         }
                                         winActive.Close();
                                     }

@@ -82,13 +82,13 @@ namespace OblaLio.Api.V241.Examples
             activeWindow.InteractionMode = InteractionMode.Solid;
 
             Part myPart = doc.MainPart;
-            IPart CPW = activeWindow.ActiveContext.ActivePart;
+            IPart activePart = activeWindow.ActiveContext.ActivePart;
 
 
 
             //**************************************************************Creation drawing ******************************************************************************
 
-            if ((myPart.DisplayName != CPW.Master.Name) && CPW.Type == PartType.SheetMetal)
+            if ((myPart.DisplayName != activePart.Master.Name) && activePart.Type == PartType.SheetMetal)
             {
 
                 // The sheet is A3 landscape, 420 by 297 mm, given in metres.
@@ -106,12 +106,12 @@ namespace OblaLio.Api.V241.Examples
 
                 ICollection<DrawingSheet> SheetList = docTemplate.DrawingSheets;
 
-                List<DrawingSheet> SheetListEx = new List<DrawingSheet>();
-                SheetListEx = SheetList.ToList();
+                List<DrawingSheet> templateSheets = new List<DrawingSheet>();
+                templateSheets = SheetList.ToList();
 
                 // Both the border and the title-block content of the template sheet are copied
                 // onto the new sheet.
-                sheet.SetFormat(SheetListEx[0], DrawingSheetContents.Both);
+                sheet.SetFormat(templateSheets[0], DrawingSheetContents.Both);
 
 
                 // The isometric view of the whole part is anchored 100 mm in from the top-right
@@ -126,17 +126,17 @@ namespace OblaLio.Api.V241.Examples
 
                 #region seek views paralleles
                 int number = 0;//nombre de vues viewparallelesnearstplan
-                #region Creation liste IParts dépliés
+                #region Creation liste childPart dépliés
                 List<IPart> listIParts_unfold = new List<IPart>();
-                var ChildCPW = CPW.GetDescendants<IPart>();
-                foreach (var IParts in ChildCPW)//Affiche que les parts pliés
+                var activePartDescendants = activePart.GetDescendants<IPart>();
+                foreach (var childPart in activePartDescendants)//Affiche que les parts pliés
                 {
                     // A part whose master is of Sheet type is already a flat pattern, so it is
                     // listed directly and no unfold is done for it.
-                    if (IParts.Master.Type == PartType.Unfolded)
+                    if (childPart.Master.Type == PartType.Unfolded)
                     {
                         MessageBox.Show("déplié");
-                        listIParts_unfold.Add(IParts);
+                        listIParts_unfold.Add(childPart);
 
                     }
 
@@ -147,14 +147,14 @@ namespace OblaLio.Api.V241.Examples
                 if (listIParts_unfold.Count() == 0)
                 {
 
-                    var bodies = CPW.Bodies;
+                    var bodies = activePart.Bodies;
                     if (bodies.Count == 1)
                     {
                         foreach (var body in bodies)
                         {
 
                             var faces = body.Faces;
-                            double area_val = 0;
+                            double maxArea = 0;
                             IDesignFace area_face;
                             ICollection<IDocObject> face_list = new List<IDocObject>();
                             foreach (var face in faces)
@@ -164,11 +164,11 @@ namespace OblaLio.Api.V241.Examples
                                 var area = face.Area;
                                 // The strict comparison keeps the first face of the largest area
                                 // when several faces tie.
-                                if (area > area_val)
+                                if (area > maxArea)
                                 {
                                     face_list.Clear();
                                     area_face = face;
-                                    area_val = area;
+                                    maxArea = area;
                                     face_list.Add(face);
                                 }
                             }
@@ -180,8 +180,8 @@ namespace OblaLio.Api.V241.Examples
 
                             // If no face was selected, the cast yields null and that null is
                             // passed on to Unfold.
-                            DesignFace part_face = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                            DesignFace DF = part_face;
+                            DesignFace largestFace = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
+                            DesignFace DF = largestFace;
 
                             IPart ip = body.Parent;
 
@@ -192,7 +192,7 @@ namespace OblaLio.Api.V241.Examples
 
                             var comps = Window.ActiveWindow.ActiveContext.ActivePart.Components;
                         }
-                        var parts = CPW.GetDescendants<IPart>();
+                        var parts = activePart.GetDescendants<IPart>();
                         foreach (var ipart in parts)
                         {
                             //*******************************************ouvre windows drawings///////////////////////
@@ -204,9 +204,9 @@ namespace OblaLio.Api.V241.Examples
 
                             // Window.Create with true makes the new window active, so ActiveWindow
                             // here is the flat-pattern window and not the original one.
-                            Window windowX = Window.ActiveWindow;
-                            IPart comp1X = windowX.ActiveContext.ActivePart;
-                            ICollection<IDatumPlane> planeAx = comp1X.DatumPlanes;
+                            Window partWindow = Window.ActiveWindow;
+                            IPart windowPart = partWindow.ActiveContext.ActivePart;
+                            ICollection<IDatumPlane> datumPlanes = windowPart.DatumPlanes;
                             IDatumPlane planeSheet = null;
 
                             #endregion
@@ -215,7 +215,7 @@ namespace OblaLio.Api.V241.Examples
                             // After this loop planeSheet is the last datum plane of the part
                             // opened in the new window. The notes and the projection frame are
                             // taken from that plane; a part without datum planes has neither.
-                            foreach (IDatumPlane plane in planeAx)
+                            foreach (IDatumPlane plane in datumPlanes)
                             {
                                 planeSheet = plane;
 
@@ -225,15 +225,15 @@ namespace OblaLio.Api.V241.Examples
 
 
                             Layer calqueCote = ipart.Master.Document.GetLayer("Dimension");
-                            var mynotesX = planeSheet != null ? planeSheet.Notes : new List<INote>();
+                            var planeNotes = planeSheet != null ? planeSheet.Notes : new List<INote>();
                             List<string> myTexte = new List<string>();
                             List<double> mydim = new List<double>();
 
-                            foreach (var notesX in mynotesX)
+                            foreach (var planeNote in planeNotes)
                             {
-                                if (notesX.Master.Layer == calqueCote)
+                                if (planeNote.Master.Layer == calqueCote)
                                 {
-                                    myTexte.Add(notesX.Text);
+                                    myTexte.Add(planeNote.Text);
                                 }
 
                             }
@@ -269,10 +269,10 @@ namespace OblaLio.Api.V241.Examples
                             number++;//numéro des WindowActif
 
                             #region Vue Match ****************************************************
-                            OblaLio.Api.V241.Geometry.Matrix A = Window.ActiveWindow.Projection;
-                            OblaLio.Api.V241.Geometry.Matrix Xc = ViewProjection.Isometric;
+                            OblaLio.Api.V241.Geometry.Matrix windowProjection = Window.ActiveWindow.Projection;
+                            OblaLio.Api.V241.Geometry.Matrix isometric = ViewProjection.Isometric;
 
-                            DrawingViewScale u = null;
+                            DrawingViewScale viewScale = null;
                             // The longer side of the flat pattern is read in millimetres, so
                             // multiplying by 0.001 gives metres. For example, 620 mm gives 0.62 >
                             // 0.5, so the scale is 0.5. 380 mm or 500 mm gives the scale 1. Without
@@ -280,28 +280,28 @@ namespace OblaLio.Api.V241.Examples
                             if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                             {
                                 DecimalViewScale y = new DecimalViewScale(0.5);
-                                u = y;
+                                viewScale = y;
                             }
                             if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                             {
                                 DecimalViewScale y = new DecimalViewScale(1);
-                                u = y;
+                                viewScale = y;
                             }
 
                             currentPoint = PointUV.Create(sheet_middle_X, sheet_middle_Y);
 
-                            DrawingView view1 = DrawingView.CreateGeneralView(sheet, ipart.Master, Xc, currentPoint);
+                            DrawingView flatView = DrawingView.CreateGeneralView(sheet, ipart.Master, isometric, currentPoint);
                             // Only the rotation part of the window projection is kept, so the view
                             // looks square onto the sheet plane. The view's placement on the sheet
                             // stays at the point it was created at.
-                            Matrix B = A.Rotation;
+                            Matrix B = windowProjection.Rotation;
 
-                            view1.Projection = B;
+                            flatView.Projection = B;
 
-                            view1.ViewScale = u;
+                            flatView.ViewScale = viewScale;
                             // The first isometric view of the whole part takes the same scale as
                             // the latest flat-pattern view.
-                            view.ViewScale = u;
+                            view.ViewScale = viewScale;
 
                             #endregion
 
@@ -344,7 +344,7 @@ namespace OblaLio.Api.V241.Examples
                             Note note = Note.Create(sheet, position, LocationPoint.Origin, 0.004, textnote);
                             // The flat-pattern window is closed only after the note text has been
                             // read from it.
-                            windowX.Close();
+                            partWindow.Close();
 
                             #endregion
 
@@ -370,15 +370,15 @@ namespace OblaLio.Api.V241.Examples
 
                         #region activContext
 
-                        Window windowX = Window.ActiveWindow;
-                        IPart comp1X = windowX.ActiveContext.ActivePart;
-                        ICollection<IDatumPlane> planeAx = comp1X.DatumPlanes;
+                        Window partWindow = Window.ActiveWindow;
+                        IPart windowPart = partWindow.ActiveContext.ActivePart;
+                        ICollection<IDatumPlane> datumPlanes = windowPart.DatumPlanes;
                         IDatumPlane planeSheet = null;
 
                         #endregion
 
 
-                        foreach (IDatumPlane plane in planeAx)
+                        foreach (IDatumPlane plane in datumPlanes)
                         {
                             planeSheet = plane;
 
@@ -398,23 +398,23 @@ namespace OblaLio.Api.V241.Examples
 
 
                         #region Vue Match ********************
-                        OblaLio.Api.V241.Geometry.Matrix A = Window.ActiveWindow.Projection;
-                        OblaLio.Api.V241.Geometry.Matrix Xc = ViewProjection.Isometric;
+                        OblaLio.Api.V241.Geometry.Matrix windowProjection = Window.ActiveWindow.Projection;
+                        OblaLio.Api.V241.Geometry.Matrix isometric = ViewProjection.Isometric;
 
                         DecimalViewScale y = new DecimalViewScale(0.5);
 
-                        DrawingViewScale u = y;
+                        DrawingViewScale viewScale = y;
 
 
                         currentPoint = PointUV.Create(sheet_middle_X, sheet_middle_Y);
 
-                        DrawingView view1 = DrawingView.CreateGeneralView(sheet, ipart.Master, Xc, currentPoint);
-                        Matrix B = A.Rotation;
+                        DrawingView flatView = DrawingView.CreateGeneralView(sheet, ipart.Master, isometric, currentPoint);
+                        Matrix B = windowProjection.Rotation;
 
-                        view1.Projection = B;
+                        flatView.Projection = B;
 
-                        view1.ViewScale = u;
-                        view.ViewScale = u;
+                        flatView.ViewScale = viewScale;
+                        view.ViewScale = viewScale;
 
                         #endregion
 
@@ -448,12 +448,12 @@ namespace OblaLio.Api.V241.Examples
                         // flat-pattern window.
                         IAppearanceContext appearanceContext = activeWindow.Scene as IAppearanceContext;
 
-                        foreach (Note allnote in listnote)
+                        foreach (Note planeNote in listnote)
                         {
-                            allnote.SetVisibility(appearanceContext, true);
+                            planeNote.SetVisibility(appearanceContext, true);
                         }
 
-                        windowX.Close();
+                        partWindow.Close();
 
                         #endregion
 
@@ -473,8 +473,8 @@ namespace OblaLio.Api.V241.Examples
 
             // This branch runs when the active part is the document's main part. Unlike the branch
             // above, it unfolds bodies of myPart when that is sheet metal, while the flat-pattern
-            // search still walks CPW.
-            if ((myPart.DisplayName == CPW.Master.Name))
+            // search still walks activePart.
+            if ((myPart.DisplayName == activePart.Master.Name))
             {
 
                 double SheetSize_X = 0.42;
@@ -486,10 +486,10 @@ namespace OblaLio.Api.V241.Examples
                 Document docTemplate = Document.Load(fileTemplate);
                 ICollection<DrawingSheet> SheetList = docTemplate.DrawingSheets;
 
-                List<DrawingSheet> SheetListEx = new List<DrawingSheet>();
-                SheetListEx = SheetList.ToList();
+                List<DrawingSheet> templateSheets = new List<DrawingSheet>();
+                templateSheets = SheetList.ToList();
 
-                sheet.SetFormat(SheetListEx[0], DrawingSheetContents.Both);
+                sheet.SetFormat(templateSheets[0], DrawingSheetContents.Both);
 
 
                 PointUV currentPoint = PointUV.Create(SheetSize_X - 0.1, SheetSize_Y - 0.1);
@@ -500,14 +500,14 @@ namespace OblaLio.Api.V241.Examples
 
                 #region seek views paralleles
                 int number = 0;//nombre de vues viewparallelesnearstplan
-                #region Creation liste IParts dépliés
+                #region Creation liste childPart dépliés
                 List<IPart> listIParts_unfold = new List<IPart>();
-                var ChildCPW = CPW.GetDescendants<IPart>();
-                foreach (var IParts in ChildCPW)//Affiche que les parts pliés
+                var activePartDescendants = activePart.GetDescendants<IPart>();
+                foreach (var childPart in activePartDescendants)//Affiche que les parts pliés
                 {
-                    if (IParts.Master.Type == PartType.Unfolded)
+                    if (childPart.Master.Type == PartType.Unfolded)
 
-                        listIParts_unfold.Add(IParts);
+                        listIParts_unfold.Add(childPart);
 
                 }
                 #endregion
@@ -521,7 +521,7 @@ namespace OblaLio.Api.V241.Examples
                         {
 
                             var faces = body.Faces;
-                            double area_val = 0;
+                            double maxArea = 0;
                             IDesignFace area_face;
                             ICollection<IDocObject> face_list = new List<IDocObject>();
                             foreach (var face in faces)
@@ -529,11 +529,11 @@ namespace OblaLio.Api.V241.Examples
                                 // collect the face list from the body here
 
                                 var area = face.Area;
-                                if (area > area_val)
+                                if (area > maxArea)
                                 {
                                     face_list.Clear();
                                     area_face = face;
-                                    area_val = area;
+                                    maxArea = area;
                                     face_list.Add(face);
                                 }
                             }
@@ -541,8 +541,8 @@ namespace OblaLio.Api.V241.Examples
                                 Window.ActiveWindow.ActiveContext.Selection = face_list;
 
 
-                            DesignFace part_face = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                            DesignFace DF = part_face;
+                            DesignFace largestFace = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
+                            DesignFace DF = largestFace;
 
                             IPart ip = body.Parent;
 
@@ -561,15 +561,15 @@ namespace OblaLio.Api.V241.Examples
 
                             #region activContext
 
-                            Window windowX = Window.ActiveWindow;
-                            IPart comp1X = windowX.ActiveContext.ActivePart;
-                            ICollection<IDatumPlane> planeAx = comp1X.DatumPlanes;
+                            Window partWindow = Window.ActiveWindow;
+                            IPart windowPart = partWindow.ActiveContext.ActivePart;
+                            ICollection<IDatumPlane> datumPlanes = windowPart.DatumPlanes;
                             IDatumPlane planeSheet = null;
 
                             #endregion
 
 
-                            foreach (IDatumPlane plane in planeAx)
+                            foreach (IDatumPlane plane in datumPlanes)
                             {
                                 planeSheet = plane;
 
@@ -579,15 +579,15 @@ namespace OblaLio.Api.V241.Examples
 
 
                             Layer calqueCote = ipart.Master.Document.GetLayer("Dimension");
-                            var mynotesX = planeSheet != null ? planeSheet.Notes : new List<INote>();
+                            var planeNotes = planeSheet != null ? planeSheet.Notes : new List<INote>();
                             List<string> myTexte = new List<string>();
                             List<double> mydim = new List<double>();
 
-                            foreach (var notesX in mynotesX)
+                            foreach (var planeNote in planeNotes)
                             {
-                                if (notesX.Master.Layer == calqueCote)
+                                if (planeNote.Master.Layer == calqueCote)
                                 {
-                                    myTexte.Add(notesX.Text);
+                                    myTexte.Add(planeNote.Text);
                                 }
 
                             }
@@ -621,30 +621,30 @@ namespace OblaLio.Api.V241.Examples
                             number++;//numéro des WindowActif
 
                             #region Vue Match ****************************************************
-                            OblaLio.Api.V241.Geometry.Matrix A = Window.ActiveWindow.Projection;
-                            OblaLio.Api.V241.Geometry.Matrix Xc = ViewProjection.Isometric;
+                            OblaLio.Api.V241.Geometry.Matrix windowProjection = Window.ActiveWindow.Projection;
+                            OblaLio.Api.V241.Geometry.Matrix isometric = ViewProjection.Isometric;
 
-                            DrawingViewScale u = null;
+                            DrawingViewScale viewScale = null;
                             if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                             {
                                 DecimalViewScale y = new DecimalViewScale(0.5);
-                                u = y;
+                                viewScale = y;
                             }
                             if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                             {
                                 DecimalViewScale y = new DecimalViewScale(1);
-                                u = y;
+                                viewScale = y;
                             }
 
                             currentPoint = PointUV.Create(sheet_middle_X, sheet_middle_Y);
 
-                            DrawingView view1 = DrawingView.CreateGeneralView(sheet, ipart.Master, Xc, currentPoint);
-                            Matrix B = A.Rotation;
+                            DrawingView flatView = DrawingView.CreateGeneralView(sheet, ipart.Master, isometric, currentPoint);
+                            Matrix B = windowProjection.Rotation;
 
-                            view1.Projection = B;
+                            flatView.Projection = B;
 
-                            view1.ViewScale = u;
-                            view.ViewScale = u;
+                            flatView.ViewScale = viewScale;
+                            view.ViewScale = viewScale;
 
                             #endregion
 
@@ -670,7 +670,7 @@ namespace OblaLio.Api.V241.Examples
                             PointUV position = PointUV.Create(0.05, 0.1);
 
                             Note note = Note.Create(sheet, position, LocationPoint.Origin, 0.004, textnote);
-                            windowX.Close();
+                            partWindow.Close();
 
                             #endregion
 
@@ -696,15 +696,15 @@ namespace OblaLio.Api.V241.Examples
 
                         #region activContext
 
-                        Window windowX = Window.ActiveWindow;
-                        IPart comp1X = windowX.ActiveContext.ActivePart;
-                        ICollection<IDatumPlane> planeAx = comp1X.DatumPlanes;
+                        Window partWindow = Window.ActiveWindow;
+                        IPart windowPart = partWindow.ActiveContext.ActivePart;
+                        ICollection<IDatumPlane> datumPlanes = windowPart.DatumPlanes;
                         IDatumPlane planeSheet = null;
 
                         #endregion
 
 
-                        foreach (IDatumPlane plane in planeAx)
+                        foreach (IDatumPlane plane in datumPlanes)
                         {
                             planeSheet = plane;
 
@@ -724,23 +724,23 @@ namespace OblaLio.Api.V241.Examples
 
 
                         #region Vue Match ********************
-                        OblaLio.Api.V241.Geometry.Matrix A = Window.ActiveWindow.Projection;
-                        OblaLio.Api.V241.Geometry.Matrix Xc = ViewProjection.Isometric;
+                        OblaLio.Api.V241.Geometry.Matrix windowProjection = Window.ActiveWindow.Projection;
+                        OblaLio.Api.V241.Geometry.Matrix isometric = ViewProjection.Isometric;
 
                         DecimalViewScale y = new DecimalViewScale(0.5);
 
-                        DrawingViewScale u = y;
+                        DrawingViewScale viewScale = y;
 
 
                         currentPoint = PointUV.Create(sheet_middle_X, sheet_middle_Y);
 
-                        DrawingView view1 = DrawingView.CreateGeneralView(sheet, ipart.Master, Xc, currentPoint);
-                        Matrix B = A.Rotation;
+                        DrawingView flatView = DrawingView.CreateGeneralView(sheet, ipart.Master, isometric, currentPoint);
+                        Matrix B = windowProjection.Rotation;
 
-                        view1.Projection = B;
+                        flatView.Projection = B;
 
-                        view1.ViewScale = u;
-                        view.ViewScale = u;
+                        flatView.ViewScale = viewScale;
+                        view.ViewScale = viewScale;
 
                         #endregion
 
@@ -766,12 +766,12 @@ namespace OblaLio.Api.V241.Examples
 
                         IAppearanceContext appearanceContext = activeWindow.Scene as IAppearanceContext;
 
-                        foreach (Note allnote in listnote)
+                        foreach (Note planeNote in listnote)
                         {
-                            allnote.SetVisibility(appearanceContext, true);
+                            planeNote.SetVisibility(appearanceContext, true);
                         }
 
-                        windowX.Close();
+                        partWindow.Close();
 
                         #endregion
 
@@ -793,7 +793,7 @@ namespace OblaLio.Api.V241.Examples
 
             // A flat pattern has no descendants to walk, so its own master is opened and drawn
             // directly. Its last datum plane carries the two "Dimension" notes that set the scale.
-            if (CPW.Type == PartType.Unfolded)
+            if (activePart.Type == PartType.Unfolded)
             {
                 double SheetSize_X = 0.42;
                 double SheetSize_Y = 0.297;
@@ -804,10 +804,10 @@ namespace OblaLio.Api.V241.Examples
                 Document docTemplate = Document.Load(fileTemplate);
                 ICollection<DrawingSheet> SheetList = docTemplate.DrawingSheets;
 
-                List<DrawingSheet> SheetListEx = new List<DrawingSheet>();
-                SheetListEx = SheetList.ToList();
+                List<DrawingSheet> templateSheets = new List<DrawingSheet>();
+                templateSheets = SheetList.ToList();
 
-                sheet.SetFormat(SheetListEx[0], DrawingSheetContents.Both);
+                sheet.SetFormat(templateSheets[0], DrawingSheetContents.Both);
 
 
                 PointUV currentPoint = PointUV.Create(SheetSize_X - 0.1, SheetSize_Y - 0.1);
@@ -819,20 +819,20 @@ namespace OblaLio.Api.V241.Examples
                 int number = 0;
                 //*******************************************ouvre windows drawings///////////////////////
 
-                Window currentWindow = Window.Create(CPW.Master, true);//windows - true : ouvre windows
+                Window currentWindow = Window.Create(activePart.Master, true);//windows - true : ouvre windows
 
 
                 #region activContext
 
-                Window windowX = Window.ActiveWindow;
-                IPart comp1X = windowX.ActiveContext.ActivePart;
-                ICollection<IDatumPlane> planeAx = comp1X.DatumPlanes;
+                Window partWindow = Window.ActiveWindow;
+                IPart windowPart = partWindow.ActiveContext.ActivePart;
+                ICollection<IDatumPlane> datumPlanes = windowPart.DatumPlanes;
                 IDatumPlane planeSheet = null;
 
                 #endregion
 
 
-                foreach (IDatumPlane plane in planeAx)
+                foreach (IDatumPlane plane in datumPlanes)
                 {
                     planeSheet = plane;
 
@@ -841,16 +841,16 @@ namespace OblaLio.Api.V241.Examples
                 #region SeekDimension
 
 
-                Layer calqueCote = CPW.Master.Document.GetLayer("Dimension");
-                var mynotesX = planeSheet != null ? planeSheet.Notes : new List<INote>();
+                Layer calqueCote = activePart.Master.Document.GetLayer("Dimension");
+                var planeNotes = planeSheet != null ? planeSheet.Notes : new List<INote>();
                 List<string> myTexte = new List<string>();
                 List<double> mydim = new List<double>();
 
-                foreach (var notesX in mynotesX)
+                foreach (var planeNote in planeNotes)
                 {
-                    if (notesX.Master.Layer == calqueCote)
+                    if (planeNote.Master.Layer == calqueCote)
                     {
-                        myTexte.Add(notesX.Text);
+                        myTexte.Add(planeNote.Text);
                     }
 
                 }
@@ -884,30 +884,30 @@ namespace OblaLio.Api.V241.Examples
                 number++;//numéro des WindowActif
 
                 #region Vue Match ****************************************************
-                OblaLio.Api.V241.Geometry.Matrix A = Window.ActiveWindow.Projection;
-                OblaLio.Api.V241.Geometry.Matrix Xc = ViewProjection.Isometric;
+                OblaLio.Api.V241.Geometry.Matrix windowProjection = Window.ActiveWindow.Projection;
+                OblaLio.Api.V241.Geometry.Matrix isometric = ViewProjection.Isometric;
 
-                DrawingViewScale u = null;
+                DrawingViewScale viewScale = null;
                 if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                 {
                     DecimalViewScale y = new DecimalViewScale(0.5);
-                    u = y;
+                    viewScale = y;
                 }
                 if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                 {
                     DecimalViewScale y = new DecimalViewScale(1);
-                    u = y;
+                    viewScale = y;
                 }
 
                 currentPoint = PointUV.Create(sheet_middle_X , sheet_middle_Y);
 
-                DrawingView view1 = DrawingView.CreateGeneralView(sheet, CPW.Master, Xc, currentPoint);
-                Matrix B = A.Rotation;
+                DrawingView flatView = DrawingView.CreateGeneralView(sheet, activePart.Master, isometric, currentPoint);
+                Matrix B = windowProjection.Rotation;
 
-                view1.Projection = B;
+                flatView.Projection = B;
 
-                view1.ViewScale = u;
-                view.ViewScale = u;
+                flatView.ViewScale = viewScale;
+                view.ViewScale = viewScale;
 
                 #endregion
 
@@ -933,7 +933,7 @@ namespace OblaLio.Api.V241.Examples
                 PointUV position = PointUV.Create(0.05, 0.1);
 
                 Note note = Note.Create(sheet, position, LocationPoint.Origin, 0.004, textnote);
-                windowX.Close();
+                partWindow.Close();
 
                 #endregion
 

@@ -428,7 +428,7 @@ namespace OblaLio.Api.V241.Examples
             List<Document> doc = new List<Document>();
             List<DrawingSheet> wrong = new List<DrawingSheet>();
             List<Document> docReferenced = new List<Document>();
-            List<DrawingSheet> sheetProblem = new List<DrawingSheet>();
+            List<DrawingSheet> sheetsToExport = new List<DrawingSheet>();
             int compteurFichier = 0;
             ICollection<IDocObject> selection = aw.ActiveContext.Selection;
             List<IComponent> descendants = new List<IComponent>();
@@ -438,7 +438,7 @@ namespace OblaLio.Api.V241.Examples
                 descendants.AddRange(m.GetDescendants<IComponent>());
                 foreach (var item in drawingsheets)
                 {
-                    sheetProblem.Add(item);
+                    sheetsToExport.Add(item);
                 }
 
             }
@@ -495,10 +495,10 @@ namespace OblaLio.Api.V241.Examples
             {
                 foreach (var item2 in item.DrawingSheets)
                 {
-                    sheetProblem.Add(item2);
+                    sheetsToExport.Add(item2);
                 }
             }
-            int drawingcount = sheetProblem.Count;
+            int drawingcount = sheetsToExport.Count;
             var limit = double.Parse(Properties.Settings.Default.textBoxWarningNumberSheet);
             if (drawingcount >= limit)
             {
@@ -510,7 +510,7 @@ namespace OblaLio.Api.V241.Examples
             }
             List<string> sheetAlreadyExisting = new List<string>();
             int emptySheets = 0;
-            foreach (var ds in sheetProblem)
+            foreach (var ds in sheetsToExport)
             {
                 if (ds.Views.Count == 0)
                 {
@@ -522,22 +522,22 @@ namespace OblaLio.Api.V241.Examples
                     sheetAlreadyExisting.Add(ds.Name);
                 }
             }
-            if (sheetProblem.Count - emptySheets > sheetAlreadyExisting.Count)
+            if (sheetsToExport.Count - emptySheets > sheetAlreadyExisting.Count)
             {
                 DialogResult result = MessageBox.Show(Properties.Resources.messageSameFileName, Properties.Resources.messageAvertissement, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
                     // return number of file .dxf on folder
-                    int ba2 = System.IO.Directory.GetFiles(dxf, "*.dxf", System.IO.SearchOption.TopDirectoryOnly).Length;
+                    int numDXFFiles = System.IO.Directory.GetFiles(dxf, "*.dxf", System.IO.SearchOption.TopDirectoryOnly).Length;
                     // if there are already some .dxf files, then, exit the method
-                    if (ba2 > 0)
+                    if (numDXFFiles > 0)
                     {
 
                         MessageBox.Show(Properties.Resources.messageFileAlreadyExisting);
                         return;
 
                     }
-                    foreach (var drawingShett in sheetProblem)
+                    foreach (var drawingShett in sheetsToExport)
                     {
                         int i2 = 0;
                         // Get a view of a specific drawing sheet. Check
@@ -578,12 +578,12 @@ namespace OblaLio.Api.V241.Examples
                             compteurFichier++;
                         }
                     }
-                    int ba = System.IO.Directory.GetFiles(dxf, "*.dxf", System.IO.SearchOption.TopDirectoryOnly).Length;
+                    int numDXFFiles2 = System.IO.Directory.GetFiles(dxf, "*.dxf", System.IO.SearchOption.TopDirectoryOnly).Length;
                     // Little message end to resume the different rules executed
                     var complete = new System.Text.StringBuilder();
-                    complete.AppendFormat("{0}\n", Properties.Resources.messageNbDrawing + sheetProblem.Count.ToString());
+                    complete.AppendFormat("{0}\n", Properties.Resources.messageNbDrawing + sheetsToExport.Count.ToString());
                     complete.AppendFormat("{0}\n", Properties.Resources.messageNbExportedFile + compteurFichier.ToString());
-                    complete.AppendFormat("{0}\n", Properties.Resources.messageNbFolderFile + ba.ToString());
+                    complete.AppendFormat("{0}\n", Properties.Resources.messageNbFolderFile + numDXFFiles2.ToString());
                     complete.AppendFormat("{0}\n", Properties.Resources.messageNbDrawingSyntaxIssue + wrong.Count.ToString());
                     foreach (var va in wrong)
                     { complete.AppendFormat("{0}\n", va.Name); }
@@ -596,9 +596,9 @@ namespace OblaLio.Api.V241.Examples
                 }
             }
 
-            if (sheetProblem.Count - emptySheets == sheetAlreadyExisting.Count)
+            if (sheetsToExport.Count - emptySheets == sheetAlreadyExisting.Count)
             {
-                foreach (var drawingShett in sheetProblem)
+                foreach (var drawingShett in sheetsToExport)
                 {
                     int i2 = 0;
                     // Get a view of a specific drawing sheet. Check
@@ -634,12 +634,12 @@ namespace OblaLio.Api.V241.Examples
                         compteurFichier++;
                     }
                 }
-                int ba = System.IO.Directory.GetFiles(dxf, "*.dxf", System.IO.SearchOption.TopDirectoryOnly).Length;
+                int numDXFFiles2 = System.IO.Directory.GetFiles(dxf, "*.dxf", System.IO.SearchOption.TopDirectoryOnly).Length;
                 // Little message end to resume the different rules executed
                 var complete = new System.Text.StringBuilder();
-                complete.AppendFormat("{0}\n", Properties.Resources.messageNbDrawing + sheetProblem.Count.ToString());
+                complete.AppendFormat("{0}\n", Properties.Resources.messageNbDrawing + sheetsToExport.Count.ToString());
                 complete.AppendFormat("{0}\n", Properties.Resources.messageNbExportedFile + compteurFichier.ToString());
-                complete.AppendFormat("{0}\n", Properties.Resources.messageNbFolderFile + ba.ToString());
+                complete.AppendFormat("{0}\n", Properties.Resources.messageNbFolderFile + numDXFFiles2.ToString());
                 complete.AppendFormat("{0}\n", Properties.Resources.messageNbDrawingSyntaxIssue + wrong.Count.ToString());
                 foreach (var va in wrong)
                 { complete.AppendFormat("{0}\n", va.Name); }

@@ -167,13 +167,13 @@ namespace OblaLio.Api.V241.Examples
                         comps.AddRange(p.GetDescendants<IComponent>());
 
                         //is the document is different from the mainpart
-                        Document comptest = comp1.Master.Template.Document;
+                        Document masterDoc = comp1.Master.Template.Document;
                         // The open document is left out so its sheets are not gathered twice.
-                        if (comptest != doc)
+                        if (masterDoc != doc)
                         {
-                            if (DocumentsLinked.Contains(comptest) == false)
+                            if (DocumentsLinked.Contains(masterDoc) == false)
                             {
-                                DocumentsLinked.Add(comptest);
+                                DocumentsLinked.Add(masterDoc);
                             }
                         }
                     }
@@ -196,27 +196,27 @@ namespace OblaLio.Api.V241.Examples
             foreach (IComponent Comp in comps)
             {
 
-                Document CM = Comp.Content.Master.Document;
+                Document masterDoc = Comp.Content.Master.Document;
                 DocObject CompTemplateLink = Comp.Content.Instance.Template;
-                Document CompLink = CompTemplateLink.Document;
+                Document templateDoc = CompTemplateLink.Document;
 
 
                 // Only descendants whose template lives in another document pull in that document;
                 // Contains keeps each document once.
-                if (CompLink != doc)
+                if (templateDoc != doc)
                 {
-                    if (DocumentsLinked.Contains(CM) == false)
+                    if (DocumentsLinked.Contains(masterDoc) == false)
                     {
-                        DocumentsLinked.Add(CM);
+                        DocumentsLinked.Add(masterDoc);
 
                     }
 
                 }
             }
 
-            foreach (Document MP in DocumentsLinked)
+            foreach (Document linkedDoc in DocumentsLinked)
             {
-                foreach (DrawingSheet dr in MP.DrawingSheets)
+                foreach (DrawingSheet dr in linkedDoc.DrawingSheets)
                 {
                     DrawingsList.Add(dr);
                 }
@@ -333,9 +333,9 @@ namespace OblaLio.Api.V241.Examples
                     sb.AppendFormat("{0}\n", Resources.messageNbFolderFile + Count2.ToString());
                     sb.AppendFormat("{0}\n", Resources.messageNbDrawingSyntaxIssue + DrawingErrorList.Count.ToString());
 
-                    foreach (DrawingSheet drName in DrawingErrorList)
+                    foreach (DrawingSheet sheet in DrawingErrorList)
                     {
-                        sb.AppendFormat("{0}\n", drName.Name);
+                        sb.AppendFormat("{0}\n", sheet.Name);
                     }
 
                     System.Windows.Forms.MessageBox.Show(Application.MainWindow, sb.ToString(), Resources.messageExportComplete);
@@ -388,9 +388,9 @@ namespace OblaLio.Api.V241.Examples
                     sb.AppendFormat("{0}\n", Resources.messageNbFolderFile + Count2.ToString());
                     sb.AppendFormat("{0}\n", Resources.messageNbDrawingSyntaxIssue + DrawingErrorList.Count.ToString());
 
-                    foreach (DrawingSheet drName in DrawingErrorList)
+                    foreach (DrawingSheet sheet in DrawingErrorList)
                     {
-                        sb.AppendFormat("{0}\n", drName.Name);
+                        sb.AppendFormat("{0}\n", sheet.Name);
                     }
 
                     System.Windows.Forms.MessageBox.Show(Application.MainWindow, sb.ToString(), Resources.messageExportComplete);
