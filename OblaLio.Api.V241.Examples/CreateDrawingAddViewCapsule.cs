@@ -66,7 +66,6 @@ namespace OblaLio.Api.V241.Examples
 
         protected override void OnExecute( Command command,  ExecutionContext context, Rectangle buttonRect)
         {
-            Matrix orientation;
             int repere = 0;
             Window window = Window.ActiveWindow;
             Document doc = window.Document;
@@ -130,9 +129,7 @@ namespace OblaLio.Api.V241.Examples
                         // in both U and V; a view already small enough keeps its default scale.
                         while (lastBox.RangeU.Span > 0.060 || lastBox.RangeV.Span > 0.060)
                         {
-                            FractionalViewScale penFrac = new FractionalViewScale(1, denominateur);
-                            DrawingViewScale DwViewScale = penFrac;
-                            isometricView.ViewScale = DwViewScale;
+                            isometricView.ViewScale = new FractionalViewScale(1, denominateur);
                             lastBox = isometricView.Extent;
                             denominateur *= 2;
                         }
@@ -192,9 +189,8 @@ namespace OblaLio.Api.V241.Examples
                                         // Unfold is given the largest face, read back from the
                                         // selection set just above.
                                         var selection = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                                        var myface = selection;
                                         var lapart = body.Parent;
-                                        var myRetour = lapart.Master.SheetMetal.Unfold(myface);
+                                        var myRetour = lapart.Master.SheetMetal.Unfold(selection);
                                     }
 
                                     // boucle pour part 
@@ -232,17 +228,14 @@ namespace OblaLio.Api.V241.Examples
                                         DrawingView flatView = DrawingView.CreateGeneralView(sheet, subPart.Master, iso, posFlat);
                                         // Replaces the isometric orientation with the window's
                                         // rotation about the datum plane.
-                                        orientation = windowProjection.Rotation;
                                         // rotation 2D
-                                        flatView.Projection = orientation;
+                                        flatView.Projection = windowProjection.Rotation;
                                         lastBox = flatView.Extent;
 
                                         denominateur = 1;
                                         while (lastBox.RangeU.Span > 0.060 || lastBox.RangeV.Span > 0.060)
                                         {
-                                            FractionalViewScale penFrac = new FractionalViewScale(1, denominateur);
-                                            DrawingViewScale DwViewScale = penFrac;
-                                            flatView.ViewScale = DwViewScale;
+                                            flatView.ViewScale = new FractionalViewScale(1, denominateur);
                                             lastBox = flatView.Extent;
                                             denominateur *= 2;
                                         }
@@ -277,7 +270,7 @@ namespace OblaLio.Api.V241.Examples
 
                                         // The note goes 50 mm left of the view, at the same V.
                                         PointUV startPos0 = PointUV.Create(posFlat.U - 0.05, posFlat.V);
-                                        Note View0 = Note.Create(sheet, startPos0, default(LocationPoint), 0.004, description);
+                                        Note viewNote = Note.Create(sheet, startPos0, default(LocationPoint), 0.004, description);
                                         // Each part window is closed once its view and note exist,
                                         // so the next pass opens a fresh one.
                                         windMaterial.Close();
@@ -322,13 +315,10 @@ namespace OblaLio.Api.V241.Examples
                                     // add view to sheet master
                                     PointUV posFlat = PointUV.Create(flatViewX, flatViewY);
                                     DrawingView flatView = DrawingView.CreateGeneralView(sheet, sheetPart.Master, iso, posFlat);
-                                    orientation = windowProjection.Rotation;
                                     // rotation 2D
-                                    flatView.Projection = orientation;
+                                    flatView.Projection = windowProjection.Rotation;
                                     // These views keep a fixed 1:2 scale with no fit-to-size loop.
-                                    var linescale = new DecimalViewScale(0.50);
-                                    var newViewScale = linescale;
-                                    flatView.ViewScale = newViewScale;
+                                    flatView.ViewScale = new DecimalViewScale(0.50);
                                     flatViewX += flatView.Extent.RangeU.Span + 0.050;
 
 
@@ -348,7 +338,7 @@ namespace OblaLio.Api.V241.Examples
                                     }
 
                                     startPos = PointUV.Create(startPos.U, startPos.V);
-                                    Note R = Note.Create(sheet, posFlat, default(LocationPoint), 0.003, description);
+                                    Note viewNote = Note.Create(sheet, posFlat, default(LocationPoint), 0.003, description);
                                     if (currentDatumPlane != null)
                                     {
                                         var listnotefull = currentDatumPlane.Master.Notes;

@@ -207,11 +207,8 @@ namespace OblaLio.Api.V241.Examples
                         Matrix DrawVue = ViewProjection.Isometric;
                         var DrawVuePoint = PointUV.Create(pos_x, pos_y);
                         var DrawView = DrawingView.CreateGeneralView(drw_sheet, comps.Master, DrawVue, DrawVuePoint);
-                        var projRot = projection.Rotation;
-                        DrawView.Projection = projRot;
-                        var drawscale = new DecimalViewScale(.5);
-                        var drawscale_result = drawscale;
-                        DrawView.ViewScale = (DrawingViewScale)drawscale_result;
+                        DrawView.Projection = projection.Rotation;
+                        DrawView.ViewScale = new DecimalViewScale(.5);
 
 
                         //Create Note if requested
@@ -332,11 +329,10 @@ namespace OblaLio.Api.V241.Examples
                                     // The face is read back from the selection. If nothing was
                                     // selected, the cast yields null.
                                     DesignFace orignalFace = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                                    DesignFace orignalFaceRes = orignalFace;
 
 
                                     var parent = sheetmetal.Parent;
-                                    var json = parent.Master.SheetMetal.Unfold(orignalFaceRes);
+                                    var unfolded = parent.Master.SheetMetal.Unfold(orignalFace);
 
                                     var comps2 = M_window.ActiveContext.ActivePart.Components;
 
@@ -416,28 +412,23 @@ namespace OblaLio.Api.V241.Examples
                                         {
                                             if ((dimensions[1] * 0.001) > 0.300)
                                             {
-                                                var UsedScale = new DecimalViewScale(0.5);
-                                                drawscale = UsedScale;
+                                                drawscale = new DecimalViewScale(0.5);
                                             }
                                             if ((dimensions[1] * 0.001) > 0.500)
                                             {
-                                                var UsedScale = new DecimalViewScale(0.25);
-                                                drawscale = UsedScale;
+                                                drawscale = new DecimalViewScale(0.25);
                                             }
                                             if ((dimensions[1] * 0.001) > 0.800)
                                             {
-                                                var UsedScale = new DecimalViewScale(0.2);
-                                                drawscale = UsedScale;
+                                                drawscale = new DecimalViewScale(0.2);
                                             }
                                             if ((dimensions[1] * 0.001) > 1.000)
                                             {
-                                                var UsedScale = new DecimalViewScale(0.1);
-                                                drawscale = UsedScale;
+                                                drawscale = new DecimalViewScale(0.1);
                                             }
                                             if ((dimensions[1] * 0.001) <= 0.300)
                                             {
-                                                var UsedScale = new DecimalViewScale(1);
-                                                drawscale = UsedScale;
+                                                drawscale = new DecimalViewScale(1);
                                             }
                                         }
 
@@ -447,12 +438,11 @@ namespace OblaLio.Api.V241.Examples
                                         // The main view is centred on the sheet: (0.21, 0.1485).
                                         PointUV DrawVuePoint = PointUV.Create(width / 2, height / 2);
                                         var DrawView = DrawingView.CreateGeneralView(drw_sheets1, SM_comp.Master, DrawVue, DrawVuePoint);
-                                        var projRot = projection.Rotation;
-                                        DrawView.Projection = projRot;
-                                        DrawView.ViewScale = (DrawingViewScale)drawscale;
+                                        DrawView.Projection = projection.Rotation;
+                                        DrawView.ViewScale = drawscale;
                                         if ((drw_view3d_filled != null) & (drawscale != null))
                                         {
-                                            drw_view3d_filled.ViewScale = (DrawingViewScale)drawscale;
+                                            drw_view3d_filled.ViewScale = drawscale;
                                         }
 
 
@@ -563,9 +553,7 @@ namespace OblaLio.Api.V241.Examples
                 // The overview of the whole main part always uses 1:10 and goes on the sheet
                 // created in the main document.
                 var view = DrawingView.CreateGeneralView(drw_sheet, part, ViewProjection.Isometric, drawingpoint);
-                var used_drawscale = new DecimalViewScale(0.1);
-                var final_scale = used_drawscale;
-                view.ViewScale = (DrawingViewScale)final_scale;
+                view.ViewScale = new DecimalViewScale(0.1);
 
 
 

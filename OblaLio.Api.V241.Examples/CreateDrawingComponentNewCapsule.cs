@@ -144,7 +144,7 @@ namespace OblaLio.Api.V241.Examples
                 dwsht = DrawingSheet.Create(document, 0.42, 0.297);
                 var drawingSheets = docFormat.DrawingSheets;
                 List<DrawingSheet> list_DrawingSheets = new List<DrawingSheet>();
-                list_DrawingSheets = System.Linq.Enumerable.ToList(drawingSheets);
+                list_DrawingSheets = drawingSheets.ToList();
                 dwsht.SetFormat(list_DrawingSheets[0]);
                 double decal_x = 0.1;
                 double decal_Y = 0;
@@ -201,9 +201,7 @@ namespace OblaLio.Api.V241.Examples
                 Geo.PointUV pos2 = Geo.PointUV.Create(0.3, 0.15);
                 DrawingView drawingView_ = DrawingView.CreateGeneralView(dwsht, mainPart, ViewProjection.Isometric, pos2);
                 // The assembly overview is drawn at a fixed 0.1 scale.
-                DecimalViewScale viewScale_3d = new DecimalViewScale(0.1);
-                DrawingViewScale viewScaleMain_DrawingViewScale = viewScale_3d;
-                drawingView_.ViewScale = viewScaleMain_DrawingViewScale;
+                drawingView_.ViewScale = new DecimalViewScale(0.1);
                 bool show_plane = true;
                 if (show_plane)
                 {
@@ -220,8 +218,7 @@ namespace OblaLio.Api.V241.Examples
                             foreach (DatumPlane plan in plans)
                             {
                                 DrawingSheet sheet = (DrawingSheet)Window.ActiveWindow.Scene;
-                                var appearanceContext2 = (IAppearanceContext)sheet;
-                                plan.SetVisibility(appearanceContext2, true);
+                                plan.SetVisibility(sheet, true);
                                 ICollection<Note> annot1 = plan.Notes;
                             }
                         }

@@ -74,7 +74,7 @@ namespace OblaLio.Api.V241.Examples
             var drawingSheets = docFormat.DrawingSheets;
             // Only the first sheet of the template document is used as the format; a template with
             // no sheets makes this index fail.
-            DrawingSheet sheetFormat = System.Linq.Enumerable.ToList(drawingSheets)[0];
+            DrawingSheet sheetFormat = drawingSheets.ToList()[0];
             // The sheet is 0.42 by 0.297 in model units, the same size as width and height below,
             // so changing one means changing both.
             drawingSheet = DrawingSheet.Create(document, 0.42, 0.297);
@@ -131,8 +131,7 @@ namespace OblaLio.Api.V241.Examples
                             // stops.
                             while (extent.RangeU.Span > 0.060 || extent.RangeV.Span > 0.060)
                             {
-                                FractionalViewScale viewScale = new FractionalViewScale(1, scaleDenominator);
-                                drawingViewMiniature.ViewScale = viewScale;
+                                drawingViewMiniature.ViewScale = new FractionalViewScale(1, scaleDenominator);
                                 extent = drawingViewMiniature.Extent;
                                 scaleDenominator *= 2;
                             }
@@ -194,10 +193,9 @@ namespace OblaLio.Api.V241.Examples
                                                     Window.ActiveWindow.ActiveContext.Selection = tm;
                                                 }
                                                 DesignFace selectedDesignFace = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                                                DesignFace refDesignFace = selectedDesignFace;
                                                 IPart part = dos.Parent;
 
-                                                IDocObject unfoldedBody = part.Master.SheetMetal.Unfold(refDesignFace);
+                                                IDocObject unfoldedBody = part.Master.SheetMetal.Unfold(selectedDesignFace);
 
                                                 ICollection<IComponent> childplatejunct2 = Window.ActiveWindow.ActiveContext.ActivePart.Components;
                                             }
@@ -234,15 +232,13 @@ namespace OblaLio.Api.V241.Examples
                                             DrawingViewScale viewScaleDef = null;
                                             Geo.PointUV posVue = Geo.PointUV.Create(position_X_vue, position_Y_vue);
                                             DrawingView flatView = DrawingView.CreateGeneralView(drawingSheet, partt.Master, ISO, posVue);
-                                            Geo.Matrix refPos = projectionActive.Rotation;
-                                            flatView.Projection = refPos;
+                                            flatView.Projection = projectionActive.Rotation;
                                             extent = flatView.Extent;
                                             // Each flat view is fitted on its own, from 1:1.
                                             scaleDenominator = 1;
                                             while (extent.RangeU.Span > 0.060 || extent.RangeV.Span > 0.060)
                                             {
-                                                FractionalViewScale viewScale = new FractionalViewScale(1, scaleDenominator);
-                                                flatView.ViewScale = viewScale;
+                                                flatView.ViewScale = new FractionalViewScale(1, scaleDenominator);
                                                 extent = flatView.Extent;
                                                 scaleDenominator *= 2;
                                             }
@@ -308,13 +304,10 @@ namespace OblaLio.Api.V241.Examples
                                         Geo.Matrix ISO = ViewProjection.Isometric;
                                         Geo.PointUV posVue = Geo.PointUV.Create(position_X_vue, position_Y_vue);
                                         DrawingView flatView = DrawingView.CreateGeneralView(drawingSheet, part.Master, ISO, posVue);
-                                        Geo.Matrix refPos = projectionActive.Rotation;
-                                        flatView.Projection = refPos;
+                                        flatView.Projection = projectionActive.Rotation;
                                         // Existing flat patterns use a fixed 0.5 scale and no
                                         // fitting loop.
-                                        DecimalViewScale viewScale = new DecimalViewScale(0.5);
-                                        DrawingViewScale viewScale_DrawingViewScale_s = viewScale;
-                                        flatView.ViewScale = viewScale_DrawingViewScale_s;
+                                        flatView.ViewScale = new DecimalViewScale(0.5);
                                         position_X_vue = posVue.U + flatView.Extent.RangeU.Span + 0.05;
                                         string txt = "";
                                         // This branch checks the installed UI culture, while the

@@ -181,14 +181,13 @@ namespace OblaLio.Api.V241.Examples
                             // If no face was selected, the cast yields null and that null is
                             // passed on to Unfold.
                             DesignFace largestFace = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                            DesignFace DF = largestFace;
 
                             IPart ip = body.Parent;
 
 
                             // Unfolding about the largest face adds flat-pattern parts, which the
                             // GetDescendants call below then walks.
-                            IDocObject id = ip.Master.SheetMetal.Unfold(DF);
+                            IDocObject unfolded = ip.Master.SheetMetal.Unfold(largestFace);
 
                             var comps = Window.ActiveWindow.ActiveContext.ActivePart.Components;
                         }
@@ -279,13 +278,11 @@ namespace OblaLio.Api.V241.Examples
                             // two sizes the view keeps the sheet's scale.
                             if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                             {
-                                DecimalViewScale y = new DecimalViewScale(0.5);
-                                viewScale = y;
+                                viewScale = new DecimalViewScale(0.5);
                             }
                             if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                             {
-                                DecimalViewScale y = new DecimalViewScale(1);
-                                viewScale = y;
+                                viewScale = new DecimalViewScale(1);
                             }
 
                             currentPoint = PointUV.Create(sheet_middle_X, sheet_middle_Y);
@@ -294,9 +291,7 @@ namespace OblaLio.Api.V241.Examples
                             // Only the rotation part of the window projection is kept, so the view
                             // looks square onto the sheet plane. The view's placement on the sheet
                             // stays at the point it was created at.
-                            Matrix B = windowProjection.Rotation;
-
-                            flatView.Projection = B;
+                            flatView.Projection = windowProjection.Rotation;
 
                             flatView.ViewScale = viewScale;
                             // The first isometric view of the whole part takes the same scale as
@@ -401,17 +396,13 @@ namespace OblaLio.Api.V241.Examples
                         OblaLio.Api.V241.Geometry.Matrix windowProjection = Window.ActiveWindow.Projection;
                         OblaLio.Api.V241.Geometry.Matrix isometric = ViewProjection.Isometric;
 
-                        DecimalViewScale y = new DecimalViewScale(0.5);
-
-                        DrawingViewScale viewScale = y;
+                        DrawingViewScale viewScale = new DecimalViewScale(0.5);
 
 
                         currentPoint = PointUV.Create(sheet_middle_X, sheet_middle_Y);
 
                         DrawingView flatView = DrawingView.CreateGeneralView(sheet, ipart.Master, isometric, currentPoint);
-                        Matrix B = windowProjection.Rotation;
-
-                        flatView.Projection = B;
+                        flatView.Projection = windowProjection.Rotation;
 
                         flatView.ViewScale = viewScale;
                         view.ViewScale = viewScale;
@@ -542,12 +533,11 @@ namespace OblaLio.Api.V241.Examples
 
 
                             DesignFace largestFace = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                            DesignFace DF = largestFace;
 
                             IPart ip = body.Parent;
 
 
-                            IDocObject id = ip.Master.SheetMetal.Unfold(DF);
+                            IDocObject unfolded = ip.Master.SheetMetal.Unfold(largestFace);
 
                             var comps = Window.ActiveWindow.ActiveContext.ActivePart.Components;
                         }
@@ -627,21 +617,17 @@ namespace OblaLio.Api.V241.Examples
                             DrawingViewScale viewScale = null;
                             if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                             {
-                                DecimalViewScale y = new DecimalViewScale(0.5);
-                                viewScale = y;
+                                viewScale = new DecimalViewScale(0.5);
                             }
                             if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                             {
-                                DecimalViewScale y = new DecimalViewScale(1);
-                                viewScale = y;
+                                viewScale = new DecimalViewScale(1);
                             }
 
                             currentPoint = PointUV.Create(sheet_middle_X, sheet_middle_Y);
 
                             DrawingView flatView = DrawingView.CreateGeneralView(sheet, ipart.Master, isometric, currentPoint);
-                            Matrix B = windowProjection.Rotation;
-
-                            flatView.Projection = B;
+                            flatView.Projection = windowProjection.Rotation;
 
                             flatView.ViewScale = viewScale;
                             view.ViewScale = viewScale;
@@ -727,17 +713,13 @@ namespace OblaLio.Api.V241.Examples
                         OblaLio.Api.V241.Geometry.Matrix windowProjection = Window.ActiveWindow.Projection;
                         OblaLio.Api.V241.Geometry.Matrix isometric = ViewProjection.Isometric;
 
-                        DecimalViewScale y = new DecimalViewScale(0.5);
-
-                        DrawingViewScale viewScale = y;
+                        DrawingViewScale viewScale = new DecimalViewScale(0.5);
 
 
                         currentPoint = PointUV.Create(sheet_middle_X, sheet_middle_Y);
 
                         DrawingView flatView = DrawingView.CreateGeneralView(sheet, ipart.Master, isometric, currentPoint);
-                        Matrix B = windowProjection.Rotation;
-
-                        flatView.Projection = B;
+                        flatView.Projection = windowProjection.Rotation;
 
                         flatView.ViewScale = viewScale;
                         view.ViewScale = viewScale;
@@ -890,21 +872,17 @@ namespace OblaLio.Api.V241.Examples
                 DrawingViewScale viewScale = null;
                 if (mydim.Count >= 2 && (mydim[1]) * 0.001 > 0.5)
                 {
-                    DecimalViewScale y = new DecimalViewScale(0.5);
-                    viewScale = y;
+                    viewScale = new DecimalViewScale(0.5);
                 }
                 if (mydim.Count >= 2 && (mydim[1]) * 0.001 <= 0.5)
                 {
-                    DecimalViewScale y = new DecimalViewScale(1);
-                    viewScale = y;
+                    viewScale = new DecimalViewScale(1);
                 }
 
                 currentPoint = PointUV.Create(sheet_middle_X , sheet_middle_Y);
 
                 DrawingView flatView = DrawingView.CreateGeneralView(sheet, activePart.Master, isometric, currentPoint);
-                Matrix B = windowProjection.Rotation;
-
-                flatView.Projection = B;
+                flatView.Projection = windowProjection.Rotation;
 
                 flatView.ViewScale = viewScale;
                 view.ViewScale = viewScale;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using OblaLio.Api.V241;
 using OblaLio.Api.V241.Extensibility;
 using OblaLio.Api.V241.Geometry;
@@ -88,16 +89,14 @@ namespace OblaLio.Api.V241.Examples
             Document loadedtemplate = Document.Load(templatepath);
             System.Collections.Generic.ICollection<DrawingSheet> templates = loadedtemplate.DrawingSheets;
             List<DrawingSheet> templatesList = new List<DrawingSheet>();
-            templatesList = System.Linq.Enumerable.ToList(templates);
+            templatesList = templates.ToList();
             // then set the format - note this moves the title block, so we did it after the sheet was created so we know the size.
             drawingsheet.SetFormat(templatesList[0], DrawingSheetContents.TitleBlockLocked);
 
             // create the general view
             PointUV position = PointUV.Create((width - 0.1), (height - 0.1));
             DrawingView isometricView = DrawingView.CreateGeneralView(drawingsheet, mainPart, ViewProjection.Isometric, position); // create view
-            DecimalViewScale decimalScale = new DecimalViewScale(.5);
-            DrawingViewScale viewScaleNew = (DrawingViewScale)decimalScale;
-            isometricView.ViewScale = viewScaleNew;
+            isometricView.ViewScale = new DecimalViewScale(.5);
 
         }
     }

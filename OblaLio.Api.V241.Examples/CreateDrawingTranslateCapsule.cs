@@ -148,9 +148,7 @@ namespace OblaLio.Api.V241.Examples
                         while (extent.RangeU.Span > 0.06 || extent.RangeV.Span > 0.06)
                         {
 
-                            var calcu = new FractionalViewScale(1, denominateur);
-                            DrawingViewScale scal = calcu;
-                            newViewGeneral.ViewScale = scal;
+                            newViewGeneral.ViewScale = new FractionalViewScale(1, denominateur);
                             extent = newViewGeneral.Extent;
                             denominateur *= 2;
                         }
@@ -201,9 +199,7 @@ namespace OblaLio.Api.V241.Examples
                     var denominateur = 1;
                     while (extent.RangeU.Span > 0.06 || extent.RangeV.Span > 0.06)
                     {
-                        var calcu = new FractionalViewScale(1, denominateur);
-                        DrawingViewScale scal = calcu;
-                        newViewGeneral.ViewScale = scal;
+                        newViewGeneral.ViewScale = new FractionalViewScale(1, denominateur);
                         extent = newViewGeneral.Extent;
                         denominateur *= 2;
 
