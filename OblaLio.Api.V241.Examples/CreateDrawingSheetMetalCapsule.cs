@@ -195,8 +195,7 @@ namespace OblaLio.Api.V241.Examples
                                 Window.ActiveWindow.ZoomExtents();
                                 Matrix planeProjection = Window.ActiveWindow.Projection;
                                 Matrix isometricProjection = ViewProjection.Isometric;
-                                Matrix autorotate = planeProjection.Rotation;
-                                foldView.Projection = autorotate;
+                                foldView.Projection = planeProjection.Rotation;
                                 enveloppeRecu = foldView.Extent;
                                 datumplane.SetVisibility(sheet, true);
                                 // Add plane to selection to hide it
@@ -230,8 +229,7 @@ namespace OblaLio.Api.V241.Examples
 
                             DrawingViewScale viewScale = null;
                             foldView = DrawingView.CreateGeneralView(sheet, foldPart, isometricProjection, positionVueDepliee);
-                            Matrix projection = planeProjection.Rotation;
-                            foldView.Projection = projection;
+                            foldView.Projection = planeProjection.Rotation;
 
                             enveloppeRecu = foldView.Extent;
                             plane.SetVisibility(sheet, true);
@@ -255,8 +253,7 @@ namespace OblaLio.Api.V241.Examples
 
                             FractionalViewScale viewScaleScale = new FractionalViewScale(1, denominateur);
 
-                            DrawingViewScale viewScaleScaleCourt = viewScaleScale;
-                            foldView.ViewScale = viewScaleScaleCourt;
+                            foldView.ViewScale = viewScaleScale;
                             enveloppeRecu = foldView.Extent;
 
                             denominateur = denominateur * 2;
@@ -375,7 +372,7 @@ namespace OblaLio.Api.V241.Examples
 
                                     // A body with a single face uses that face directly, without
                                     // changing the selection.
-                                    if (System.Linq.Enumerable.Count(body.Faces) == 1)
+                                    if (body.Faces.Count() == 1)
                                     {
                                         foreach (IDesignFace face in body.Faces)
                                         {
@@ -443,7 +440,7 @@ namespace OblaLio.Api.V241.Examples
                         }
 
                         // position de la vue depliee (elle sera positionnée à coté de la vue général du corps)
-                        foldPart = ((DocObject)component.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
+                        foldPart = component.Content.Master.GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
                         positionVueDepliee = PointUV.Create(positionVueDepliee.U + enveloppeRecu.RangeU.Span + 0.2, positionVueDepliee.V);
 
                         // Creation de la vue dépliée
@@ -458,8 +455,7 @@ namespace OblaLio.Api.V241.Examples
                         Window.ActiveWindow.ZoomExtents();
                         Matrix planeProjection = Window.ActiveWindow.Projection;
                         Matrix isometricProjection = ViewProjection.Isometric;
-                        Matrix autorotate = planeProjection.Rotation;
-                        foldView.Projection = autorotate;
+                        foldView.Projection = planeProjection.Rotation;
 
                         enveloppeRecu = foldView.Extent;
                         datumplane.SetVisibility(drawingSheet, true);
@@ -481,8 +477,7 @@ namespace OblaLio.Api.V241.Examples
 
                             FractionalViewScale viewScaleScale = new FractionalViewScale(1, denominateur);
 
-                            DrawingViewScale viewScaleScaleCourt = viewScaleScale;
-                            foldView.ViewScale = viewScaleScaleCourt;
+                            foldView.ViewScale = viewScaleScale;
                             enveloppeRecu = foldView.Extent;
 
                             denominateur = denominateur * 2;

@@ -112,7 +112,7 @@ namespace OblaLio.Api.V241.Examples
                       if (obj.GetType().Name == "DesignFaceGeneral")
                       {
                           selectedFace = obj as IDesignFace;
-                          component = ((IDocObject)selectedFace).GetAncestor<IComponent>();
+                          component = selectedFace.GetAncestor<IComponent>();
                       }
 
                       // Both the plain and the general component type names are accepted.
@@ -155,7 +155,7 @@ namespace OblaLio.Api.V241.Examples
                           List<IPart> partList = new List<IPart>();
 
                           // I get all part and store all couple because my choice it's their couple
-                          ICollection<IPart> allPart = ((DocObject)component.Content.Master).GetDescendants<IPart>();
+                          ICollection<IPart> allPart = component.Content.Master.GetDescendants<IPart>();
                           // Design parts are gathered here, and only whether the list is empty is
                           // tested afterwards, so repeated entries change nothing.
                           foreach (IPart part in allPart)
@@ -199,8 +199,7 @@ namespace OblaLio.Api.V241.Examples
                               DrawingViewScale viewScale = null;
                               flatViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
                               DrawingView flatView = DrawingView.CreateGeneralView(sheet, flatPart.Master, isometric, flatViewPosition);
-                              Matrix rotation = planeProjection.Rotation;
-                              flatView.Projection = rotation;
+                              flatView.Projection = planeProjection.Rotation;
                               flatViewExtent = flatView.Extent;
                               datumPlane.SetVisibility(sheet, true);
                               planesToShow.Add(datumPlane);
@@ -273,12 +272,12 @@ namespace OblaLio.Api.V241.Examples
                           }
                           // Here the flat view uses the unfolded descendant part of the master
                           // rather than a part found from the unfold result.
-                          if (Enumerable.Count(partList) != 0)  // If there is at least one solid body
+                          if (partList.Count() != 0)  // If there is at least one solid body
                           {
                               IDesignFace designFace = obj as IDesignFace;
 
                               IDocObject unfoldResult = component.Content.Master.SheetMetal.Unfold(designFace == null ? null : designFace.Master);
-                              flatPart = ((DocObject)component.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
+                              flatPart = component.Content.Master.GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
                               ICollection<DatumPlane> datumPlaneList = flatPart.Master.DatumPlanes;
 
                               DatumPlane datumPlane = null;
@@ -296,8 +295,7 @@ namespace OblaLio.Api.V241.Examples
                               DrawingViewScale viewScale = null;
                               flatViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
                               DrawingView flatView = DrawingView.CreateGeneralView(sheet, flatPart.Master, isometric, flatViewPosition);
-                              Matrix rotation = planeProjection.Rotation;
-                              flatView.Projection = rotation;
+                              flatView.Projection = planeProjection.Rotation;
                               flatViewExtent = flatView.Extent;
                               datumPlane.SetVisibility(sheet, true);
                               planesToShow.Add(datumPlane);
@@ -373,7 +371,7 @@ namespace OblaLio.Api.V241.Examples
               else if (Window.ActiveWindow.ActiveContext.Selection.Count() == 0)
               {
                   // With nothing selected, every component under the main part is drawn.
-                  ICollection<IComponent> components = ((DocObject)mainPart).GetDescendants<IComponent>();
+                  ICollection<IComponent> components = mainPart.GetDescendants<IComponent>();
 
                   if (components.Count >= 1)
                   {
@@ -401,7 +399,7 @@ namespace OblaLio.Api.V241.Examples
                           if (comp.Content.Master.Type == PartType.SheetMetal)
                           {
                               List<IPart> partList = new List<IPart>();
-                              ICollection<IPart> allPart = ((DocObject)comp.Content.Master).GetDescendants<IPart>();
+                              ICollection<IPart> allPart = comp.Content.Master.GetDescendants<IPart>();
                               foreach (IPart part in allPart)
                               {
                                   if (part.Master.Type == PartType.Unfolded)
@@ -412,7 +410,7 @@ namespace OblaLio.Api.V241.Examples
 
                               // Without a separate design part, the part is unfolded from its
                               // largest face, and only when it has exactly one body.
-                              if (Enumerable.Count(partList) == 0)  // If no solid body
+                              if (partList.Count() == 0)  // If no solid body
                               {
                                   IPart activePart = Window.ActiveWindow.ActiveContext.ActivePart;
                                   DesignFace myface = null;
@@ -445,8 +443,7 @@ namespace OblaLio.Api.V241.Examples
                                               // single selection, which gives it as a DesignFace
                                               // for the unfold.
                                               if (selFaces.Count > 0) Window.ActiveWindow.ActiveContext.Selection = selFaces;
-                                              DesignFace acFace3 = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                                              myface = acFace3;
+                                              myface = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
                                           }
                                           IPart pp = bod.Parent;
                                           unfoldResult = pp.Master.SheetMetal.Unfold(myface);
@@ -463,7 +460,7 @@ namespace OblaLio.Api.V241.Examples
 
                               // The flat view uses the unfolded descendant part and its first datum
                               // plane, so both have to exist.
-                              flatPart = ((DocObject)comp.Content.Master).GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
+                              flatPart = comp.Content.Master.GetDescendants<IPart>().First(part => part.Master.Type == PartType.Unfolded);
                               flatViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
                               // The flat view starts from the home projection of the window where
                               // the command was run, is drawn shaded with edges, and is then
@@ -477,8 +474,7 @@ namespace OblaLio.Api.V241.Examples
                               Window.ActiveWindow.ZoomExtents();
                               Matrix planeProjection = Window.ActiveWindow.Projection;
                               Matrix isometric = ViewProjection.Isometric;
-                              Matrix rotation = planeProjection.Rotation;
-                              flatView.Projection = rotation;
+                              flatView.Projection = planeProjection.Rotation;
                               // The halve, shift and rescale steps here follow the same order as
                               // the selection path, so every layout lands the same way.
                               double scaleView = sheet.ViewScale.Scale;
@@ -567,7 +563,7 @@ namespace OblaLio.Api.V241.Examples
                       if (mainPart.Type == PartType.SheetMetal) // If Sheet Part
                       {
                           List<IPart> partList = new List<IPart>();
-                          ICollection<IPart> allPart = ((DocObject)mainPart).GetDescendants<IPart>();
+                          ICollection<IPart> allPart = mainPart.GetDescendants<IPart>();
                           foreach (IPart part in allPart)
                           {
                               if (part.Master.Type == PartType.Unfolded)
@@ -578,7 +574,7 @@ namespace OblaLio.Api.V241.Examples
 
                           // The active part of the window supplies the body whose largest face is
                           // unfolded.
-                          if (Enumerable.Count(partList) == 0)  // If no solid body
+                          if (partList.Count() == 0)  // If no solid body
                           {
                               IPart activePart = Window.ActiveWindow.ActiveContext.ActivePart;
                               DesignFace myface = null;
@@ -606,8 +602,7 @@ namespace OblaLio.Api.V241.Examples
                                               }
                                           }
                                           if (selFaces.Count > 0) Window.ActiveWindow.ActiveContext.Selection = selFaces;
-                                          DesignFace acFace3 = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                                          myface = acFace3;
+                                          myface = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
                                       }
                                       IPart pp = bod.Parent;
                                       unfoldResult = pp.Master.SheetMetal.Unfold(myface);
@@ -623,7 +618,7 @@ namespace OblaLio.Api.V241.Examples
                           ICollection<DrawingView> sheetViews = sheet.Views;
 
                           // The flat view source is the first descendant part of the main part.
-                          flatPart = ((DocObject)mainPart).GetDescendants<IPart>().ToArray()[0];
+                          flatPart = mainPart.GetDescendants<IPart>().ToArray()[0];
                           flatViewPosition = PointUV.Create(sheetViews.ToArray()[1].Extent.Center.U + flatViewExtent.RangeU.Span + 0.2, sheetViews.ToArray()[2].Extent.Center.V);
                           DrawingView flatView = DrawingView.CreateGeneralView(sheet, flatPart.Master, myWindow.HomeProjection, flatViewPosition);
                           flatView.Style = DrawingViewStyle.ShadedWithEdges;
@@ -634,8 +629,7 @@ namespace OblaLio.Api.V241.Examples
                           Window.ActiveWindow.ZoomExtents();
                           Matrix planeProjection = Window.ActiveWindow.Projection;
                           Matrix isometric = ViewProjection.Isometric;
-                          Matrix rotation = planeProjection.Rotation;
-                          flatView.Projection = rotation;
+                          flatView.Projection = planeProjection.Rotation;
                           double scaleView = sheet.ViewScale.Scale;
 
                           DecimalViewScale newScale = new DecimalViewScale(scaleView / 2);

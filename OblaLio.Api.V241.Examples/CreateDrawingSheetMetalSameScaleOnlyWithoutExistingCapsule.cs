@@ -281,8 +281,7 @@ namespace OblaLio.Api.V241.Examples
 
                             // Only the rotation is copied, so the view keeps its own placement and
                             // scale and looks straight at the flat pattern.
-                            Matrix aa = matriceCurrentView.Rotation;
-                            flatView.Projection = aa;
+                            flatView.Projection = matriceCurrentView.Rotation;
                             flatViewExtent = flatView.Extent;
 
                             // The datum plane is also added to currentSelectList so that
@@ -417,8 +416,7 @@ namespace OblaLio.Api.V241.Examples
 
                             DrawingView flatView = DrawingView.CreateGeneralView(drawingSheet, partUnfold.Master, isometric, flatViewPosition);
 
-                            Matrix aa = matriceCurrentView.Rotation;
-                            flatView.Projection = aa;
+                            flatView.Projection = matriceCurrentView.Rotation;
                             flatViewExtent = flatView.Extent;
 
                             myDatum.SetVisibility(drawingSheet, true);
@@ -714,8 +712,7 @@ namespace OblaLio.Api.V241.Examples
                                             // when nothing was selected.
                                             if (selection.Count > 0) Window.ActiveWindow.ActiveContext.Selection = selection;
 
-                                            DesignFace currentSelectedFace = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                                            face = currentSelectedFace;
+                                            face = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
                                         }
 
                                         IPart parentpart = body.Parent;
@@ -778,9 +775,7 @@ namespace OblaLio.Api.V241.Examples
 
                                 Matrix isometric = ViewProjection.Isometric;
 
-                                Matrix aa = matriceCurrentView.Rotation;
-
-                                flatView.Projection = aa;
+                                flatView.Projection = matriceCurrentView.Rotation;
                             }
 
                             // on initialise l'echelle à mettre sur la derniere vue en 1/2
@@ -968,8 +963,7 @@ namespace OblaLio.Api.V241.Examples
 
                                         if (selection.Count > 0) Window.ActiveWindow.ActiveContext.Selection = selection;
 
-                                        DesignFace currentSelectedFace = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
-                                        face = currentSelectedFace;
+                                        face = Window.ActiveWindow.ActiveContext.SingleSelection as DesignFace;
                                     }
 
                                     IPart parentpart = body.Parent;
@@ -1029,9 +1023,7 @@ namespace OblaLio.Api.V241.Examples
 
                             Matrix isometric = ViewProjection.Isometric;
 
-                            Matrix aa = matriceCurrentView.Rotation;
-
-                            flatView.Projection = aa;
+                            flatView.Projection = matriceCurrentView.Rotation;
                         }
 
                         // on initialise l'echelle à mettre sur la derniere vue en 1/2

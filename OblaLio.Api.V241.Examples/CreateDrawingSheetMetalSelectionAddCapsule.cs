@@ -167,17 +167,14 @@ namespace OblaLio.Api.V241.Examples
                                 Matrix view_projection = Window.ActiveWindow.Projection;
                                 Matrix Isometric_projection = ViewProjection.Isometric;
                                 DrawingView part_view = DrawingView.CreateGeneralView(d_current, unfolded_part, Isometric_projection, drawing_view_position);
-                                Matrix need_right = view_projection.Rotation;
-                                part_view.Projection = need_right;
+                                part_view.Projection = view_projection.Rotation;
                                 view_extent = part_view.Extent;
                                 // Halves the scale until the view fits within 0.06 in U and V:
                                 // 1:1, then 1:2, 1:4, and so on. The first pass sets 1:1, and
                                 // scale_size grows after each set.
                                 while (view_extent.RangeU.Span > 0.06 || view_extent.RangeV.Span > 0.06)
                                 {
-                                    FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
-                                    DrawingViewScale different_scale = new_scale;
-                                    part_view.ViewScale = different_scale;
+                                    part_view.ViewScale = new FractionalViewScale(1, scale_size);
                                     view_extent = part_view.Extent;
                                     scale_size *=2;
                                 }
@@ -223,14 +220,11 @@ namespace OblaLio.Api.V241.Examples
                             Matrix Isometric_projection = ViewProjection.Isometric;
                             DrawingView part_view = DrawingView.CreateGeneralView(d_current, selectedComponent.Content.Master, Isometric_projection, drawing_view_position);
                             IDictionary<string, string> allowed_texts = part_view.TextAttributes;
-                            Matrix need_right = view_projection.Rotation;
-                            part_view.Projection = need_right;
+                            part_view.Projection = view_projection.Rotation;
                             view_extent = part_view.Extent;
                             while (view_extent.RangeU.Span > 0.06 || view_extent.RangeV.Span > 0.06)
                             {
-                                FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
-                                DrawingViewScale different_scale = new_scale;
-                                part_view.ViewScale = different_scale;
+                                part_view.ViewScale = new FractionalViewScale(1, scale_size);
                                 view_extent = part_view.Extent;
                                 scale_size *=2;
                             }

@@ -161,16 +161,13 @@ namespace OblaLio.Api.V241.Examples
                                 Matrix Isometric_projection = ViewProjection.Isometric;
 
                                 DrawingView part_view = DrawingView.CreateGeneralView(sheet, unfolded_part, Isometric_projection, Drawingspace_center_1);
-                                Matrix need_right = view_projection.Rotation;
-                                part_view.Projection = need_right;
+                                part_view.Projection = view_projection.Rotation;
                                 view_extent = part_view.Extent;
                                 // Doubles the denominator until both spans are within 0.06, e.g. a
                                 // 0.2 extent goes 1:1, 1:2, then 1:4 at 0.05.
                                 while (view_extent.RangeU.Span > 0.06 || view_extent.RangeV.Span > 0.06)
                                 {
-                                    FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
-                                    DrawingViewScale different_scale = new_scale;
-                                    part_view.ViewScale = different_scale;
+                                    part_view.ViewScale = new FractionalViewScale(1, scale_size);
                                     view_extent = part_view.Extent;
                                     scale_size *=2;
                                 }
@@ -211,14 +208,11 @@ namespace OblaLio.Api.V241.Examples
                             Matrix Isometric_projection = ViewProjection.Isometric;
                             DrawingView part_view = DrawingView.CreateGeneralView(sheet, selectedComponent.Content.Master, Isometric_projection, Drawingspace_center_1);
                             IDictionary<string, string> allowed_texts = part_view.TextAttributes;
-                            Matrix need_right = view_projection.Rotation;
-                            part_view.Projection = need_right;
+                            part_view.Projection = view_projection.Rotation;
                             view_extent = part_view.Extent;
                             while (view_extent.RangeU.Span > 0.06 || view_extent.RangeV.Span > 0.06)
                             {
-                                FractionalViewScale new_scale = new FractionalViewScale(1, scale_size);
-                                DrawingViewScale different_scale = new_scale;
-                                part_view.ViewScale = different_scale;
+                                part_view.ViewScale = new FractionalViewScale(1, scale_size);
                                 view_extent = part_view.Extent;
                                 scale_size *=2;
                             }
@@ -272,8 +266,7 @@ namespace OblaLio.Api.V241.Examples
                         ICollection<DatumPlane> datum_planes = view.Content.Master.DatumPlanes;
                         foreach (DatumPlane datum in datum_planes)
                         {
-                            DrawingSheet ds = drawing_sheet;
-                            datum.SetVisibility(ds, true);
+                            datum.SetVisibility(drawing_sheet, true);
 
                             ICollection<Note> notes_to_remove = datum.Notes;
                         }
