@@ -112,7 +112,7 @@ namespace OblaLio.Api.V241.Examples
 
             foreach (IComponent occurence in occurences)
             {
-                DocObject docT = ((IDocObject)occurence.Content).Instance.Template;
+                DocObject docT = occurence.Content.Instance.Template;
                 Document targetDoc = docT.Document;
                 // The name of each part is checked once, whichever document holds it; several
                 // parts may live in the same template document.

@@ -227,13 +227,11 @@ namespace OblaLio.Api.V241.Examples
                 listBox2.Items.Add(dn);
             }
 
-            var dataGridView1 = this.dataGridView1;
             dataGridView1.DataSource = compToCheck;
             // The part object is kept bound so a double-click can open it, but its column is
             // hidden because its text is not meaningful to the user.
             dataGridView1.Columns["CompOblaLio"].Visible = false;
 
-            var dataGridView2 = this.dataGridView2;
             dataGridView2.DataSource = compToCheckDrawing;
             dataGridView2.Columns["CompOblaLio"].Visible = false;
 
@@ -456,7 +454,6 @@ namespace OblaLio.Api.V241.Examples
                 listBox2.Items.Add(dn);
             }
 
-            var dataGridView2 = this.dataGridView2;
             dataGridView2.DataSource = compToCheckDrawing;
             dataGridView2.Columns["CompOblaLio"].Visible = false;
 

@@ -83,7 +83,7 @@ namespace OblaLio.Api.V241.Examples
             
             System.Collections.Generic.ICollection<Window> windows = Window.AllWindows;
             // The order of AllWindows decides which window counts as first.
-            Window.ActiveWindow = System.Linq.Enumerable.ToList(windows)[0];
+            Window.ActiveWindow = windows.ToList()[0];
             
         }
 

@@ -127,7 +127,7 @@ namespace OblaLio.Api.V241.Examples
             foreach (IComponent occurence in sChildren)
             {
                 Document masterDoc = occurence.Content.Master.Document;
-                DocObject docT = ((IDocObject)occurence.Content).Instance.Template;
+                DocObject docT = occurence.Content.Instance.Template;
                 Document targetDoc = docT.Document;
                 if (targetDoc != document)
                 {
@@ -154,7 +154,7 @@ namespace OblaLio.Api.V241.Examples
                 {
                     // Only the first view's part names the sheet, even when the sheet shows
                     // several parts.
-                    DrawingView view1 = views.ToArray()[0] as DrawingView;
+                    DrawingView view1 = views.ToArray()[0];
                     Part rPart = view1.Content.Master;
                     // The setting chooses between DisplayName and Name. Names with ?, ", / or |
                     // are still assigned, but the part is also listed in the report.

@@ -102,8 +102,7 @@ namespace OblaLio.Api.V241.Examples
             if (Properties.Settings.Default.radioButtonFilePath.Equals(true))
             {
                 //get the OblaLio document directory
-                string requestPath = Path.GetDirectoryName(docpath);
-                pdfPath = requestPath;
+                pdfPath = Path.GetDirectoryName(docpath);
             }
 
             //if plugin options chosen path folder
@@ -184,7 +183,7 @@ namespace OblaLio.Api.V241.Examples
             foreach (IComponent occurence in sChildren)
             {
                 Document masterDoc = occurence.Content.Master.Document;
-                DocObject docT = ((IDocObject)occurence.Content).Instance.Template;
+                DocObject docT = occurence.Content.Instance.Template;
                 Document targetDoc = docT.Document;
                 // Occurrences templated in the active document add nothing. Any other master
                 // document is listed once, however many occurrences use it.
