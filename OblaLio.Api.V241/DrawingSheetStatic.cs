@@ -4,7 +4,7 @@ namespace OblaLio.Api.V241 {
         public static DrawingSheetStatic Instance {
             get {
                 // Created lazily on first access.
-                return (DrawingSheetStatic.instance ?? (DrawingSheetStatic.instance = SingleCall.Create<DrawingSheetStatic>()));
+                return instance ?? (instance = SingleCall.Create<DrawingSheetStatic>());
             }
         }
         /// <summary>
